@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class AthleteSafeProperty : AthleteProperty
+{
+    public override int ID => 31;
+
+    public override bool InGameProperty => true;
+
+    public override bool IsApplyed(PropertyCheckData data)
+    {
+        // Applies only at exactly full HP and only in game.
+        return data.IsInGame && data.Hp == data.MaxHp;
+    }
+
+    public override StatBuff GetBuff(PropertyCheckData data)
+    {
+        if (!IsApplyed(data)) return new StatBuff();
+        return new StatBuff { AttackSpeed = 5 };
+    }
+}

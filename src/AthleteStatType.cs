@@ -1,0 +1,9 @@
+/// <summary>
+/// Kinds of athlete stats that can change.
+/// </summary>
+public enum AthleteStatType
+{
+    Attack,
+    Defence,
+    ChampionExp
+}

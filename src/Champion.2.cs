@@ -1,0 +1,53 @@
+using System;
+using UnityEngine;
+
+public enum ChampionAttackType
+{
+    None,
+    Melee,
+    Remote,
+    Range,
+}
+
+/// <summary>
+/// Records one champion's use and whether it won.
+/// </summary>
+public struct ChampUseEvent
+{
+    public bool IsWin;
+    public string Name;
+}
+
+/// <summary>
+/// How champion balance patches are picked.
+/// </summary>
+public enum ChampionPatchType
+{
+    Classic,
+    Random,
+    RandomEvenly,
+    Total,
+}
+
+public enum PatchIntensity
+{
+    Weak,
+    Normal,
+    Strong,
+}
+
+public enum PatchTerm
+{
+    Rarely,
+    Normal,
+    Often,
+}
+
+/// <summary>
+/// Tally of how often a champion was used.
+/// </summary>
+internal struct ChampUseInfo
+{
+    public string Name;
+    public int Count;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Difficulty levels, from easiest to hardest.
+/// </summary>
+public enum GameDifficulty
+{
+    Normal,
+    Hard,
+    Unfair,
+}

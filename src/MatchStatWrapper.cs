@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds a MatchStat in a reference.
+/// </summary>
+public class MatchStatWrapper
+{
+    public MatchStat Stat;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class QuitButton : MonoBehaviour
+{
+    public void Quit()
+    {
+        Application.Quit();
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// What the team does on a day.
+/// </summary>
+public enum TodayAction
+{
+    None,
+    Training,
+    Rest
+}

@@ -1,0 +1,22 @@
+using UnityEngine.UI;
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace UnityEngine.UI.Extensions
+{
+/// <summary>
+/// Whether a gradient spans the whole graphic or each element.
+/// </summary>
+public enum GradientMode {
+    Global,
+    Local
+}
+
+public enum GradientDir {
+    Vertical,
+    Horizontal,
+    DiagonalLeftToRight,
+    DiagonalRightToLeft
+}
+
+}
