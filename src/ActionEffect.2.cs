@@ -29,7 +29,8 @@ public enum ActionTargetPolicy
     HPRank,
     AttackRank,
     Farthest,
-    MaxHP
+    MaxHP,
+    MinTank
 }
 
 /// <summary>
@@ -38,6 +39,7 @@ public enum ActionTargetPolicy
 public enum ActionRangeType
 {
     Nearest,
+    Self = Nearest,
     Range,
     Random,
     Line,

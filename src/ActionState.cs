@@ -12,6 +12,7 @@ public class ActionState : State
     private ActionTarget Target;
     private int Speed;
     private bool ZeroCheck;
+    public string PlayerName => Data.Action.Name;
     public override bool BlockAct
     {
         get

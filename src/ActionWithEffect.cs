@@ -27,6 +27,7 @@ public class ActionPlayer {
     protected readonly Game Game;
 
     public virtual Action Action { get; }
+    public string Name => this.Action.Name;
     /// <summary>
     /// Every effect lookup goes through the Action property, so an override of Action also changes
     /// which effects are seen.
@@ -155,6 +156,10 @@ public class ActionPlayer {
 
         this.LastUse = this.Game.Frame;
         this.UseCount++;
+
+        foreach (var condition in this.Action.Conditions) {
+            condition.Apply(user, target);
+        }
     }
 
     public bool IsUltWaiting(ActionTarget user) {

@@ -13,7 +13,7 @@ public abstract class Actionable : Targetable
     /// Empty when any state blocks acting. Ults are left out under NotUltLink, and Move when the
     /// unit cannot move.
     /// </summary>
-    public List<ActionPlayer> ValidActions
+    public virtual List<ActionPlayer> ValidActions
     {
         get
         {
@@ -66,6 +66,14 @@ public abstract class Actionable : Targetable
         Agent = new Agent(this);
         Actions = new List<ActionPlayer>();
         foreach (ActionBase action in actions)
+        {
+            Actions.Add(action.GetActionPlayer(game, this, patch));
+        }
+    }
+
+    public Actionable(Game game, List<ActionBase> actions, List<ActionBase> extraActions, TeamType team, PatchData patch) : this(game, actions, team, patch)
+    {
+        foreach (ActionBase action in extraActions)
         {
             Actions.Add(action.GetActionPlayer(game, this, patch));
         }

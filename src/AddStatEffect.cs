@@ -11,9 +11,9 @@ public class AddStatEffect : ActionEffect {
     public bool IsPermanent;
 
     public override void Apply(ActionTarget user, ActionTarget target) {
-        // Instant applies to a single entity. Any other range type scans every live entity and
+        // Nearest applies to a single entity. Any other range type scans every live entity and
         // applies to each one CanUseTo accepts.
-        if (this.RangeType == ActionRangeType.Instant) {
+        if (this.RangeType == ActionRangeType.Nearest) {
             var use = this.TargetType == ActionTargetType.Self ? user.Target : target.Target;
             this.Use(user, use);
             return;

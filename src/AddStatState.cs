@@ -18,7 +18,7 @@ public class AddStatState : State
             return !IsPermanent && Game.Frame >= StartFrame + Duration;
         }
     }
-    public AddStatState(Game game, int duration, bool permanent, StatBuff buff, string name)
+    public AddStatState(Game game, int duration, bool permanent, StatBuff buff, string name = null)
     {
         Game = game;
         StartFrame = Game.Frame;

@@ -41,7 +41,7 @@ public class ActionCandidate
             // Holds back the ult while at or below 40% health, e.g. Hp 400 of MaxHp 1000 (4000 <=
             // 4000), with at least 10 seconds left and no DeathlessState. A negative score drops
             // this target in GetAction.
-            if (user.LinkState == LinkType.DefaultLink && user.Hp * 10 <= user.MaxHp * 4 && user.Game.Config.Setting.GameLength - user.Game.Frame >= user.Game.Config.Setting.FramePerSecond * 10 && user.FindState<DeathlessState>() == null)
+            if (user.LinkState == LinkType.None && user.Hp * 10 <= user.MaxHp * 4 && user.Game.Config.Setting.GameLength - user.Game.Frame >= user.Game.Config.Setting.FramePerSecond * 10 && user.FindState<DeathlessState>() == null)
             {
                 CachedScore = -1;
                 return CachedScore;

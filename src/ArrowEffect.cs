@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Database;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "Arrow", menuName = "Config/ArrowEffect")]
@@ -20,7 +19,7 @@ public class ArrowEffect : ActionEffect, IRange, IActionEffectOption, IOnHit
 
         switch (RangeType)
         {
-            case ActionRangeType.Target:
+            case ActionRangeType.Nearest:
             {
                 SpawnArrow(user.Target, Target.Target.Position);
                 break;

@@ -317,7 +317,7 @@ public class Athlete : Savable
     public int   Birthday = 1;
     public PlayerResult Result;
     public AthleteBelong Belong;
-    public ChampionCategory Category = ChampionCategory.None;
+    public ChampionCategory Category = ChampionCategory.Total;
     public StatAdjust LimitAdjust;
     public string NewChamp;
     public int Entertainer;
@@ -333,7 +333,7 @@ public class Athlete : Savable
 
     public Dictionary<string, int> Training = new Dictionary<string, int>();
 
-    public ChampionCategory NewChampCategory = ChampionCategory.None;
+    public ChampionCategory NewChampCategory = ChampionCategory.Total;
 
     public bool PlayStreaming = false;
     public int StreamingStreak = 0;
@@ -535,6 +535,14 @@ public class Athlete : Savable
     }
 
     /// <summary>
+    /// A pick or ban the athlete asked for was not honoured; the effect is a mild condition drop.
+    /// </summary>
+    public void RejectRequest()
+    {
+        AddCondition(-15);
+    }
+
+    /// <summary>
     /// Computer-run teams with fewer than four champions may learn one: a 5% daily chance, or
     /// always at competition level 2 and above. The new champion starts at 60-80% of the current
     /// lowest champion level, and at least 1.
@@ -608,7 +616,7 @@ public class Athlete : Savable
                     var patch = Store.Global.Get<TodayData>().Patch;
                     var hasChamps = config.Game.GetChampionsByPatch(patch)
                         .Where(c => Stat.Exp.FindIndex(e => e.Name == c.Name) == -1).ToList();
-                    if (NewChampCategory != ChampionCategory.None)
+                    if (NewChampCategory != ChampionCategory.Total)
                     {
                         var withCategory = hasChamps.Where(c => c.Category == NewChampCategory).ToList();
                         // The preferred category is used only if a champion of it is still

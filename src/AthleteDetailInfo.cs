@@ -4,7 +4,6 @@ using Syvovan.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Button = Syvovan.UI.Button;
 
 public class AthleteDetailInfo : AthleteInfoSlot
 {

@@ -20,6 +20,8 @@ public class PropertyCheckData
     public int   RedScore;
     public TeamType Team;
     public int   Frame;
+    public int   NeedWin;
+    public int   Champ;
 }
 
 [System.Serializable]
@@ -46,6 +48,16 @@ public class AthleteProperty
     public virtual int GetConditionEffect(PropertyCheckData data)
     {
         return 0;
+    }
+
+    /// <summary>
+    /// Set on properties whose effect depends on live match state.
+    /// </summary>
+    public virtual bool InGameProperty => false;
+
+    public virtual StatBuff GetBuff(PropertyCheckData data)
+    {
+        return new StatBuff();
     }
 
     /// <summary>

@@ -68,7 +68,7 @@ public class AttackEffect : ActionEffect, IRange, IActionEffectOption
         return 2f;
     }
 
-    void Use(ActionTarget user, Targetable target)
+    protected virtual void Use(ActionTarget user, Targetable target)
     {
         target.Interact(user.Target);
         // CallEvent lets the user's states react to this attack before damage.

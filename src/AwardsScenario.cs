@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Syvovan;
 
 /// <summary>
 /// 年终奖场景的总导演

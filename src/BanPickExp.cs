@@ -9,14 +9,14 @@ public class BanPickExp : MonoBehaviour
     public Color Enemy;
 
     /// <summary>
-    /// Blue-team athletes get MyExp on the number only; any other team gets Enemy on both the name
-    /// and the number.
+    /// The player's athletes (team ID 0) get MyExp on the number only; any other team gets Enemy
+    /// on both the name and the number.
     /// </summary>
     public void Init(Athlete athlete, string champion)
     {
         Name.text = athlete.Name;
         Exp.text = string.Format("+{0}", athlete.GetExp(champion));
-        if (athlete.Team.ID == TeamType.Blue)
+        if (athlete.Team.ID == 0)
         {
             Exp.color = MyExp;
         }

@@ -3,6 +3,7 @@ using Banpick;
 using Syvovan.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using Syvovan.Tool;
 
 /// <summary>
 /// 一场比赛的内容界面

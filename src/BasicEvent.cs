@@ -111,8 +111,11 @@ public class HpEvent : EntityEvent
 
 public class DeathEvent : EntityEvent
 {
-    public DeathEvent(int entity, int frame) : base(entity, frame)
+    public string Effect;
+
+    public DeathEvent(int entity, int frame, string effect = null) : base(entity, frame)
     {
+        Effect = effect;
     }
 }
 

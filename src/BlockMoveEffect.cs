@@ -8,7 +8,7 @@ public class BlockMoveEffect : ActionEffect {
     public string Effect;
 
     public override void Apply(ActionTarget user, ActionTarget target) {
-        if (this.RangeType == ActionRangeType.Instant) {
+        if (this.RangeType == ActionRangeType.Nearest) {
             this.Use(user.Target, target.Target);
             return;
         }

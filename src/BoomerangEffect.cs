@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Database;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "Boomerang", menuName = "ProjectileConfig/BoomerangEffect")]

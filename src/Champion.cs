@@ -10,7 +10,7 @@ public class Champion : Actionable, IChampionable
 {
     private readonly ChampionInfo Info;
     public int InfoIndex;
-    public int DeathFrame { get; private set; } = -1;
+    public int DeathFrame { get; set; } = -1;
     private readonly PatchData Patch;
 
     public MatchStatWrapper Stat = new MatchStatWrapper();
@@ -21,7 +21,7 @@ public class Champion : Actionable, IChampionable
 
     public override string ViewName => Athlete.Name;
 
-    private StatBuff Buffed
+    public StatBuff Buffed
     {
         get
         {
@@ -54,6 +54,8 @@ public class Champion : Actionable, IChampionable
     public bool AfterRespawn => DeathFrame >= 0 && Game.Frame - DeathFrame >= Game.Config.Setting.RespawnTime - 6 && Game.Frame - DeathFrame <= Game.Config.Setting.RespawnTime + 7;
     public override string ID => Info.Name;
     public int LastAttackTime = -1000;
+    public string DeathEffect;
+    public string RespawnEffect;
 
     public override bool CanTarget => !IsDead && !Buffed.NoTarget;
     public override bool CanAllyTarget => !Buffed.NoAllyTarget;
@@ -77,6 +79,7 @@ public class Champion : Actionable, IChampionable
     public override int MoveSpeedMult => Buffed.MoveSpeedMult;
     public override int HealMult => Buffed.HealMult;
     public override int HealedMult => Buffed.HealedMult;
+    public override int TankMult => Buffed.TankMult;
     public override int Vamp => Buffed.Vamp;
     public override bool SuperArmor => Buffed.SuperArmor;
 
@@ -150,6 +153,8 @@ public class Champion : Actionable, IChampionable
         Vector2Int respawnPos = Game.GetRespawnPosition(Team);
         Position = respawnPos;
         Game.AddEvent(new RespawnEvent(Name, Game.Frame, Position));
+        if (RespawnEffect != null) Game.AddEvent(new EffectEvent(Name, Game.Frame, RespawnEffect, 0, Vector2Int.zero));
+        foreach (State state in new List<State>(States)) state.OnRespawn(this);
 
         // 13 frames of blocked actions and super armor right after respawning.
         AddState(new SpawnBlockActionState(Game, 13));
@@ -206,12 +211,13 @@ public class Champion : Actionable, IChampionable
         // Set first so IsDead and the respawn timing start from this frame, even for linked
         // champions.
         DeathFrame = Game.Frame;
+        foreach (State state in new List<State>(States)) state.OnDeath(killer, this);
          
         // A linked champion's death records only a DeathEvent: no death count, kill or assist
         // credit, kill log or score.
         if (LinkState != LinkType.None)
         {
-            Game.AddEvent(new DeathEvent(Name, Game.Frame));
+            Game.AddEvent(new DeathEvent(Name, Game.Frame, DeathEffect));
             return;
         }
         Stat.Stat.Death++;
@@ -221,7 +227,7 @@ public class Champion : Actionable, IChampionable
         Actionable killEnd = GetLinkEnd(killer);
 
         // Kill
-        (killEnd as IChampionable)?.AsChampion.Stat.Stat.Kill++;
+        if (killEnd is IChampionable k) k.AsChampion.Stat.Stat.Kill++;
 
         // Assist
         foreach (Champion champion in interacted)
@@ -240,7 +246,7 @@ public class Champion : Actionable, IChampionable
             champion.Stat.Stat.Assist++;
         }
 
-        Game.AddEvent(new DeathEvent(Name, Game.Frame));
+        Game.AddEvent(new DeathEvent(Name, Game.Frame, DeathEffect));
 
         // A killer that is not IChampionable logs the victim as killing itself, on the victim's
         // team.
@@ -252,14 +258,14 @@ public class Champion : Actionable, IChampionable
         // 점수
         if (Team == TeamType.Red)
         {
-            // The score that rises belongs to the team of the champion that died.
-            Game.AddEvent(new KillEvent(-1, Game.Frame, TeamType.Red));
-            Game.RedScore++;
+            // The score that rises belongs to the other team, which made the kill.
+            Game.AddEvent(new KillEvent(-1, Game.Frame, TeamType.Blue));
+            Game.BlueScore++;
         }
         else
         {
-            Game.AddEvent(new KillEvent(-1, Game.Frame, TeamType.Blue));
-            Game.BlueScore++;
+            Game.AddEvent(new KillEvent(-1, Game.Frame, TeamType.Red));
+            Game.RedScore++;
         }
 
         // 일시판능력 삭제

@@ -15,7 +15,7 @@ public class ChampionDescStat : MonoBehaviour
         // Type that matches no branch leaves value 0 and an empty bar.
         int value = 0;
 
-        if(Type == DescType.Damage)
+        if(Type == DescType.Attack)
             value = info.Attribute.Damage;
 
         if(Type == DescType.Defence)

@@ -24,7 +24,7 @@ public class ChampionExpSlot : MonoBehaviour
             {
                 // The detailed form wraps the value in a translated template; the plain form shows
                 // the raw value.
-                ExpLabel.text = new I18nString("athlete.stat.exp_detail").Build(new Dictionary<string, string>
+                ExpLabel.text = new I18nString("athlete.stat.exp_detail", I18n.Info.Table).Build(new Dictionary<string, string>
                 {
                     {"value", exp.ToString()}
                 });

@@ -78,6 +78,16 @@ public class ChampionInfo : EntityInfo
         // name returns the earlier entry.
         return Actions.Find(a => a is T && (((T)a).Name == name)) as T;
     }
+
+    public virtual Champion Create(Game game, TeamType team, PatchData patch, LinkType link = LinkType.None)
+    {
+        return new Champion(game, this, team, patch, link);
+    }
+
+    public virtual Champion Create(Game game, TeamType team, Vector2Int pos, PatchData patch, LinkType link = LinkType.None)
+    {
+        return new Champion(game, this, team, pos, patch, link);
+    }
 }
 
 public class EntityInfo : ScriptableObject

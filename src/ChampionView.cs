@@ -52,8 +52,8 @@ public class ChampionView : EntityView
     float ShadowYDelta;
 
     int AttackIndex;
-    RuntimeAnimatorController Default;
-    RuntimeAnimatorController DefaultEffect;
+    internal RuntimeAnimatorController Default;
+    internal RuntimeAnimatorController DefaultEffect;
     readonly Dictionary<string, GameObject> BuffIcons = new Dictionary<string, GameObject>();
     readonly Dictionary<string, GameObject> TimeBuffIcons = new Dictionary<string, GameObject>();
     bool IsDead;
@@ -62,7 +62,7 @@ public class ChampionView : EntityView
     /// icon.
     /// </summary>
     int BuffIndex;
-    Vector3 GamePosition;
+    internal Vector3 GamePosition;
     GameObject InfoInstance;
 
     IEnumerator FlashEffect;
@@ -688,7 +688,7 @@ public class ChampionView : EntityView
     /// SetTrigger and the helpers below copy each change to EffectRunner so both animators stay in
     /// step. Nothing is sent after death.
     /// </summary>
-    void SetTrigger(string trigger)
+    protected virtual void SetTrigger(string trigger)
     {
         var animator = GetComponent<Animator>();
         if (!animator || IsDead)
@@ -710,7 +710,7 @@ public class ChampionView : EntityView
         EffectRunner.ResetTrigger(trigger);
     }
 
-    void SetFlag(string flag, bool type)
+    protected virtual void SetFlag(string flag, bool type)
     {
         var animator = GetComponent<Animator>();
         if (!animator || IsDead)
@@ -738,7 +738,7 @@ public class ChampionView : EntityView
         EffectRunner.GetComponent<SpriteRenderer>().flipX = flip;
     }
 
-    void StopAllSound()
+    protected void StopAllSound()
     {
         foreach (var tuple in PlayingSound)
         {
@@ -761,7 +761,7 @@ public class ChampionView : EntityView
         PlayingSound.RemoveAll(tuple => tuple.Item1 == action);
     }
 
-    void HandleDeath(DeathEvent e)
+    protected virtual void HandleDeath(DeathEvent e)
     {
         StopAllSound();
 

@@ -63,6 +63,28 @@ public class Competition : Savable
         var comparer = new AssistCompare();
         return 1 + PlayerResults.Count(r => comparer.Compare(r, result) == 1);
     }
+
+    /// <summary>
+    /// Sorted copy of PlayerResults. isDesc keeps the comparer's own order (fewest kills first), so
+    /// the best player is last, as the history view reads it; false gives the best first.
+    /// </summary>
+    public List<PlayerResult> GetKillRankList(bool isDesc)
+    {
+        var results = new List<PlayerResult>(PlayerResults);
+        results.Sort(new KillCompare());
+        if (!isDesc)
+            results.Reverse();
+        return results;
+    }
+
+    public List<PlayerResult> GetAssistRankList(bool isDesc)
+    {
+        var results = new List<PlayerResult>(PlayerResults);
+        results.Sort(new AssistCompare());
+        if (!isDesc)
+            results.Reverse();
+        return results;
+    }
     
     /// 初期化
     public virtual void Init()

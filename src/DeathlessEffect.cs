@@ -5,11 +5,11 @@ public class DeathlessEffect : ActionEffect {
     public int Duration;
 
     /// <summary>
-    /// Instant grants it to one entity; otherwise it goes to every live entity that passes
+    /// Nearest grants it to one entity; otherwise it goes to every live entity that passes
     /// CanUseTo.
     /// </summary>
     public override void Apply(ActionTarget user, ActionTarget target) {
-        if (this.RangeType == ActionRangeType.Instant) {
+        if (this.RangeType == ActionRangeType.Nearest) {
             var use = this.TargetType == ActionTargetType.Self ? user.Target : target.Target;
             this.Use(user, use);
             return;

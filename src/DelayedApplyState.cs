@@ -11,7 +11,13 @@ public class DelayedApplyState : State
         StartFrame = game.Frame;
     }
 
-    public override bool IsCancelFromHit => true;
+    public DelayedApplyState(int delay, Game game, bool cancelFromHit, ActFunc act) : this(delay, game, act)
+    {
+        CancelFromHit = cancelFromHit;
+    }
+
+    public override bool IsCancelFromHit => CancelFromHit;
+    private bool CancelFromHit = true;
     private int Delay;
     private int StartFrame;
     private ActFunc Act;

@@ -9,7 +9,7 @@ public class DemonEffect : ActionEffect {
     public string EffectType;
 
     public override void Apply(ActionTarget user, ActionTarget target) {
-        if (this.RangeType == ActionRangeType.Instant) {
+        if (this.RangeType == ActionRangeType.Nearest) {
             var use = this.TargetType == ActionTargetType.Self ? user.Target : target.Target;
             this.Use(user, use);
             return;

@@ -327,14 +327,14 @@ public class GameRunner : MonoBehaviour {
     }
 
     /// <summary>
-    /// Matches in the player's own competition play as Normal, all others as Experiment.
+    /// Matches in the player's own competition play as Simulation, all others as Random.
     /// </summary>
     public static Task<MatchSchedule> RunSchedule(MatchSchedule schedule) {
         var competition = Store.Global.Get<TeamInfo>(0).Participating;
         var task = new Task<MatchSchedule>();
 
         var job = new GameJob {
-                Type = competition == schedule.Competition ? GamePlayType.Normal : GamePlayType.Experiment,
+                Type = competition == schedule.Competition ? GamePlayType.Simulation : GamePlayType.Random,
                 Config = Instance.Config.Game,
                 Schedule = schedule,
                 Task = task,

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using GalaxyCSharp;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = System.Random;
@@ -45,6 +44,7 @@ public class GameView : MonoBehaviour
     /// Compares the view's Info.Name with the integer entity id.
     /// </summary>
     public GameObject GetChampionView(int id) => EntityViews.Find(v => v.GetComponent<EntityView>().Info.Name == id);
+    public List<GameObject> GetViewByTeam(TeamType team) => EntityViews.FindAll(v => v.GetComponent<EntityView>().Info is Targetable t && t.Team == team);
     public void Subscribe<T>(Predicate<T> pred, EventHandler<T> handler) where T : EntityEvent
     {
         // Wraps the typed handler so it can sit in a list of untyped handlers; the predicate sees

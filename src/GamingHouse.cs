@@ -6,6 +6,7 @@ using Syvovan;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
+using Ver2.Ingame.Stadium;
 
 public class GamingHouse : MonoBehaviour
 {

@@ -90,7 +90,7 @@ public class GamingHouseAthlete : MonoBehaviour
     /// </summary>
     public IEnumerator MoveToStadium()
     {
-        if (ID >= 0 && Store.Global.Get<Athlete>(ID).Belong != BelongType.Team)
+        if (ID >= 0 && Store.Global.Get<Athlete>(ID).Belong != AthleteBelong.FirstTeam)
         {
             EndScene = true;
             yield break;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Database;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "Guided", menuName = "Config/GuidedEffect")]
@@ -18,7 +17,7 @@ public class GuidedEffect : ActionEffect, IRange, IActionEffectOption, IOnHit
     {
         switch (RangeType)
         {
-            case ActionRangeType.Target:
+            case ActionRangeType.Nearest:
             {
                 Spawn(user, Target);
                 break;

@@ -282,7 +282,7 @@ public class GunnerAnimation : ChampionView
 		}
 	}
 
-	public override void SetFloat(string flag, float value)
+	public void SetFloat(string flag, float value)
 	{
 		if (flag == "XDir")
 		{

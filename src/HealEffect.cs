@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 [CreateAssetMenu(fileName = "Heal", menuName = "Config/HealEffect")]
 public class HealEffect : ActionEffect, IRange, IActionEffectOption, IOnHit

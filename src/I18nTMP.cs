@@ -1,4 +1,3 @@
-using Facepunch.Steamworks;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

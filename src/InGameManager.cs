@@ -59,6 +59,9 @@ public class InGameManager : MonoBehaviour
 
     void Awake()
     {
+        // Continue nulls the store before loading this scene; the most recent save is opened here.
+        if (Store.Global == null)
+            Store.Global = new Store(Config, PlayerPrefs.GetString("RecentPlaying"));
         // Main is pushed in Awake so it is already the top of the focus stack when Start and other
         // components check FocusStack.Top.
         FocusStack.Push(Main, false);

@@ -113,9 +113,9 @@ public class ItemChampionCategoryConfig : ItemOptionConfig
     public int Value;
     public override string EditorName => "챔피언 카테고리 숙련도";
     /// <summary>
-    /// A None category means the bonus applies to all champions and uses its own text.
+    /// A Total category means the bonus applies to all champions and uses its own text.
     /// </summary>
-    public override string GetDesc(I18nTable table) => Category == ChampionCategory.None 
+    public override string GetDesc(I18nTable table) => Category == ChampionCategory.Total 
     ? new I18nString("item.desc.champion_all", table, false).Build(new() { { "value", $"{Value}" } }) 
     : new I18nString("item.desc.champion", table, false).Build(new() { { "category", $"{Category.ToKey()}" }, { "value", $"{Value}" } });
 }

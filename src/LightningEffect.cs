@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Database;
 using UnityEngine;
 
 [CreateAssetMenuAttribute(fileName = "Lightning", menuName = "ProjectileConfig/LightningEffect")]
@@ -17,7 +16,7 @@ public class LightningEffect : ActionEffect, IRange, IActionEffectOption, IOnHit
     {
         switch (RangeType)
         {
-            case ActionRangeType.Target:
+            case ActionRangeType.Nearest:
             {
                 Spawn(user, Target);
                 break;

@@ -1,6 +1,6 @@
-using Dreamteck.Splines;
 using UnityEngine;
 using Syvovan.UI;
+using Ver2.Ingame.Stadium;
 
 /// <summary>
 /// Drives the interlude: an intro routine that any key skips, then the pep-talk selection, then the

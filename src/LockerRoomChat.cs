@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using Syvovan.UI;
+using Ver2.Ingame.Stadium;
 
 public class LockerRoomChat : MonoBehaviour
 {

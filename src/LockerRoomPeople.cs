@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DevionGames.InventorySystem;
 using UnityEngine;
+using Syvovan;
 
 public class LockerRoomPeople : MonoBehaviour
 {

@@ -33,7 +33,7 @@ public class MatchChampion : MonoBehaviour
     public float Width = 29.0f;
     public float CoolWidth = 29.0f;
 
-    private GameView View;
+    protected GameView View;
 
     private int ID;
     private int NowHp;
@@ -48,7 +48,7 @@ public class MatchChampion : MonoBehaviour
     private int HealOnFrame;
     private int DamageOnFrame;
 
-    public void Init(GameView view, int id, ChampionInfo info, string name, bool isMine)
+    public virtual void Init(GameView view, int id, ChampionInfo info, string name, bool isMine)
     {
         Data.SetActive(true);
 
@@ -177,7 +177,7 @@ public class MatchChampion : MonoBehaviour
         }
     }
 
-    private void OnAction(ActionEvent context)
+    protected virtual void OnAction(ActionEvent context)
     {
         if (context.Name == "Skill")
         {
@@ -199,7 +199,7 @@ public class MatchChampion : MonoBehaviour
         }
     }
 
-    private void SetUltOff()
+    protected void SetUltOff()
     {
         UltBG.sprite = UltOff;
         UltIcon.GetComponent<UIEffect>().effectMode = EffectMode.Grayscale;

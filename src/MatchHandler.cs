@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Syvovan.UI;
+using Ver2.Ingame.Stadium;
 
 /// <summary>
 /// Drives one series of sets on the match screen: line-up select, ban/pick against the AI, role
@@ -559,7 +560,7 @@ public class MatchHandler : MonoBehaviour
         var athlete = team == TeamType.Blue ? BlueAthletes[idx] : RedAthletes[idx];
         var value = Game.AddChampion(name, team, athlete.GetInfo(), IsLastSet, IsChange(athlete.GetInfo()));
         Banpick.Pick(Config.Game.GetEntity<ChampionInfo>(name), team, athlete.GetInfo());
-        athlete.InitInfo(View, value, name);
+        athlete.InitInfo(View, value, name, true);
     }
 
     public void InitMatch()

@@ -15,9 +15,9 @@ public class MatchKillLog : MonoBehaviour
 
     public void Init(TeamType killerTeam, string killerChamp, string killedChamp)
     {
-        if(killerTeam == TeamType.Player)
+        if(killerTeam == TeamType.Blue)
         {
-            // The player's kills use the blue background and every other team's use the red one.
+            // Blue-side kills use the blue background and red-side kills the red one.
             GetComponent<Image>().sprite = BlueBG;
         }
         else

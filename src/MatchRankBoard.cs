@@ -22,7 +22,7 @@ public class MatchRankBoard : MonoBehaviour
 
     public void Init()
     {
-        this.Input.BindButton(ButtonType.A, DeviceIndex.Unity, this.Next);
+        this.Input.BindButton(ButtonType.A, 0, this.Next);
         this.gameObject.SetActive(true);
         // A non-league competition is treated as worlds; a league with recorded playoff ranks
         // shows the playoff view instead of the league table.

@@ -11,12 +11,13 @@ public class MoveState : State
     private int Speed;
     private MoveType Type;
     private bool IsBlockAct = false;
+    private bool CancelFromHit;
 
     public override bool IsEnd => Game.Frame >= StartFrame + Duration;
-    public override bool IsCancelFromHit => true;
+    public override bool IsCancelFromHit => CancelFromHit;
     public override bool BlockAct => IsBlockAct;
 
-    public MoveState(Game game, Vector2Int end, int duration, int speed, MoveType type, bool isBlockAct = false)
+    public MoveState(Game game, Vector2Int end, int duration, int speed, MoveType type, bool isBlockAct = false, bool cancelFromHit = true)
     {
         Game = game;
         StartFrame = Game.Frame;
@@ -25,6 +26,7 @@ public class MoveState : State
         Speed = speed;
         Type = type;
         IsBlockAct = isBlockAct;
+        CancelFromHit = cancelFromHit;
     }
 
     /// <summary>
@@ -84,7 +86,7 @@ public class MoveState : State
         c.Position.y = Mathf.Clamp(c.Position.y, radius, height - radius);
 
 
-        if (Type == MoveType.Normal || Type == MoveType.Dir || Type == MoveType.ReverseDir || Type == MoveType.MoveToPos)
+        if (Type == MoveType.Move || Type == MoveType.Dir || Type == MoveType.ReverseDir || Type == MoveType.MoveToPos)
         {
             Game.AddEvent(new MoveEvent(c.Name, Game.Frame, c.Position, false));
             return;

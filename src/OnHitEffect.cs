@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 [CreateAssetMenu(fileName = "OnHit", menuName = "AddStatConfig/OnHitEffect")]
 public class OnHitEffect : ActionEffect

@@ -18,13 +18,13 @@ public class PatchOrderData : Savable
     /// <summary>
     /// Only appends entries for champions past PatchNumber.Count, apart from RandomEvenly, which
     /// also refills entries still at 0. This lets a save grow when the config adds champions. A
-    /// null plus behaves as AllPatched.
+    /// null plus behaves as Classic.
     /// </summary>
     public void InitPatchOrder(TodayData data, GamePlusData plus, GameConfig config)
     {
-        switch (plus?.Champion ?? ChampionPatchType.AllPatched)
+        switch (plus?.Champion ?? ChampionPatchType.Classic)
         {
-            case ChampionPatchType.AllPatched:
+            case ChampionPatchType.Classic:
                 {
                     // The floor is patch 4, so late-added champions never land at or before patch
                     // 4.

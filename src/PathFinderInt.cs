@@ -95,7 +95,7 @@ public class PathFinderInt
 
   private List<Vector2Int> FindTargetPos(Vector2Int start, Goal goal)
   {
-    if (strategy != StrategyAllyDistance.Middle)
+    if (strategy != StrategyAllyDistance.None)
     {
       // Shifts start halfway away from mid for Far, or halfway toward it for Near; for example
       // start (40,0) and mid (20,0) give (50,0) or (30,0).

@@ -13,8 +13,8 @@ public class PauseHandler : MonoBehaviour
 
     private void Start()
     {
-        this.Input.BindButton(ButtonType.Menu, DeviceIndex.Unity, this.TogglePause);
-        this.Input.BindButton(ButtonType.ESC, DeviceIndex.Unity, this.TogglePause);
+        this.Input.BindButton(ButtonType.Menu, 0, this.TogglePause);
+        this.Input.BindButton(ButtonType.ESC, 0, this.TogglePause);
     }
 
     public void TogglePause()

@@ -24,6 +24,6 @@ public class PerfCheck : IDisposable
     public void Dispose()
     {
         Watch.Stop();
-        Debug.Log($"{Key} time: {Watch.Elapsed.TotalMilliseconds} ms");
+        UnityEngine.Debug.Log($"{Key} time: {Watch.Elapsed.TotalMilliseconds} ms");
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using Database;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "ProjectileGuard", menuName = "EffectConfig/ProjectileGuardEffect")]

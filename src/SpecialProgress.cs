@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Innovation;
 using Syvovan.UI;
 
 /// <summary>
@@ -226,7 +225,7 @@ public class SpecialProgress : Ver2.PopupWindow
         var list = Config.Game.GetChampionsByPatch(patch).Where(c => c.Name != PreStat).Where(c => Info.GetRawExps().All(has => c.Name == AfterStat || has.Name != c.Name)).ToList();
         if (sub != 0)
         {
-            list = list.Where(c => c.Category == (Category)sub).ToList();
+            list = list.Where(c => c.Category == (ChampionCategory)sub).ToList();
         }
 
         // Depends on RandomSelect when no champion is left after filtering.

@@ -1,5 +1,4 @@
 using System.Numerics;
-using Database;
 using UnityEngine;
 using Vector2 = UnityEngine.Vector2;
 using Vector2Int = UnityEngine.Vector2Int;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Ver2.Ingame.Stadium;
 
 /// <summary>
 /// Plays the pre-match intro (fade-in and fan chat), hands off to the select step, then walks both

@@ -16,6 +16,7 @@ public class StatBuff
     public int Vamp;
     public int HealMult;
     public int HealedMult;
+    public int TankMult;
     public bool SuperArmor;
     public bool NoTarget;
     public bool NoAllyTarget;
@@ -36,6 +37,7 @@ public class StatBuff
         Vamp += s.Vamp;
         HealMult += s.HealMult;
         HealedMult += s.HealedMult;
+        TankMult += s.TankMult;
         DefenceIgnore += s.DefenceIgnore;
         SuperArmor |= s.SuperArmor;
         NoTarget |= s.NoTarget;

@@ -33,4 +33,22 @@ public class State
     public virtual void OnKillInteract(Targetable c)
     {
     }
+
+    /// <summary>
+    /// Called on the hit unit's states after each damage it takes.
+    /// </summary>
+    public virtual void OnAttacked(Targetable attacker, Targetable attacked)
+    {
+    }
+
+    public virtual void OnRespawn(Targetable c)
+    {
+    }
+
+    /// <summary>
+    /// Called on a dying champion's states before the non-permanent ones are dropped.
+    /// </summary>
+    public virtual void OnDeath(Actionable killer, Targetable c)
+    {
+    }
 }

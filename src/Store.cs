@@ -10,7 +10,7 @@ public class Store
 {
     private readonly string path;
     private StoreData Data;
-    private Banpick.MultiNetwork Network;
+    private Banpick.INewNetwork Network;
 
     public const string Ext = "tfm";
     public static Store Global { get; set; }
@@ -118,7 +118,7 @@ public class Store
         Config.Game.BuildChampions();
         if (Count<AIGrowthData>() == 0)
             Add(new AIGrowthData());
-        Get<PatchOrderData>(0).InitPatchOrder(Get<TodayData>(0), Get<GamePlusData>(0), Config.Game);
+        Get<PatchOrderData>(0)?.InitPatchOrder(Get<TodayData>(0), Get<GamePlusData>(0), Config.Game);
         foreach (var pair in Data.Data)
         {
             foreach (var item in pair.Value)
@@ -191,6 +191,18 @@ public class Store
         fileStream.Close();
         File.Copy(path, Path.Combine(Application.persistentDataPath, name), true);
         SteamworksHandler.WriteFile(name, File.ReadAllBytes(path));
+    }
+
+    public string AppVersion => Data.AppVersion;
+
+    public void SetNetwork(Banpick.INewNetwork network)
+    {
+        Network = network;
+    }
+
+    public T Get<T>() where T : Savable
+    {
+        return Get<T>(0);
     }
 
     public T Get<T>(int ID) where T : Savable
@@ -332,7 +344,7 @@ public class Store
 
     public Banpick.MultiNetwork GetNetwork(int idx)
     {
-        return Network;
+        return Network as Banpick.MultiNetwork;
     }
 
     private List<Banpick.PickInfo> GetPick(Game game, TeamType team)
@@ -347,6 +359,6 @@ public class Store
     {
         var bluePicks = GetPick(game, TeamType.Blue);
         var redPicks = GetPick(game, TeamType.Red);
-        Network.Fit(bluePicks, redPicks, game.BlueScore, game.RedScore, game.BlueStrategy, game.RedStrategy);
+        ((Banpick.IModel)Network).Fit(bluePicks, redPicks, game.BlueScore, game.RedScore, game.BlueStrategy, game.RedStrategy);
     }
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Numerics;
-using Database;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "SwapPositionEffect", menuName = "MoveConfig/SwapPositionEffect")]

@@ -131,6 +131,7 @@ public abstract class Targetable : Entity
     public virtual int Vamp { get; set; }
     public virtual int HealMult { get; set; }
     public virtual int HealedMult { get; set; }
+    public virtual int TankMult { get; set; }
     public virtual int DefenceIgnore { get; set; }
     public virtual bool SuperArmor { get; set; }
     public int AttackRank => Dealing;
@@ -258,6 +259,8 @@ public abstract class Targetable : Entity
 
         return null;
     }
+
+    public bool HasState<T>(StateFilter<T> filter = null) where T : State => FindState<T>(filter) != null;
 
     /// <summary>
     /// A new state starts and then runs once in the same frame.
@@ -399,7 +402,7 @@ public abstract class Targetable : Entity
     public virtual int ApplyDamage(Actionable user, int value)
     {
         if (IsDead) return 0;
-        var actValue = value;
+        var actValue = value * (100 + TankMult) / 100;
         // Defence is lowered by the attacker's defence ignore; a null user ignores nothing.
         var origin = Formula.Damage(actValue, Defence - (user?.DefenceIgnore ?? 0));
         var shields = FindAllState<ShieldState>();
@@ -431,6 +434,7 @@ public abstract class Targetable : Entity
             shield.Shield -= used;
             beenUsed -= used;
         }
+        foreach (var state in new List<State>(States)) state.OnAttacked(user, this);
 
         if (Hp <= 0)
         {

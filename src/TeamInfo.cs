@@ -1,4 +1,3 @@
-using Steamworks.Data;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
@@ -139,7 +138,7 @@ public class TeamInfo : Savable
         // Level starts from league rank minus one (Pro when not participating). Hard difficulty
         // adds 1 and Unfair adds 3. Each level above 0, 1 and 2 unlocks timing, combo and distance
         // in that order.
-        var level = (int)(Participating?.Info.Level ?? LeagueLevel.Pro) - 1;
+        var level = (int)(Participating?.Info.Level ?? (int)LeagueLevel.Pro) - 1;
         var plus = Store.Global.Get<GamePlusData>();
         if (plus != null)
         {

@@ -45,7 +45,7 @@ public class TestMatchHandler : MatchHandler
             // BlueChamp and BlueAthletes need at least BluePlayer.Count entries, or indexing
             // throws.
             var championId = Game.AddChampion(this.BlueChamp[i], TeamType.Blue, athlete);
-            athleteSlot.InitInfo(this.View, championId, this.BlueChamp[i], active: false);
+            athleteSlot.InitInfo(this.View, championId, this.BlueChamp[i], anim: false);
         }
         for (int i = 0; i < RedPlayer.Count; i++)
         {
@@ -58,7 +58,7 @@ public class TestMatchHandler : MatchHandler
             athleteSlot.Init(athlete);
 
             var championId = Game.AddChampion(this.RedChamp[i], TeamType.Red, athlete);
-            athleteSlot.InitInfo(this.View, championId, this.RedChamp[i], active: false);
+            athleteSlot.InitInfo(this.View, championId, this.RedChamp[i], anim: false);
         }
 
         // Both sides loop over BluePlayer.Count, so RedAthletes needs at least that many slots,

@@ -4,7 +4,6 @@ using System.Linq;
 
 using ZeroFormatter;
 using UnityEngine;
-using UnityEngine.Playables;
 
 [Serializable]
 [Savable(1)]
@@ -129,7 +128,7 @@ public class TodayData : Savable
     if (Items[type].Contains(id)) return;
 
     string name = Config.Items[type][id].Key;
-    AddNews(new(Time, "news.equip.title", new Dictionary<string, string>()
+    AddNews(new News(Time, "news.equip.title", new Dictionary<string, string>()
     {
       { "name", name }
     }, "news.equip.contents", new Dictionary<string, string>()
@@ -200,6 +199,14 @@ public class TodayData : Savable
     // backtick. A string in any other form makes int.Parse throw.
     var index = int.Parse(s.Substring(1));
     RemainNames.Insert(0, index);
+  }
+
+  /// <summary>
+  /// True for a "`N" name that is back in the pool, i.e. no athlete holds it now.
+  /// </summary>
+  public bool IsUnpublishedName(string name)
+  {
+    return name.StartsWith("`") && RemainNames.Contains(int.Parse(name.Substring(1)));
   }
 
   public void StartGame()
@@ -288,7 +295,7 @@ public class TodayData : Savable
     Days[leagueStart - 1] |= 1 << 6; // 리그 개막 2일 전 로스터 나옴
     Days[leagueStart] |= 1 << 4; // 리그 시작
     Days[leagueEnd + 1] |= 1 << 5; // 로스터 공개
-    if (term != PatchTerm.None) Days[leagueEnd + 1] |= 1 << 3; // 로스터 전에 첫 패치
+    if (term != PatchTerm.Rarely) Days[leagueEnd + 1] |= 1 << 3; // 로스터 전에 첫 패치
     Days[leagueStartTime - 1] |= 1 << 6; // 시작 전 로스터
     for (int i = leagueEnd + 1; i <= leagueStartTime - 1; i++) Days[i] |= 1 << 8; // 훈련 끝
     Days[leagueStartTime] |= 1 << 4; // 팀 미팅
@@ -423,7 +430,7 @@ public class TodayData : Savable
         if (s.Condition.State == TFM.SponserState.Failed)
         {
           s.State = TFM.SponserState.Failed;
-          AddNews(new(Time, "news.sponser_failed.title", new()
+          AddNews(new News(Time, "news.sponser_failed.title", new()
           {
             { "sponser", s.Name }
           }, "news.sponser_failed.contents", new()
@@ -439,7 +446,7 @@ public class TodayData : Savable
             Materials[i] += s.Materials[i];
           if (s.Item != null)
             AddItem(s.Item.Type, s.Item.ID);
-          AddNews(new(Time, "news.sponser_succeed.title", new()
+          AddNews(new News(Time, "news.sponser_succeed.title", new()
             {
               { "sponser", s.Name }
             }, "news.sponser_succeed.contents", new()
@@ -510,7 +517,7 @@ public class TodayData : Savable
     {
       Gold += result.WinnerGold;
       AddItem(result.WinnerItemType, result.WinnerItemID);
-      AddNews(new(Time, "news.win_prize.title", new()
+      AddNews(new News(Time, "news.win_prize.title", new()
         {
           { "competition", result.Competition.Info.Name }
         }, "news.win_prize.contents", new()
@@ -523,7 +530,7 @@ public class TodayData : Savable
     {
       Gold += result.SecondGold;
       AddItem(result.SecondItemType, result.SecondItemID);
-      AddNews(new(Time, "news.second_prize.title", new()
+      AddNews(new News(Time, "news.second_prize.title", new()
         {
           { "competition", result.Competition.Info.Name }
         }, "news.second_prize.contents", new()
@@ -535,7 +542,7 @@ public class TodayData : Savable
     if (result.MostKill.Team.ID == 0)
     {
       Gold += result.KillGold;
-      AddNews(new(Time, "news.kill_prize.title", new()
+      AddNews(new News(Time, "news.kill_prize.title", new()
         {
           { "competition", result.Competition.Info.Name }
         }, "news.kill_prize.contents", new()
@@ -548,7 +555,7 @@ public class TodayData : Savable
     if (result.MostAssist.Team.ID == 0)
     {
       Gold += result.AssistGold;
-      AddNews(new(Time, "news.assist_prize.title", new()
+      AddNews(new News(Time, "news.assist_prize.title", new()
         {
           { "competition", result.Competition.Info.Name }
         }, "news.assist_prize.contents", new()

@@ -11,7 +11,7 @@ public class TriggerEffect : ActionEffect
         var game = user.Target.Game;
         
         // With Self targeting, the trigger plays on the caster and the target argument is ignored.
-        if (TargetType == TargetType.Self)
+        if (TargetType == ActionTargetType.Self)
         {
             game.AddEvent(new TriggerEvent(user.Target.Name, game.Frame, Name, Audio));
         }

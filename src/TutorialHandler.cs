@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Playables;
 
 /// <summary>
 /// Shows one overlay per game stage. Pressing A hides it and then runs that stage's callback.

@@ -9,4 +9,11 @@ public class UseCondition : ScriptableObject
     {
         return true;
     }
+
+    /// <summary>
+    /// Runs when an action with this condition is used.
+    /// </summary>
+    public virtual void Apply(Targetable user, ActionTarget target)
+    {
+    }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using GalaxyCSharp;
 namespace GogHelpers
 {
   public static class Listener

@@ -46,7 +46,7 @@ namespace Ver2 {
                 LockState.SetActive(false);
                 NormalState.SetActive(true);
 
-                if (model.State == MakingState.Ready) {
+                if (model.State == MakingState.Wait) {
                     // A ready slot has no materials committed, so icons and counts are hidden and
                     // only the try button shows.
                     for (int i = 0; i < 4; ++i) {
@@ -81,9 +81,9 @@ namespace Ver2 {
 
         public void Click() {
             var model = Store.Global.Get<TodayData>().Makings[Idx];
-            // Only Ready opens crafting and only Done opens the reveal; other states ignore the
+            // Only Wait opens crafting and only Done opens the reveal; other states ignore the
             // click.
-            if(model.State == MakingState.Ready) {
+            if(model.State == MakingState.Wait) {
                 Making.Open(Idx);
             } else if (model.State == MakingState.Done){
                 Result.Open(Idx);

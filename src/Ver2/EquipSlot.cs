@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Syvovan.UI;
-using Galaxy.Api;
 using UnityEngine.SceneManagement;
 using ZeroFormatter;
 

@@ -193,7 +193,7 @@ namespace Ver2 {
         void Render() {
             View.Clear();
             View.AddDown(CategorySlotPrefab, (GameObject obj, int data) => {
-            });
+            }, 0);
 
             // Sorted by name and then reversed, so the list is in descending name order.
             var savePathList = Directory.GetFiles(Application.persistentDataPath, "*.tfm").Select(p => Path.GetFileName(p)).Where(p => p.EndsWith(".tfm")).ToList();

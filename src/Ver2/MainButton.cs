@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Syvovan.UI;
 using Syvovan;
-using Syvovan.Input;
 
 namespace Ver2 {
     /// <summary>

@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Ver2;
-using GameCore;
-using GameCore.View;
-using GameCore.Analyze;
 
 using UnityEngine;
 using UnityEngine.UI;
@@ -169,6 +166,7 @@ namespace Ver2
     public UIList View;
     public GameObject Scroll;
     public GameObject ScrollText;
+    public enum SortCategory { Name, WinRate, Pick, Win, Lose, Rate }
     
     /// <summary>
     /// The list is built only on first open; later opens keep the existing rows.

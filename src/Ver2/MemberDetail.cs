@@ -203,7 +203,7 @@ namespace Ver2
             var athlete = Store.Global.Get<Athlete>(ID);
             // Outside fire-free days, releasing is refused if it would leave fewer than
             // PlayerCount athletes in total or in the first team.
-            if (!today.TodayType.HasFlag(DayType.FireFree))
+            if (!((DayType)today.TodayType).HasFlag(DayType.Recruit))
             {
                 if (count == playerCount || (firstCount == playerCount && athlete.Belong == AthleteBelong.FirstTeam))
                 {
@@ -224,7 +224,7 @@ namespace Ver2
                 }
                 , "modal.member.fire", new Dictionary<string, string>() { { "name", athlete.Name } }
                 , "common.yes"
-                , "common.cancel");
+                , noKey: "common.cancel");
         }
     }
 }

@@ -11,7 +11,7 @@ public class NewsContents : MonoBehaviour {
         // The Menu button confirms whatever news body is active.
         GameObject.FindGameObjectWithTag("InputHandler").GetComponent<InputHandler>().BindButton(ButtonType.Menu, 0, ConfirmNews);
     }
-    public void Init(News news, bool inDetail) {
+    public void Init(News news, bool inDetail = false) {
         // Stored before InitInternal so subclasses know whether to pop the detail focus on
         // confirm.
         this.InDetail = inDetail;

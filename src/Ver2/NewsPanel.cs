@@ -21,7 +21,7 @@ namespace Ver2
         public GameObject Scroll;
         public GameObject ScrollText;
         float LoadTime;
-        public void Open(News news, bool fromMail)
+        public void Open(News news, bool fromMail = false)
         {
             // Restarts the guard that keeps a click on the dimmed backdrop from closing the popup
             // right away.

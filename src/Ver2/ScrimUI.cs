@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using Galaxy;
 using Newtonsoft.Json;
 using Syvovan.UI;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using ZeroFormatter;

@@ -1,19 +1,16 @@
 using System.Collections.Generic;
-using Galaxy;
 using ZeroFormatter;
 using Newtonsoft.Json;
 using Syvovan.UI;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Ver2 
 {
 	using Sponser = TFM.Sponser;
-	using Cond = TFM.Cond;
-	using TurningPoint = TFM.TurningPoint;
+	using TFM;
 
 	public class SponserList : PopupWindow
 	{

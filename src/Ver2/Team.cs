@@ -6,10 +6,8 @@ using Newtonsoft.Json;
 using Syvovan.UI;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using ZeroFormatter;
-using Galaxy;
 
 namespace Ver2 
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Syvovan.UI;
-using GameCore.View;
-using Ver2.UI;
 
 namespace Ver2
 {

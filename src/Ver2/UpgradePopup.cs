@@ -54,8 +54,8 @@ namespace Ver2
 
         private void Start()
         {
-            Input.BindButton(ButtonType.LB, GameLevel.System, new InputHandler.HandleButton(OnLB));
-            Input.BindButton(ButtonType.RB, GameLevel.System, new InputHandler.HandleButton(OnRB));
+            Input.BindButton(ButtonType.LB, 0, new InputHandler.HandleButton(OnLB));
+            Input.BindButton(ButtonType.RB, 0, new InputHandler.HandleButton(OnRB));
         }
 
         /// <summary>

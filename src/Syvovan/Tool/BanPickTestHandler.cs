@@ -331,7 +331,7 @@ namespace Syvovan.Tool
             for (int i = 0; i < PatchRound; i++)
             {
                 yield return PlayMultiMatch(100);
-                Store.Global.Get<TodayData>().PatchGame();
+                Store.Global.Get<TodayData>().PatchGame(true);
                 // PatchGame may change Patch, so it is set back to force every round to draft from
                 // the same champion set.
                 Store.Global.Get<TodayData>().Patch = Patch;
@@ -596,7 +596,7 @@ namespace Syvovan.Tool
             yield return task;
 
             Data.Add(new GameResultData(game));
-            Store.Global.Get<ChampionPatch>().ApplyMatchResult(game);
+            Store.Global.Get<ChampionPatch>().ApplyMatchResult(game, true);
             Panel.Result(game);
             View.ApplyMatch(blueBest, redBest, game.BlueScore, game.RedScore);
             // Red adjusts from the finished game, while blue fits on the picks and scores.

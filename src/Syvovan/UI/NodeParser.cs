@@ -1,4 +1,3 @@
-using GameCore;
 
 namespace Syvovan.UI
 {

@@ -1,10 +1,8 @@
-using GameCore;
 
 using Ver2;
 
 using ZeroFormatter;
 using Newtonsoft.Json.Linq;
-using static Ver2.Json;
 using UnityEngine.UI.Extensions;
 
 using UnityEngine.UI;

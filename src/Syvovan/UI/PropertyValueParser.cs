@@ -1,7 +1,6 @@
 using System;
 
 using Ver2;
-using Ver2.GameLogic;
 using UnityEngine;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace UnityEngine.UI.Extensions
 {

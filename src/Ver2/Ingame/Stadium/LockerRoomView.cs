@@ -4,9 +4,7 @@ namespace Ver2.Ingame.Stadium {
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
-    using UI;
     using UnityEngine;
-    using static UI.UIAnimations;
 
     /// <summary>
     /// Builds the team-coloured locker room, walks the coach, players and substitutes to their

@@ -1,6 +1,5 @@
 namespace Ver2.Ingame.Stadium {
     using System.Collections;
-    using UI;
     using UnityEngine;
     using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ namespace Ver2.Ingame.Stadium {
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
-    using UI;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// A job for GameRunner's worker queues.
+/// </summary>
+public interface IRunJob
+{
+}

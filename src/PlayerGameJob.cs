@@ -1,0 +1,48 @@
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+
+/// <summary>
+/// Plays one game to its end on a worker thread.
+/// </summary>
+public class PlayerGameJob : IRunJob
+{
+    public ConcurrentQueue<GameFrameData> Frames;
+    public Game Game;
+    public bool PutFrame;
+    public Task<Game> EndTask;
+    public Banpick.MultiNetwork Network;
+    public int Seed;
+    public List<Athlete> Blues;
+    public List<Athlete> Reds;
+    public int PlayerCount;
+
+    /// <summary>
+    /// Frames go to Frames only when PutFrame is set; EndTask, if any, gets the finished game.
+    /// </summary>
+    public void Run()
+    {
+        GameFrameData frame;
+        do
+        {
+            frame = Game.RunFrame();
+            if (PutFrame)
+                Frames.Enqueue(frame);
+        } while (!frame.IsLast);
+
+        EndTask?.Resolve(Game);
+    }
+
+    /// <summary>
+    /// Both sides ban and pick (with one advisor, or one per side), each athlete of Blues/Reds
+    /// takes the champion the advisor rates best for them, then the game is played.
+    /// </summary>
+    public void RunWithBanpick(Banpick.IBanPick banpick, Banpick.IBanPick redBanpick = null)
+    {
+        var (bluePicks, redPicks) = Banpick.BanpickUtil.RunBanpick(banpick, redBanpick ?? banpick, Game, PlayerCount);
+        foreach (var pick in bluePicks)
+            Game.AddChampion(pick.Champ.Name, TeamType.Blue, Blues.Find(a => a.ID == pick.Cache.ID));
+        foreach (var pick in redPicks)
+            Game.AddChampion(pick.Champ.Name, TeamType.Red, Reds.Find(a => a.ID == pick.Cache.ID));
+        Run();
+    }
+}

@@ -1,0 +1,4 @@
+public enum TeamID
+{
+    User = 0,
+}

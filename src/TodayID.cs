@@ -1,0 +1,4 @@
+public enum TodayID
+{
+    Today = 0,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A Worlds win; subscribed by AchievementChecker.
+/// </summary>
+public struct WorldsWinEvent
+{
+}

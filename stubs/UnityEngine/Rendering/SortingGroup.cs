@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.Rendering's SortingGroup (Unity engine, not rebuilt).
+namespace UnityEngine.Rendering
+{
+    public sealed class SortingGroup : Behaviour
+    {
+        public int sortingOrder { get; set; }
+    }
+}
