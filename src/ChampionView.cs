@@ -43,6 +43,10 @@ public class ChampionView : EntityView
     float AirborneSpeed = -300;
     float AirborneY;
     int LastActionLength;
+    /// <summary>
+    /// 1 when the last action's target is to the right, -1 when it is to the left.
+    /// </summary>
+    protected float TargetDir;
 
     /// <summary>
     /// Effects attached to this fighter; OnDisable destroys them and HandleEffectEnd ends them by
@@ -503,6 +507,7 @@ public class ChampionView : EntityView
         }
 
         LastActionLength = e.Length;
+        TargetDir = e.Target.x > GamePosition.x ? 1f : -1f;
         if (e.Name == "BaseAttack")
         {
             // Alternates 0, 1, 0, 1 so consecutive base attacks swap between two animations.

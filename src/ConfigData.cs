@@ -49,6 +49,7 @@ public class EntityViewInfo
     public Sprite Face;
     public List<Sprite> BaseAttack;
     public List<Sprite> Idle;
+    public Sprite Hit;
 }
 
 [Serializable]

@@ -4,6 +4,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
+[Collection("Store.Global")]
 public class GameTests
 {
     static T Make<T>(System.Action<T> set) where T : ScriptableObject

@@ -30,7 +30,7 @@ public class StoreTests
 
     static Athlete NewAthlete(TeamInfo team)
     {
-        var athlete = new Athlete(false, new AthleteStat { Attack = ExpValue.ByStatValue(1), Defence = ExpValue.ByStatValue(1), Exp = new List<ChampionExp>() });
+        var athlete = new Athlete(false, new AthleteStat { Exp = new List<ChampionExp>() });
         team.AddAthlete(athlete);
         Store.Global.Add(athlete);
         return athlete;

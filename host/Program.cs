@@ -1,0 +1,130 @@
+// The start: loads Assets/, registers the scene builders, loads TitleScene and plays the player's actions from stdin.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+static class Program
+{
+    static int Main()
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        HostAssets.Load();
+        Scenes.Register();
+        SceneManager.LoadScene(Scenes.Title);
+        Engine.Frame();
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            try { Act(line); }
+            catch (Exception e) { Console.WriteLine("  ! " + (e is TargetInvocationException t ? t.InnerException : e).Message); Debug.LogException(e); }
+            if (!Engine.QuitRequested) Engine.Frame();
+        }
+        Application.Quit();
+        Engine.Frame();
+        Console.Out.Flush();
+        // GameRunner's worker threads are foreground threads that never end; the process ends here, as the player does.
+        Environment.Exit(0);
+        return 0;
+    }
+
+    static void Act(string line)
+    {
+        var parts = line.Split(' ', 2);
+        var rest = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (parts[0])
+        {
+            case "click": Click(rest); break;
+            case "type": Type(rest); break;
+            case "wait": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+            case "screen": Screen(); break;
+            case "quit": Application.Quit(); break;
+            default: throw new ArgumentException("unknown action: " + parts[0]);
+        }
+    }
+
+    // click Type.Method [args]: as a button's onClick calls that method.
+    static void Click(string rest)
+    {
+        var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var (comp, member) = Target(words[0]);
+        var args = words.Skip(1).ToArray();
+        var method = comp.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+            .FirstOrDefault(m => m.Name == member && m.GetParameters().Length == args.Length)
+            ?? throw new MissingMethodException(comp.GetType().Name, member);
+        var ps = method.GetParameters();
+        var values = new object[args.Length];
+        for (int i = 0; i < args.Length; i++)
+        {
+            var t = ps[i].ParameterType;
+            values[i] = t.IsEnum ? Enum.Parse(t, args[i], true) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
+        }
+        method.Invoke(comp, BindingFlags.DoNotWrapExceptions, null, values, null);
+    }
+
+    // type Type.Field text: as typing into that field does.
+    static void Type(string rest)
+    {
+        var parts = rest.Split(' ', 2);
+        var (comp, member) = Target(parts[0]);
+        var text = parts.Length > 1 ? parts[1] : "";
+        var field = comp.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            ?? throw new MissingFieldException(comp.GetType().Name, member);
+        switch (field.GetValue(comp))
+        {
+            case InputField input: input.text = text; break;
+            case Text label: label.text = text; break;
+            case TMPro.TMP_Text tmp: tmp.text = text; break;
+            default: throw new ArgumentException(parts[0] + " is not a text field");
+        }
+    }
+
+    // The active scene's component of that type: the first active one in tree order, else the first one.
+    static (Component, string) Target(string spec)
+    {
+        int dot = spec.LastIndexOf('.');
+        var typeName = spec.Substring(0, dot);
+        var type = typeof(InGameManager).Assembly.GetTypes().Concat(typeof(MonoBehaviour).Assembly.GetTypes())
+            .FirstOrDefault(t => t.FullName == typeName || t.Name == typeName)
+            ?? throw new TypeLoadException("no type " + typeName);
+        var all = SceneObjects().SelectMany(g => g.GetComponents<Component>()).Where(type.IsInstanceOfType).ToList();
+        var comp = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault()
+            ?? throw new ArgumentException("no " + typeName + " in " + SceneManager.GetActiveScene().name);
+        return (comp, spec.Substring(dot + 1));
+    }
+
+    // The active scene's objects in tree order (depth first).
+    static IEnumerable<GameObject> SceneObjects()
+    {
+        var roots = new List<GameObject>();
+        SceneManager.GetActiveScene().GetRootGameObjects(roots);
+        return roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject);
+    }
+
+    static readonly FieldInfo TextRaw = typeof(Text).GetField("m_Text", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    // What the screen shows: every active text that holds something, in tree order.
+    static void Screen()
+    {
+        Console.WriteLine($"  [{SceneManager.GetActiveScene().name}]");
+        foreach (var g in SceneObjects())
+        {
+            if (!g.activeInHierarchy) continue;
+            foreach (var c in g.GetComponents<Component>())
+            {
+                string text = c is Text t && ((string)TextRaw.GetValue(t)).Length > 0 ? t.text
+                    : c is TMPro.TMP_Text m ? m.text : null;
+                if (!string.IsNullOrWhiteSpace(text))
+                    Console.WriteLine($"  {g.name}: {text.Replace("\r", "").Replace("\n", " / ")}");
+            }
+        }
+    }
+}
