@@ -45,18 +45,24 @@ static class Program
             case "click": Click(rest); break;
             case "type": Type(rest); break;
             case "wait": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+            case "press": Input.anyKey = true; Engine.Frame(); Input.anyKey = false; break;
             case "screen": Screen(); break;
             case "quit": Application.Quit(); break;
             default: throw new ArgumentException("unknown action: " + parts[0]);
         }
     }
 
-    // click Type.Method [args]: as a button's onClick calls that method.
+    // click Type.Method [args]: as a button's onClick calls that method; click Type.Field: presses that Button.
     static void Click(string rest)
     {
         var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var (comp, member) = Target(words[0]);
         var args = words.Skip(1).ToArray();
+        if (comp.GetType().GetField(member)?.GetValue(comp) is Button button)
+        {
+            button.onClick.Invoke();
+            return;
+        }
         var method = comp.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .FirstOrDefault(m => m.Name == member && m.GetParameters().Length == args.Length)
             ?? throw new MissingMethodException(comp.GetType().Name, member);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -14,24 +15,37 @@ static class Wiring
     public static readonly Dictionary<string, int> Counts = new Dictionary<string, int>();
     // The component that the code takes from a GameObject field, prefab or not ("Type.Field" -> type).
     public static readonly Dictionary<string, Type> Carries = new Dictionary<string, Type>();
-    // Fields left empty in the editor ("Type.Field").
+    // Components that sit beside a component on its object, because its code takes them with GetComponent (by class, base classes too).
+    public static readonly Dictionary<Type, Type[]> Kit = new Dictionary<Type, Type[]>();
+    // Fields left empty in the editor ("Type.Field"), per scene.
     public static readonly HashSet<string> Leave = new HashSet<string>();
     // The scene's roots (and their ancestors' components) that fields of their type point at.
     static readonly List<Component> s_Roots = new List<Component>();
     static readonly Dictionary<Type, Object> s_Blanks = new Dictionary<Type, Object>();
     static readonly Assembly s_Engine = typeof(Object).Assembly;
 
-    public static void Begin() => s_Roots.Clear();
+    public static void Begin() { s_Roots.Clear(); Leave.Clear(); }
 
     public static T Root<T>(string name, string tag = null) where T : Component
     {
         var go = new GameObject(name);
         go.AddComponent<RectTransform>();
         if (tag != null) go.tag = tag;
-        var c = go.AddComponent<T>();
+        var c = (T)AddKit(go, typeof(T));
         s_Roots.Add(c);
         return c;
     }
+
+    static Component AddKit(GameObject go, Type type)
+    {
+        var c = go.AddComponent(type);
+        for (var t = type; t != null; t = t.BaseType)
+            if (Kit.TryGetValue(t, out var kit))
+                foreach (var k in kit) if (!HasComponent(go, k)) go.AddComponent(k);
+        return c;
+    }
+
+    static bool HasComponent(GameObject go, Type type) => Array.Exists(go.GetComponents<Component>(), type.IsInstanceOfType);
 
     public static T Add<T>(Component to) where T : Component
     {
@@ -43,7 +57,12 @@ static class Wiring
     // Wires every root made since Begin (after their explicit values are set).
     public static void WireRoots()
     {
-        foreach (var c in s_Roots.ToArray()) Wire(c, 0);
+        foreach (var go in s_Roots.ConvertAll(r => r.gameObject).Distinct()) WireAll(go, 0);
+    }
+
+    static void WireAll(GameObject go, int depth)
+    {
+        foreach (var c in go.GetComponents<Component>()) if (c.GetType().Assembly != s_Engine) Wire(c, depth);
     }
 
     public static void Wire(object owner, int depth, GameObject go = null)
@@ -148,8 +167,8 @@ static class Wiring
 
     static Component Blank(GameObject child, Type type, int depth)
     {
-        var c = child.AddComponent(type);
-        Wire(c, depth + 1);
+        var c = AddKit(child, type);
+        WireAll(child, depth + 1);
         return c;
     }
 

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Marks a member that is worked out from other data rather than kept as data of its own.
+/// A marker for members that the record walks leave out; it does not stop BinaryFormatter.
 /// </summary>
 [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 public class IgnoreAttribute : Attribute

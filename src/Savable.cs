@@ -8,7 +8,7 @@ using System;
 public class Savable
 {
     public const int Player = 0;
-    public int ID;
+    public int ID = -1;
 
     /// <summary>
     /// Runs when the record is stored (before its ID is set) and on every load.
