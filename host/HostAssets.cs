@@ -6,7 +6,24 @@ using Object = UnityEngine.Object;
 
 static class HostAssets
 {
-    public static void Load() => AssetLoader.LoadAll(Application.dataPath);
+    // The scripts' assembly is loaded first, so that the loader finds their classes.
+    public static void Load()
+    {
+        typeof(Config).Assembly.GetTypes();
+        AssetLoader.LoadAll(Application.dataPath);
+        // The entity view prefabs carry the view that GameView takes from them.
+        foreach (var config in AssetLoader.All<Config>())
+            foreach (var v in config.ViewInfo)
+                if (v.ViewPrefab && !v.ViewPrefab.GetComponent<EntityView>())
+                    Wiring.Carry(v.ViewPrefab, config.Game.Entities.Exists(e => e.Name == v.Name && e is ChampionInfo) ? typeof(ChampionView) : typeof(EntityView));
+        // The news prefabs carry the body that NewsPanel takes from them, by the news' Type.
+        var bodies = new[] { typeof(Ver2.NormalNewsContents), typeof(Ver2.NormalNewsContents), typeof(Ver2.NormalNewsContents),
+            typeof(Ver2.SponserNewsContents), typeof(Ver2.RosterContents), typeof(Ver2.ContractNewsContents), typeof(Ver2.PatchContents),
+            typeof(Ver2.PracticeNewsContents), typeof(Ver2.InterviewContents), typeof(Ver2.GlobalBanNewsContents) };
+        foreach (var news in AssetLoader.All<NewsConfig>())
+            for (int i = 0; i < news.NewsByType.Count && i < bodies.Length; i++)
+                if (!news.NewsByType[i].GetComponent<Ver2.NewsContents>()) Wiring.Carry(news.NewsByType[i], bodies[i]);
+    }
 
     public static Object Find(Type type, string name)
     {

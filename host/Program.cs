@@ -14,8 +14,8 @@ static class Program
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        HostAssets.Load();
         Scenes.Register();
+        HostAssets.Load();
         SceneManager.LoadScene(Scenes.Title);
         Engine.Frame();
         string line;
@@ -27,6 +27,7 @@ static class Program
             try { Act(line); }
             catch (Exception e) { Console.WriteLine("  ! " + (e is TargetInvocationException t ? t.InnerException : e).Message); Debug.LogException(e); }
             if (!Engine.QuitRequested) Engine.Frame();
+            foreach (var g in Stack()) Stacked.Add(g);
         }
         Application.Quit();
         Engine.Frame();
@@ -48,6 +49,8 @@ static class Program
             case "press": Input.anyKey = true; Engine.Frame(); Input.anyKey = false; break;
             case "screen": Screen(); break;
             case "quit": Application.Quit(); break;
+            case "get": { var (c, m) = Target(rest); Console.WriteLine("  = " + c.GetType().GetField(m, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(c)); } break;
+            case "tree": foreach (var g in SceneObjects()) { int d = 0; for (var p = g.transform.parent; p != null; p = p.parent) d++; Console.WriteLine(new string(' ', 2 * d) + g.name + (g.activeInHierarchy ? "" : " (off)") + " [" + string.Join(",", g.GetComponents<Component>().Select(c => c.GetType().Name)) + "]"); } break;
             default: throw new ArgumentException("unknown action: " + parts[0]);
         }
     }
@@ -117,13 +120,26 @@ static class Program
 
     static readonly FieldInfo TextRaw = typeof(Text).GetField("m_Text", BindingFlags.Instance | BindingFlags.NonPublic);
 
-    // What the screen shows: every active text that holds something, in tree order.
+    // The focus stack's groups; a popup's group off the stack is not on screen.
+    static readonly HashSet<CanvasGroup> Stacked = new HashSet<CanvasGroup>();
+    static List<CanvasGroup> Stack() => SceneObjects().Select(g => g.GetComponent<Syvovan.UI.FocusStack>()).FirstOrDefault(f => f)?.Groups ?? new List<CanvasGroup>();
+
+    static bool Hidden(GameObject g, List<CanvasGroup> stack)
+    {
+        for (var t = g.transform; t != null; t = t.parent)
+            if (t.GetComponent<CanvasGroup>() is var cg && cg && !stack.Contains(cg) && (t.GetComponent<Ver2.PopupWindow>() || Stacked.Contains(cg)))
+                return true;
+        return false;
+    }
+
+    // What the screen shows: every active text that holds something, in tree order, but for closed popups.
     static void Screen()
     {
         Console.WriteLine($"  [{SceneManager.GetActiveScene().name}]");
+        var stack = Stack();
         foreach (var g in SceneObjects())
         {
-            if (!g.activeInHierarchy) continue;
+            if (!g.activeInHierarchy || Hidden(g, stack)) continue;
             foreach (var c in g.GetComponents<Component>())
             {
                 string text = c is Text t && ((string)TextRaw.GetValue(t)).Length > 0 ? t.text

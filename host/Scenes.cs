@@ -1,5 +1,6 @@
 // The scenes the scripts load: each builder makes the scene's root objects with their editor values.
 using System;
+using System.IO;
 using System.Linq;
 using Syvovan.UI;
 using UnityEngine;
@@ -14,12 +15,27 @@ static class Scenes
 
     public static void Register()
     {
+        var carries = new (string, Type[])[]
+        {
+            ("Credit.HeaderPrefab", new[] { typeof(I18nLabel) }),
+            ("Credit.ContentsPrefab", new[] { typeof(I18nLabel) }),
+            ("GamingHouseAthlete.NamePrefab", new[] { typeof(I18nLabel) }),
+            ("GamingHouseCoach.NamePrefab", new[] { typeof(UnityEngine.UI.Text), typeof(Ver2.MemberName) }),
+            ("ScheduleSlot.MatchPrefab", new[] { typeof(Ver2.MatchContents) }),
+            ("ScheduleSlot.PracticePrefab", new[] { typeof(Ver2.PracticeContents) }),
+        };
+        foreach (var (f, t) in carries) Wiring.Carries[f] = t;
+        CodeScan.Run(Path.Combine(Application.dataPath, "..", "src"));
+        Wiring.Prefabs.Add("ChampionView.InfoUI");
+        Wiring.AssetNames["MentalProgress.Property"] = "MentalProperty";
         Wiring.Counts["InGameManager.HousePrefab"] = 3;
-        Wiring.Carries["InGameManager.HousePrefab"] = typeof(GamingHouse);
-        Wiring.Carries["LoadUI.SlotPrefab"] = typeof(Ver2.LoadSlot);
-        Wiring.Carries["MatchHandler.BanPickPanel"] = typeof(BanPickView);
-        Wiring.Carries["AwardsScenario.AthletePrefab"] = typeof(HairMover);
-        Wiring.Carries["AwardsScenario.CoachPrefab"] = typeof(Syvovan.CoachHairMover);
+        Wiring.Counts["CutScene.Images"] = 5;
+        Wiring.Counts["ProgressSchedule.Slots"] = 4;
+        Wiring.Counts["GamingHouse.FloorY"] = 3;
+        Wiring.Counts["GamingHouse.Computer"] = 10;
+        Wiring.Counts["GamingHouse.Bed"] = 6;
+        Wiring.Counts["GamingHouse.TwoBed"] = 2;
+        Wiring.Counts["HouseBed.PlayerPos"] = 2;
         Wiring.Counts["MatchHandler.BlueAthletes"] = Wiring.Counts["MatchHandler.RedAthletes"] = 4;
         Wiring.Counts["NewGamePanel.Symbols"] = Wiring.Counts["NewGamePanel.Hairs"] = 4;
         SceneManager.Register(Title, () => Build(BuildTitle));
@@ -34,17 +50,16 @@ static class Scenes
     {
         Wiring.Begin();
         var i18n = Wiring.Root<I18n>("I18n", "I18n");
-        i18n.Json = AssetLoader.Get<TextAsset>("i18n");
-        var input = Wiring.Root<InputHandler>("InputHandler", "InputHandler");
-        input.gameObject.AddComponent<PlayerInput>();
+        i18n.Json = AssetLoader.Get<TextAsset>("I18n");
+        Wiring.Root<InputHandler>("InputHandler", "InputHandler");
         Wiring.Root<EventSystem>("EventSystem");
+        Wiring.Root<Camera>("Main Camera", "MainCamera");
         Wiring.Root<FocusStack>("FocusStack");
         Wiring.Root<Modal>("Modal", "Modal");
         Wiring.Root<RectTransform>("Canvas", "Canvas");
         Wiring.Root<RectTransform>("ObjectPool", "ObjectPool");
-        Wiring.Root<RectTransform>("ChampionInfoUI", "ChampionInfoUI");
         Wiring.Root<GameRunner>("GameRunner").IsRunSchedule = true;
-        Wiring.Add<GogGalaxyManager>(Wiring.Root<SteamworksHandler>("SteamworksHandler"));
+        Wiring.Root<SteamworksHandler>("SteamworksHandler");
         roots();
         Wiring.WireRoots();
     }
@@ -53,7 +68,7 @@ static class Scenes
     {
         Wiring.Leave.Add("GameView.Handler");
         Wiring.Root<TitleHandler>("TitleHandler");
-        Wiring.Root<Credit>("Credit");
+        Wiring.Root<Credit>("Credit").gameObject.SetActive(false);
         Wiring.Root<TitleGameRunner>("GameView");
         Wiring.Root<LoadButton>("NewGameButton").InGameScene = NewGame;
         Wiring.Root<RecentCheck>("LoadGameButton");
@@ -97,6 +112,7 @@ static class Scenes
 
     static void BuildMatch()
     {
+        Wiring.Root<RectTransform>("ChampionInfoUI", "ChampionInfoUI");
         Wiring.Root<MatchHandler>("MatchHandler");
         Wiring.Root<GameView>("GameView");
         var board = Wiring.Root<MatchRankBoard>("MatchRankBoard");

@@ -13,14 +13,20 @@ static class Wiring
     const int MaxDepth = 4;
     // Entries that a list or array field of components gets ("Type.Field" -> count); others stay empty.
     public static readonly Dictionary<string, int> Counts = new Dictionary<string, int>();
-    // The component that the code takes from a GameObject field, prefab or not ("Type.Field" -> type).
-    public static readonly Dictionary<string, Type> Carries = new Dictionary<string, Type>();
+    // The components that the code takes from the object of a GameObject or component field, prefab or not ("Type.Field").
+    public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>();
+    // The asset a field gets where several of its type exist and its name is none of theirs ("Type.Field" -> asset name).
+    public static readonly Dictionary<string, string> AssetNames = new Dictionary<string, string>();
+    // GameObject or component fields that hold a prefab, besides those named so ("Type.Field").
+    public static readonly HashSet<string> Prefabs = new HashSet<string>();
     // Components that sit beside a component on its object, because its code takes them with GetComponent (by class, base classes too).
     public static readonly Dictionary<Type, Type[]> Kit = new Dictionary<Type, Type[]>();
     // Fields left empty in the editor ("Type.Field"), per scene.
     public static readonly HashSet<string> Leave = new HashSet<string>();
     // The scene's roots (and their ancestors' components) that fields of their type point at.
     static readonly List<Component> s_Roots = new List<Component>();
+    static readonly List<Component> s_Chain = new List<Component>();
+    static readonly HashSet<string> s_Missing = new HashSet<string>();
     static readonly Dictionary<Type, Object> s_Blanks = new Dictionary<Type, Object>();
     static readonly Assembly s_Engine = typeof(Object).Assembly;
 
@@ -38,21 +44,14 @@ static class Wiring
 
     static Component AddKit(GameObject go, Type type)
     {
-        var c = go.AddComponent(type);
+        var c = Array.Find(go.GetComponents<Component>(), type.IsInstanceOfType) ?? go.AddComponent(type);
         for (var t = type; t != null; t = t.BaseType)
             if (Kit.TryGetValue(t, out var kit))
-                foreach (var k in kit) if (!HasComponent(go, k)) go.AddComponent(k);
+                foreach (var k in kit) if (!HasComponent(go, k)) AddKit(go, k);
         return c;
     }
 
     static bool HasComponent(GameObject go, Type type) => Array.Exists(go.GetComponents<Component>(), type.IsInstanceOfType);
-
-    public static T Add<T>(Component to) where T : Component
-    {
-        var c = to.gameObject.AddComponent<T>();
-        s_Roots.Add(c);
-        return c;
-    }
 
     // Wires every root made since Begin (after their explicit values are set).
     public static void WireRoots()
@@ -60,20 +59,58 @@ static class Wiring
         foreach (var go in s_Roots.ConvertAll(r => r.gameObject).Distinct()) WireAll(go, 0);
     }
 
+    // Puts that component (and its kit) on a prefab that no scene holds, wired as a prefab's own children.
+    public static void Carry(GameObject prefab, Type type)
+    {
+        s_Roots.Clear();
+        prefab.AddComponent<RectTransform>();
+        AddKit(prefab, type);
+        WireAll(prefab, 1);
+    }
+
     static void WireAll(GameObject go, int depth)
     {
-        foreach (var c in go.GetComponents<Component>()) if (c.GetType().Assembly != s_Engine) Wire(c, depth);
+        foreach (var c in go.GetComponents<Component>())
+            if (c.GetType().Assembly != s_Engine) Wire(c, depth);
+            else if (depth < MaxDepth && !(c is Transform)) WireEngine(c, depth);
+    }
+
+    // An engine component's own references (a ScrollRect's content, viewport and scrollbars, an InputField's text, a sprite, ...).
+    static void WireEngine(Component c, int depth)
+    {
+        foreach (var p in c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
+        {
+            if (!p.CanWrite || !p.CanRead || p.GetIndexParameters().Length > 0 || !typeof(Object).IsAssignableFrom(p.PropertyType)
+                || p.PropertyType.IsAbstract || p.PropertyType == typeof(GameObject) || p.PropertyType == typeof(Material) || p.GetValue(c) != null)
+                continue;
+            if (!typeof(Component).IsAssignableFrom(p.PropertyType)) p.SetValue(c, Blank(p.PropertyType, p.Name));
+            else
+            {
+                var child = Child(c.gameObject, p.Name, false);
+                p.SetValue(c, p.PropertyType == typeof(RectTransform) ? child.transform : AddKit(child, p.PropertyType));
+                WireAll(child, depth + 1);
+            }
+        }
     }
 
     public static void Wire(object owner, int depth, GameObject go = null)
     {
         go ??= (owner as Component)?.gameObject;
+        if (owner is Component oc) s_Chain.Add(oc);
+        try { WireFields(owner, depth, go); }
+        finally { if (owner is Component) s_Chain.RemoveAt(s_Chain.Count - 1); }
+    }
+
+    static void WireFields(object owner, int depth, GameObject go)
+    {
         for (var t = owner.GetType(); t != null && t != typeof(object) && t.Assembly != s_Engine; t = t.BaseType)
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                var key = t.Name + "." + f.Name;
+                var key = owner.GetType().Name + "." + f.Name;
+                if (!Counts.ContainsKey(key) && !Carries.ContainsKey(key) && !Prefabs.Contains(key) && !AssetNames.ContainsKey(key) && !Leave.Contains(key))
+                    key = t.Name + "." + f.Name;
                 if (Leave.Contains(key)) continue;
                 var cur = f.GetValue(owner);
                 if (cur is Object o ? (bool)o : cur != null)
@@ -92,12 +129,16 @@ static class Wiring
     static object Make(Type type, string name, string key, GameObject go, int depth)
     {
         if (type == typeof(string)) return "";
+        if (type.IsValueType) return Activator.CreateInstance(type);
         if (typeof(Object).IsAssignableFrom(type)) return MakeObject(type, name, key, go, depth);
         if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
         {
             var elem = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
             var items = new List<object>();
-            Counts.TryGetValue(key, out int n);
+            // Lists of blank engine assets (sprites, clips) hold a few, for the code that indexes them.
+            if (!Counts.TryGetValue(key, out int n) && elem.Assembly == s_Engine && !typeof(Component).IsAssignableFrom(elem)
+                && elem != typeof(GameObject) && typeof(Object).IsAssignableFrom(elem) && !typeof(ScriptableObject).IsAssignableFrom(elem)
+                && elem != typeof(TextAsset)) n = 8;
             for (int i = 0; i < n; i++) items.Add(Make(elem, name + i, key, go, depth));
             if (type.IsArray)
             {
@@ -123,12 +164,18 @@ static class Wiring
     static object MakeObject(Type type, string name, string key, GameObject go, int depth)
     {
         if (typeof(ScriptableObject).IsAssignableFrom(type) || typeof(TextAsset).IsAssignableFrom(type))
-            return HostAssets.Find(type, name);
-        bool prefab = name.Contains("Prefab");
+        {
+            var asset = HostAssets.Find(type, AssetNames.TryGetValue(key, out var an) ? an : name);
+            if (asset == null && s_Missing.Add(key)) Debug.LogWarning($"host: no asset in Assets/ for {key} ({type.Name})");
+            return asset;
+        }
+        bool prefab = name.Contains("Prefab") || Prefabs.Contains(key);
+        Carries.TryGetValue(key, out var carries);
         if (type == typeof(GameObject))
         {
             var child = Child(go, name, prefab);
-            if (Carries.TryGetValue(key, out var ct)) Blank(child, ct, depth);
+            foreach (var t in carries ?? Type.EmptyTypes) AddKit(child, t);
+            WireAll(child, depth + 1);
             return child;
         }
         if (typeof(Component).IsAssignableFrom(type))
@@ -137,16 +184,26 @@ static class Wiring
             {
                 var link = s_Roots.Find(r => r && r.GetType() == type) ?? Single(type);
                 if (link != null) return link;
-                for (var p = go.transform; p != null; p = p.parent)
-                    foreach (var c in p.gameObject.GetComponents<Component>()) if (type.IsInstanceOfType(c)) return c;
+                // A field of a type that one of its owners has points back at that owner, or, across prefabs, is set by the code.
+                var back = s_Chain.FindLast(type.IsInstanceOfType);
+                if (back != null) return back.transform.root == go.transform.root ? back : null;
             }
             if (type.IsAbstract || depth >= MaxDepth) return null;
             var child = Child(go, name, prefab);
-            return type == typeof(Transform) || type == typeof(RectTransform) ? child.transform : Blank(child, type, depth);
+            var made = type == typeof(Transform) || type == typeof(RectTransform) ? child.transform : AddKit(child, type);
+            foreach (var t in carries ?? Type.EmptyTypes) AddKit(child, t);
+            WireAll(child, depth + 1);
+            return made;
         }
+        return Blank(type, name);
+    }
+
+    // One blank engine asset (sprite, clip, font, ...) per type.
+    static Object Blank(Type type, string name)
+    {
         if (!s_Blanks.TryGetValue(type, out var blank) && !type.IsAbstract)
         {
-            blank = (Object)RuntimeHelpers.GetUninitializedObject(type);
+            blank = (Object)(type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : RuntimeHelpers.GetUninitializedObject(type));
             blank.name = name;
             s_Blanks[type] = blank;
         }
@@ -163,13 +220,6 @@ static class Wiring
                 found = r;
             }
         return found;
-    }
-
-    static Component Blank(GameObject child, Type type, int depth)
-    {
-        var c = AddKit(child, type);
-        WireAll(child, depth + 1);
-        return c;
     }
 
     static GameObject Child(GameObject parent, string name, bool prefab)

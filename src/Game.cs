@@ -220,6 +220,7 @@ public class Game
             IsSuddenDeath = IsSuddenDeath,
         };
         Store.Global.Add(stat);
+        Store.Global.QuerySingle<CompetitionChampionStat>(s => s.Competition == match.Competition)?.Add(stat);
         stat.SendEvent(Config, blue, red);
         return stat;
     }

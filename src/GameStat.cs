@@ -75,6 +75,7 @@ public class GameStat : Savable
         List<ChampionCategory> categories = new List<ChampionCategory>();
         if (BlueTeam.ID == 0)
         {
+            Store.Global.Get<TodayData>().NowSeasonStat.ApplyGame(BlueScore, RedScore, BluePick);
             // A win needs both WinTeam and a strictly higher score.
             bool win = (WinTeam == TeamType.Blue && BlueScore > RedScore);
             if (win)
@@ -113,6 +114,7 @@ public class GameStat : Savable
 
         if (RedTeam.ID == 0)
         {
+            Store.Global.Get<TodayData>().NowSeasonStat.ApplyGame(RedScore, BlueScore, RedPick);
             bool win = (WinTeam == TeamType.Red && RedScore > BlueScore);
             if (win)
             {

@@ -31,7 +31,7 @@ public class LockerRoom : MonoBehaviour
         EndRoutine = false;
         Routine = LockerRoomRoutine(schedule, stat, set, isWin);
         StartCoroutine(Routine);
-        StartCoroutine(SelectCheck());
+        StartCoroutine(SelectCheck(set, stat, isWin));
     }
 
     System.Collections.IEnumerator LockerRoomRoutine(MatchSchedule schedule, GameStat stat, int set, bool isWin)
@@ -41,7 +41,7 @@ public class LockerRoom : MonoBehaviour
         EndRoutine = true;
     }
 
-    System.Collections.IEnumerator SelectCheck()
+    System.Collections.IEnumerator SelectCheck(int set, GameStat stat, bool isWin)
     {
         // Yields before reading input so the key press that opened the room is not taken as a skip
         // on the first frame.
@@ -54,10 +54,10 @@ public class LockerRoom : MonoBehaviour
             }
         }
         // Whether the routine finished or was skipped, SetPos snaps everyone to their final places
-        // before selection opens.
+        // before the coach talk opens; its choice leads to the selection (AfterChat).
         StopCoroutine(Routine);
         View.SetPos();
-        Handler.InitSelect();
+        Chat.Init(set, stat, isWin);
     }
 
     public void AfterChat()

@@ -88,6 +88,8 @@ public class MatchSchedule : Savable
         // are changed.
         if (Competition == null) return;
 
+        if (BlueTeam.ID == 0) Store.Global.Get<TodayData>().NowSeasonStat.ApplyMatch(blueScore, redScore);
+        if (RedTeam.ID == 0) Store.Global.Get<TodayData>().NowSeasonStat.ApplyMatch(redScore, blueScore);
         if (BlueTeam.ID == 0 && blueScore > redScore) EventHandler.Publish(new MatchWinEvent() { MySet = blueScore, EnemySet = redScore });
         if (RedTeam.ID == 0 && redScore > blueScore) EventHandler.Publish(new MatchWinEvent() { MySet = redScore, EnemySet = blueScore });
 

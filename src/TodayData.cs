@@ -422,7 +422,10 @@ public class TodayData : Savable
     // The rank is refreshed before sponsor conditions are read, so conditions see today's league
     // standing.
     if (team.Participating is League league)
+    {
       NowSeasonStat.Rank = league.GetRank(team);
+      NowSeasonStat.IsEnd = NowSeasonStat.LeagueEnd = league.IsEnd;
+    }
     foreach (var s in Sponsers)
     {
       if (s.State == TFM.SponserState.Progress)

@@ -185,12 +185,12 @@ namespace Ver2
         private void Render()
         {
             View.Clear();
-            // recent.tfm always comes first and is left out of the file scan below, so it is
+            // The recent save always comes first and is left out of the file scan below, so it is
             // listed only once.
             View.Add(SlotPrefab, (obj, data) =>
             {
                 obj.GetComponent<SaveSlot>().Init(this, data, true);
-            }, "recent.tfm");
+            }, PlayerPrefs.GetString("RecentPlaying"));
 
             View.AddDown(CategorySlotPrefab, (obj, data) =>
             {
@@ -198,7 +198,7 @@ namespace Ver2
 
             var files = Directory.GetFiles(Application.persistentDataPath, "*.tfm")
                     .Select(p => Path.GetFileName(p))
-                    .Where(p => p != "recent.tfm")
+                    .Where(p => p != PlayerPrefs.GetString("RecentPlaying"))
                     .ToList();
             // Sorted then reversed, so names run descending. slot_<ticks> names with equal digit
             // counts come out newest first.

@@ -27,6 +27,7 @@ namespace UnityEngine
     public static class AssetLoader
     {
         static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
+        static readonly Dictionary<(Type, string), Object> s_Blanks = new Dictionary<(Type, string), Object>();
         static readonly JsonSerializer s_Serializer = JsonSerializer.Create(new JsonSerializerSettings
         {
             ContractResolver = new UnityContractResolver(),
@@ -36,6 +37,7 @@ namespace UnityEngine
             Converters = { new ObjectReferenceConverter() },
         });
 
+        // Get and All see the assets of the folder (files and their names), not blank objects or inline sub-assets.
         // Loads every asset under dir (e.g. "Assets"); assets loaded before stay unless a name repeats.
         public static void LoadAll(string dir)
         {
@@ -114,8 +116,7 @@ namespace UnityEngine
 
         static Object Blank(Type type, string name)
         {
-            var key = "#" + type.FullName + "/" + name;
-            if (s_Assets.TryGetValue(key, out var o)) return o;
+            if (s_Blanks.TryGetValue((type, name), out var o)) return o;
             if (type == typeof(GameObject)) o = Engine.MakePrefab(new GameObject(name));
             else if (type == typeof(Texture2D)) o = new Texture2D(1, 1) { name = name };
             else if (type.Namespace == "UnityEngine" && !typeof(Component).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
@@ -124,7 +125,7 @@ namespace UnityEngine
                 o.name = name;
             }
             else throw new InvalidDataException($"no asset '{name}' of type {type.Name}");
-            return s_Assets[key] = o;
+            return s_Blanks[(type, name)] = o;
         }
 
         // The fields Unity would serialize, base class fields first.

@@ -31,7 +31,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
+        public Texture2D texture { get; private set; } = new Texture2D(1, 1);
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };

@@ -1,0 +1,64 @@
+// Reads the scripts (src/) for the components that their code takes with GetComponent: from their own object (a kit) and from the objects of their GameObject fields (what those carry).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+static class CodeScan
+{
+    public static void Run(string src)
+    {
+        var types = typeof(Config).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes())
+            .Where(t => typeof(Component).IsAssignableFrom(t)).ToList();
+        Type Find(string name) => types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name.Split('.').Last());
+        foreach (var file in Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories))
+        {
+            var text = File.ReadAllText(file);
+            var classes = Regex.Matches(text, @"\bclass\s+(\w+)").Select(m => (m.Index, m.Groups[1].Value)).ToList();
+            string Owner(int at) => classes.LastOrDefault(c => c.Index < at).Value;
+            var fields = Regex.Matches(text, @"(?:public|\[SerializeField\][\w\s]*?)\s+(?:GameObject|List<GameObject>|GameObject\[\]|Transform|RectTransform)\s+(\w+)\s*;")
+                .Select(m => m.Groups[1].Value).ToHashSet();
+            void Take(string owner, string field, string type, Dictionary<string, Type[]> into)
+            {
+                var t = Find(type);
+                if (owner == null || t == null) return;
+                var key = owner + "." + field;
+                into[key] = (into.TryGetValue(key, out var had) ? had : Type.EmptyTypes).Append(t).Distinct().ToArray();
+            }
+            // Taken from its own object, unless only tested for (if (GetComponent<T>()), x = GetComponent<T>(); if (x)).
+            foreach (Match m in Regex.Matches(text, @"(?<![\w.])(?:this\.|gameObject\.)?GetComponent<([\w.]+)>\(\)"))
+            {
+                var before = text.Substring(Math.Max(0, m.Index - 12), Math.Min(12, m.Index));
+                var after = text.Substring(m.Index + m.Length, Math.Min(80, text.Length - m.Index - m.Length));
+                var asVar = Regex.Match(text.Substring(Math.Max(0, m.Index - 40), Math.Min(40, m.Index)), @"(\w+)\s*=\s*$");
+                if (Regex.IsMatch(before, @"if\s*\(\s*!?\s*$") || asVar.Success && Regex.IsMatch(after, @"if\s*\(\s*!?\s*" + asVar.Groups[1].Value + @"\s*\)"))
+                    continue;
+                var owner = Owner(m.Index);
+                var t = Find(m.Groups[1].Value);
+                var ot = owner == null ? null : Find(owner);
+                if (t != null && ot != null && !t.IsAbstract)
+                    Wiring.Kit[ot] = (Wiring.Kit.TryGetValue(ot, out var had) ? had : Type.EmptyTypes).Append(t).Distinct().ToArray();
+            }
+            foreach (var f in fields)
+            {
+                var fe = Regex.Escape(f);
+                // Field.GetComponent<T>(), Field[i].GetComponent<T>(), Instantiate(Field).GetComponent<T>()
+                foreach (Match m in Regex.Matches(text, @"\b" + fe + @"(?:\[[^\]]*\])?\)?\.GetComponent<([\w.]+)>"))
+                    Take(Owner(m.Index), f, m.Groups[1].Value, Wiring.Carries);
+                // Instantiated: a prefab.
+                foreach (Match m in Regex.Matches(text, @"Instantiate\(\s*" + fe + @"\b|\(\s*" + fe + @"\s*,\s*\(?\s*(?:GameObject\s+)?\w+\s*,"))
+                    if (Owner(m.Index) is string o) Wiring.Prefabs.Add(o + "." + f);
+                // x = Instantiate(Field...); ... x.GetComponent<T>()
+                foreach (Match m in Regex.Matches(text, @"(\w+)\s*=\s*(?:GameObject\.)?Instantiate\(\s*" + fe + @"\b"))
+                    foreach (Match u in Regex.Matches(text.Substring(m.Index, Math.Min(1500, text.Length - m.Index)), @"\b" + m.Groups[1].Value + @"\.GetComponent<([\w.]+)>"))
+                        Take(Owner(m.Index), f, u.Groups[1].Value, Wiring.Carries);
+                // A list's Add/Init(Field, (obj, data) => obj.GetComponent<T>()...)
+                foreach (Match m in Regex.Matches(text, @"\(\s*" + fe + @"\s*,\s*\(?\s*(?:GameObject\s+)?(\w+)"))
+                    foreach (Match u in Regex.Matches(text.Substring(m.Index, Math.Min(400, text.Length - m.Index)), @"\b" + m.Groups[1].Value + @"\.GetComponent<([\w.]+)>"))
+                        Take(Owner(m.Index), f, u.Groups[1].Value, Wiring.Carries);
+            }
+        }
+    }
+}
