@@ -13,13 +13,14 @@ static class CodeScan
         var types = typeof(Config).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes())
             .Where(t => typeof(Component).IsAssignableFrom(t)).ToList();
         Type Find(string name) => types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name.Split('.').Last());
-        foreach (var file in Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories))
+        var files = Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories).Select(File.ReadAllText).ToList();
+        // Serialized field names of every class (a base class' fields are used in its subclasses' files).
+        var fields = files.SelectMany(text => Regex.Matches(text, @"(?:public|\[SerializeField\][\w\s]*?)\s+[\w.]+(?:<[\w.]+>|\[\])?\s+(\w+)\s*;")
+            .Select(m => m.Groups[1].Value)).ToHashSet();
+        foreach (var text in files)
         {
-            var text = File.ReadAllText(file);
             var classes = Regex.Matches(text, @"\bclass\s+(\w+)").Select(m => (m.Index, m.Groups[1].Value)).ToList();
             string Owner(int at) => classes.LastOrDefault(c => c.Index < at).Value;
-            var fields = Regex.Matches(text, @"(?:public|\[SerializeField\][\w\s]*?)\s+(?:GameObject|List<GameObject>|GameObject\[\]|Transform|RectTransform)\s+(\w+)\s*;")
-                .Select(m => m.Groups[1].Value).ToHashSet();
             void Take(string owner, string field, string type, Dictionary<string, Type[]> into)
             {
                 var t = Find(type);
@@ -33,7 +34,7 @@ static class CodeScan
                 var before = text.Substring(Math.Max(0, m.Index - 12), Math.Min(12, m.Index));
                 var after = text.Substring(m.Index + m.Length, Math.Min(80, text.Length - m.Index - m.Length));
                 var asVar = Regex.Match(text.Substring(Math.Max(0, m.Index - 40), Math.Min(40, m.Index)), @"(\w+)\s*=\s*$");
-                if (Regex.IsMatch(before, @"if\s*\(\s*!?\s*$") || asVar.Success && Regex.IsMatch(after, @"if\s*\(\s*!?\s*" + asVar.Groups[1].Value + @"\s*\)"))
+                if (Regex.IsMatch(before, @"if\s*\(\s*!?\s*$") && after.TrimStart().StartsWith(")") || asVar.Success && Regex.IsMatch(after, @"if\s*\(\s*!?\s*" + asVar.Groups[1].Value + @"\s*\)"))
                     continue;
                 var owner = Owner(m.Index);
                 var t = Find(m.Groups[1].Value);
@@ -41,23 +42,22 @@ static class CodeScan
                 if (t != null && ot != null && !t.IsAbstract)
                     Wiring.Kit[ot] = (Wiring.Kit.TryGetValue(ot, out var had) ? had : Type.EmptyTypes).Append(t).Distinct().ToArray();
             }
-            foreach (var f in fields)
+            foreach (Match m in Regex.Matches(text, @"public\s+[\w.<>\[\]]+\s+(\w+)\s*=\s*null\s*;"))
+                if (Owner(m.Index) is string o) Wiring.Unset.Add(o + "." + m.Groups[1].Value);
+            // Field.GetComponent<T>(), Field[i].GetComponent<T>(), Instantiate(Field).GetComponent<T>()
+            foreach (Match m in Regex.Matches(text, @"\b(\w+)(?:\[[^\]]*\])?\)?\.GetComponent<([\w.]+)>"))
+                if (fields.Contains(m.Groups[1].Value)) Take(Owner(m.Index), m.Groups[1].Value, m.Groups[2].Value, Wiring.Carries);
+            // Instantiated, or handed to a list's Add/Init with a render callback: a prefab.
+            foreach (Match m in Regex.Matches(text, @"Instantiate\(\s*(\w+)\b|\(\s*(\w+)\s*,\s*\(?\s*(?:GameObject\s+)?(\w+)\s*,"))
             {
-                var fe = Regex.Escape(f);
-                // Field.GetComponent<T>(), Field[i].GetComponent<T>(), Instantiate(Field).GetComponent<T>()
-                foreach (Match m in Regex.Matches(text, @"\b" + fe + @"(?:\[[^\]]*\])?\)?\.GetComponent<([\w.]+)>"))
-                    Take(Owner(m.Index), f, m.Groups[1].Value, Wiring.Carries);
-                // Instantiated: a prefab.
-                foreach (Match m in Regex.Matches(text, @"Instantiate\(\s*" + fe + @"\b|\(\s*" + fe + @"\s*,\s*\(?\s*(?:GameObject\s+)?\w+\s*,"))
-                    if (Owner(m.Index) is string o) Wiring.Prefabs.Add(o + "." + f);
-                // x = Instantiate(Field...); ... x.GetComponent<T>()
-                foreach (Match m in Regex.Matches(text, @"(\w+)\s*=\s*(?:GameObject\.)?Instantiate\(\s*" + fe + @"\b"))
-                    foreach (Match u in Regex.Matches(text.Substring(m.Index, Math.Min(1500, text.Length - m.Index)), @"\b" + m.Groups[1].Value + @"\.GetComponent<([\w.]+)>"))
-                        Take(Owner(m.Index), f, u.Groups[1].Value, Wiring.Carries);
-                // A list's Add/Init(Field, (obj, data) => obj.GetComponent<T>()...)
-                foreach (Match m in Regex.Matches(text, @"\(\s*" + fe + @"\s*,\s*\(?\s*(?:GameObject\s+)?(\w+)"))
-                    foreach (Match u in Regex.Matches(text.Substring(m.Index, Math.Min(400, text.Length - m.Index)), @"\b" + m.Groups[1].Value + @"\.GetComponent<([\w.]+)>"))
-                        Take(Owner(m.Index), f, u.Groups[1].Value, Wiring.Carries);
+                var f = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
+                if (!fields.Contains(f) || !(Owner(m.Index) is string o)) continue;
+                Wiring.Prefabs.Add(o + "." + f);
+                // x = Instantiate(Field...); ... x.GetComponent<T>(), or the callback's obj.GetComponent<T>()
+                var v = m.Groups[3].Success ? m.Groups[3].Value : Regex.Match(text.Substring(0, m.Index), @"(\w+)\s*=\s*(?:GameObject\.)?$").Groups[1].Value;
+                if (v.Length == 0) continue;
+                foreach (Match u in Regex.Matches(text.Substring(m.Index, Math.Min(1500, text.Length - m.Index)), @"\b" + v + @"\.GetComponent<([\w.]+)>"))
+                    Take(o, f, u.Groups[1].Value, Wiring.Carries);
             }
         }
     }

@@ -96,16 +96,24 @@ static class Program
         }
     }
 
-    // The active scene's component of that type: the first active one in tree order, else the first one.
+    // The active scene's component of that type: the first active one in tree order, else the first one;
+    // Type#n is the n-th active one (from 0), for a slot of a list.
     static (Component, string) Target(string spec)
     {
         int dot = spec.LastIndexOf('.');
         var typeName = spec.Substring(0, dot);
+        int index = -1;
+        if (typeName.Contains('#'))
+        {
+            index = int.Parse(typeName.Substring(typeName.IndexOf('#') + 1));
+            typeName = typeName.Substring(0, typeName.IndexOf('#'));
+        }
         var type = typeof(InGameManager).Assembly.GetTypes().Concat(typeof(MonoBehaviour).Assembly.GetTypes())
             .FirstOrDefault(t => t.FullName == typeName || t.Name == typeName)
             ?? throw new TypeLoadException("no type " + typeName);
         var all = SceneObjects().SelectMany(g => g.GetComponents<Component>()).Where(type.IsInstanceOfType).ToList();
-        var comp = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault()
+        var comp = index >= 0 ? all.Where(c => c.gameObject.activeInHierarchy).ElementAtOrDefault(index)
+            : all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault()
             ?? throw new ArgumentException("no " + typeName + " in " + SceneManager.GetActiveScene().name);
         return (comp, spec.Substring(dot + 1));
     }

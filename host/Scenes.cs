@@ -22,12 +22,16 @@ static class Scenes
             ("GamingHouseAthlete.NamePrefab", new[] { typeof(I18nLabel) }),
             ("GamingHouseCoach.NamePrefab", new[] { typeof(UnityEngine.UI.Text), typeof(Ver2.MemberName) }),
             ("ScheduleSlot.MatchPrefab", new[] { typeof(Ver2.MatchContents) }),
+            ("AthleteBrief.ExpSlot", new[] { typeof(ExpColorSetter) }),
             ("ScheduleSlot.PracticePrefab", new[] { typeof(Ver2.PracticeContents) }),
         };
         foreach (var (f, t) in carries) Wiring.Carries[f] = t;
         CodeScan.Run(Path.Combine(Application.dataPath, "..", "src"));
         Wiring.Prefabs.Add("ChampionView.InfoUI");
         Wiring.AssetNames["MentalProgress.Property"] = "MentalProperty";
+        Wiring.Values["GamingHouseAthlete.Speed"] = 20f;
+        Wiring.Values["GamingHouse.CarSpeed"] = 20f;
+        Wiring.Values["CutScene.RunTextSpeed"] = 0.03f;
         Wiring.Counts["InGameManager.HousePrefab"] = 3;
         Wiring.Counts["CutScene.Images"] = 5;
         Wiring.Counts["ProgressSchedule.Slots"] = 4;
@@ -36,6 +40,12 @@ static class Scenes
         Wiring.Counts["GamingHouse.Bed"] = 6;
         Wiring.Counts["GamingHouse.TwoBed"] = 2;
         Wiring.Counts["HouseBed.PlayerPos"] = 2;
+        Wiring.Counts["MatchSelectPanel.Players"] = 6;
+        foreach (var f in new[] { "BlueMove", "RedMove", "BlueCards", "RedCards" }) Wiring.Counts["StadiumIntro." + f] = 4;
+        Wiring.Counts["BanPickView.TagButtons"] = 6;
+        Wiring.Counts["MatchHeader.BlueWins"] = Wiring.Counts["MatchHeader.RedWins"] = 3;
+        Wiring.Counts["StrategyPanel.ApplyLabels"] = Wiring.Counts["StrategyPanel.ApplyLocks"] = 3;
+        Wiring.Counts["MatchSelectPanel.Enemies"] = 4;
         Wiring.Counts["MatchHandler.BlueAthletes"] = Wiring.Counts["MatchHandler.RedAthletes"] = 4;
         Wiring.Counts["NewGamePanel.Symbols"] = Wiring.Counts["NewGamePanel.Hairs"] = 4;
         SceneManager.Register(Title, () => Build(BuildTitle));
@@ -87,8 +97,7 @@ static class Scenes
     static void BuildNewGame()
     {
         Wiring.Leave.Add("NewGamePanel.Plus");
-        var cut = Wiring.Root<CutScene>("CutScene");
-        cut.RunTextSpeed = 0.03f;
+        Wiring.Root<CutScene>("CutScene");
         var panel = Wiring.Root<NewGamePanel>("NewGamePanel");
         panel.TitleScene = Title;
         panel.gameObject.SetActive(false);

@@ -15,12 +15,16 @@ static class Wiring
     public static readonly Dictionary<string, int> Counts = new Dictionary<string, int>();
     // The components that the code takes from the object of a GameObject or component field, prefab or not ("Type.Field").
     public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>();
+    // Numbers set in the editor ("Type.Field" -> value).
+    public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
     // The asset a field gets where several of its type exist and its name is none of theirs ("Type.Field" -> asset name).
     public static readonly Dictionary<string, string> AssetNames = new Dictionary<string, string>();
     // GameObject or component fields that hold a prefab, besides those named so ("Type.Field").
     public static readonly HashSet<string> Prefabs = new HashSet<string>();
     // Components that sit beside a component on its object, because its code takes them with GetComponent (by class, base classes too).
     public static readonly Dictionary<Type, Type[]> Kit = new Dictionary<Type, Type[]>();
+    // Fields declared "= null", left empty in the editor for the code to set ("Type.Field").
+    public static readonly HashSet<string> Unset = new HashSet<string>();
     // Fields left empty in the editor ("Type.Field"), per scene.
     public static readonly HashSet<string> Leave = new HashSet<string>();
     // The scene's roots (and their ancestors' components) that fields of their type point at.
@@ -54,10 +58,25 @@ static class Wiring
     static bool HasComponent(GameObject go, Type type) => Array.Exists(go.GetComponents<Component>(), type.IsInstanceOfType);
 
     // Wires every root made since Begin (after their explicit values are set).
+    // First the roots' own panels (their fields of the scripts' classes), which the fields of the same
+    // class in the roots' parts then point at; then everything.
     public static void WireRoots()
     {
-        foreach (var go in s_Roots.ConvertAll(r => r.gameObject).Distinct()) WireAll(go, 0);
+        var roots = s_Roots.ConvertAll(r => r.gameObject).Distinct().ToList();
+        s_Later = new List<(GameObject, Component)>();
+        foreach (var go in roots) WireAll(go, 0);
+        var panels = s_Later;
+        s_Later = null;
+        foreach (var go in roots) WireAll(go, 0);
+        foreach (var (go, owner) in panels)
+        {
+            s_Chain.Add(owner);
+            WireAll(go, 1);
+            s_Chain.RemoveAt(s_Chain.Count - 1);
+        }
     }
+
+    static List<(GameObject, Component)> s_Later;
 
     // Puts that component (and its kit) on a prefab that no scene holds, wired as a prefab's own children.
     public static void Carry(GameObject prefab, Type type)
@@ -108,10 +127,12 @@ static class Wiring
             {
                 if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                if (s_Later != null && !(typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly != s_Engine)) continue;
                 var key = owner.GetType().Name + "." + f.Name;
-                if (!Counts.ContainsKey(key) && !Carries.ContainsKey(key) && !Prefabs.Contains(key) && !AssetNames.ContainsKey(key) && !Leave.Contains(key))
+                if (!Counts.ContainsKey(key) && !Carries.ContainsKey(key) && !Prefabs.Contains(key) && !AssetNames.ContainsKey(key) && !Leave.Contains(key) && !Values.ContainsKey(key))
                     key = t.Name + "." + f.Name;
-                if (Leave.Contains(key)) continue;
+                if (Leave.Contains(key) || Unset.Contains(key)) continue;
+                if (Values.TryGetValue(key, out var value)) { f.SetValue(owner, value); continue; }
                 var cur = f.GetValue(owner);
                 if (cur is Object o ? (bool)o : cur != null)
                 {
@@ -182,7 +203,7 @@ static class Wiring
         {
             if (!prefab && type.Assembly != s_Engine)
             {
-                var link = s_Roots.Find(r => r && r.GetType() == type) ?? Single(type);
+                var link = s_Roots.Find(r => r && r.GetType() == type) ?? Single(type) ?? Shared(type);
                 if (link != null) return link;
                 // A field of a type that one of its owners has points back at that owner, or, across prefabs, is set by the code.
                 var back = s_Chain.FindLast(type.IsInstanceOfType);
@@ -192,7 +213,8 @@ static class Wiring
             var child = Child(go, name, prefab);
             var made = type == typeof(Transform) || type == typeof(RectTransform) ? child.transform : AddKit(child, type);
             foreach (var t in carries ?? Type.EmptyTypes) AddKit(child, t);
-            WireAll(child, depth + 1);
+            if (s_Later != null && !prefab) s_Later.Add((child, s_Chain[s_Chain.Count - 1]));
+            else WireAll(child, depth + 1);
             return made;
         }
         return Blank(type, name);
@@ -208,6 +230,15 @@ static class Wiring
             s_Blanks[type] = blank;
         }
         return blank;
+    }
+
+    // What an enclosing owner (not the field's own) holds in a field of that class: one panel shared by its parts.
+    static Component Shared(Type type)
+    {
+        for (int i = s_Chain.Count - 2; i >= 0; i--)
+            foreach (var f in s_Chain[i].GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (f.FieldType == type && f.GetValue(s_Chain[i]) is Component c && c) return c;
+        return null;
     }
 
     static Component Single(Type type)

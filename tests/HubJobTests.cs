@@ -57,7 +57,6 @@ public class HubJobTests
         var slot = World.Prefab<T>(typeof(Ver2.AthleteBrief));
         var brief = slot.GetComponent<Ver2.AthleteBrief>();
         brief.Exp = brief.Prop = null;
-        brief.Look.GetComponent<Image>().sprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
         return slot;
     }
 
@@ -65,6 +64,7 @@ public class HubJobTests
     {
         v.AthleteSlotPrefab = BriefSlot<Ver2.RosterAthleteSlot>();
         v.Container.Width = 3;
+        v.WarnLabel.AddComponent<I18nLabel>();
     });
 
     static Ver2.ContractNewsContents OpenContract(ContractNews news) => Open<Ver2.ContractNewsContents>(news, v =>
@@ -206,6 +206,7 @@ public class HubJobTests
                     Assert.True(today.Gold >= before + config.Amateur.WinGold);
             }
             Assert.Equal(3, today.PlayerCount);
+            Assert.Contains(today.NewsAll, n => n.TitleKey == "news.win_prize.title");
             Assert.Single(today.NewsAll.OfType<ContractNews>());
             var salaries = player.Athletes.Sum(a => a.NextSalary);
             var gold = today.Gold;
@@ -222,6 +223,164 @@ public class HubJobTests
         Assert.Equal((2022, 1), (today.Time.Season, today.Time.Day));
         Assert.Equal(2, player.Participating.Info.Level);
         Assert.Equal((league.Teams.Count - 1) * 2, today.PreSeasonStat.Win);
-        Assert.Contains(today.NewsAll, n => n.TitleKey == "news.win_prize.title");
+    }
+
+    [Fact]
+    public void PracticeOpponentChosenFromTheNewsPlaysTheDay2Match()
+    {
+        var today = World.NewGame();
+        today.ToNext();
+        var news = Assert.Single(today.NewsAll.OfType<PracticeNews>());
+        var player = Store.Global.Get<TeamInfo>();
+        Assert.Equal(3, news.Teams.Distinct().Count());
+        Assert.DoesNotContain(player, news.Teams);
+
+        var view = OpenPractice(news);
+        view.Toggle(news.Teams[0]);
+        view.Toggle(news.Teams[0]);
+        view.ConfirmNews();
+        Assert.True(news.NeedConfirm);
+        view.Toggle(news.Teams[1]);
+        view.ConfirmNews();
+
+        Assert.Same(news.Teams[1], news.Selected);
+        Assert.Same(news.Teams[1], Store.Global.QuerySingle<MatchSchedule>(s => s.Date.Day == 2).BlueTeam);
+        Assert.False(news.NeedConfirm);
+    }
+
+    [Fact]
+    public void RosterNeedsMinimumToMaximumAthletesAndSplitsTheTeam()
+    {
+        var today = World.NewGame();
+        while ((today.TodayType & (1 << 4)) == 0)
+            today.ToNext();
+        var news = Assert.Single(today.NewsAll.OfType<RosterNews>());
+        var team = Store.Global.Get<TeamInfo>();
+        var ids = team.Athletes.Select(a => a.ID).ToList();
+        Assert.Equal((2, 3), (news.MinCount, news.MaxCount));
+
+        var view = OpenRoster(news);
+        foreach (var id in ids)
+            view.Toggle(id);
+        view.Toggle(ids[3]);
+        view.ConfirmNews();
+        Assert.True(news.NeedConfirm);
+        view.Toggle(ids[0]);
+        view.Toggle(ids[1]);
+        view.Toggle(ids[2]);
+        Assert.Equal(new[] { ids[3], ids[0], ids[1] }, news.FirstTeam);
+        view.Toggle(ids[0]);
+        view.ConfirmNews();
+
+        Assert.False(news.NeedConfirm);
+        Assert.Equal(new[] { ids[1], ids[3] }, team.Athletes.Take(2).Select(a => a.ID).OrderBy(id => id));
+        Assert.Equal(new[] { AthleteBelong.FirstTeam, AthleteBelong.FirstTeam, AthleteBelong.Academy, AthleteBelong.Academy }, team.Athletes.Select(a => a.Belong));
+    }
+
+    [Fact]
+    public void ContractsNeedEveryDecisionAndTheGoldThenRenewAndRelease()
+    {
+        var today = World.NewGame();
+        var events = World.Screen<UnityEngine.EventSystems.EventSystem>();
+        var focus = World.Screen<Syvovan.UI.FocusStack>();
+        var modal = World.Screen<Syvovan.UI.Modal>();
+        modal.tag = "Modal";
+        var team = Store.Global.Get<TeamInfo>();
+        var athletes = team.Athletes.ToList();
+        var news = new ContractNews(today.Time);
+        today.AddNews(news);
+        var view = OpenContract(news);
+
+        view.AllOk();
+        view.Cancel(athletes[3].ID);
+        var cost = athletes.Take(3).Sum(a => a.NextSalary);
+        today.Gold = cost - 1;
+        view.ConfirmNews();
+        Assert.True(news.NeedConfirm);
+        Assert.Same(modal.OkModal, Syvovan.UI.FocusStack.Top);
+        today.Gold = cost;
+        news.Ok.Remove(athletes[2].ID);
+        view.ConfirmNews();
+        Assert.True(news.NeedConfirm);
+        UnityEngine.Object.DestroyImmediate(focus.gameObject);
+        UnityEngine.Object.DestroyImmediate(events.gameObject);
+        view.Ok(athletes[2].ID);
+        var salaries = athletes.Take(3).Select(a => a.NextSalary).ToList();
+        view.ConfirmNews();
+
+        Assert.False(news.NeedConfirm);
+        Assert.Equal(0, today.Gold);
+        Assert.Equal(athletes.Take(3), team.Athletes);
+        Assert.Equal(salaries, team.Athletes.Select(a => a.Salary));
+    }
+
+    [Fact]
+    public void InterviewAnswerMovesTheConditionOfAthletesByTheirType()
+    {
+        var today = World.NewGame();
+        var team = Store.Global.Get<TeamInfo>();
+        today.AddInterview("win_streak", new List<int> { 1, 3, 2, 4 }, null);
+        today.AddInterview("win_streak", new List<int> { 1, 3, 2, 4 }, null);
+        var news = today.NewsAll.OfType<InterviewNews>().ToList();
+        foreach (var a in team.Athletes)
+            a.Condition = 0;
+
+        // Type 4 gives no reaction at all.
+        OpenInterview(news[0]).Answer(3);
+        Assert.False(news[0].NeedConfirm);
+        Assert.Empty(news[0].Positive.Concat(news[0].Negative));
+        Assert.All(team.Athletes, a => Assert.Equal(0, a.Condition));
+
+        OpenInterview(news[1]).Answer(0);
+        foreach (var a in team.Athletes)
+        {
+            var distance = Math.Abs(1 - a.InterviewType);
+            Assert.True(distance == 0 ? a.Condition >= 0 : distance > 1 ? a.Condition <= 0 : true);
+        }
+        Assert.Equal(team.Athletes.Count(a => a.Condition > 0), news[1].Positive.Count);
+        Assert.Equal(team.Athletes.Count(a => a.Condition < 0), news[1].Negative.Count);
+    }
+
+    [Fact]
+    public void ChosenSponsorIsPaidOnTheDayItsConditionIsMet()
+    {
+        var today = World.NewGame();
+        var runner = NewRunner(false);
+        try
+        {
+            while ((today.TodayType & (1 << 9)) == 0)
+            {
+                ConfirmAll(today);
+                today.ToNext();
+            }
+            var news = Assert.Single(today.NewsAll.OfType<SponserNews>());
+            // Winning every match meets any condition but a number of kills or champion picks.
+            var sponser = news.Sponsers.First(s => !(s.Condition is TFM.KillCondition || s.Condition is TFM.ChampCondition));
+            var view = OpenSponser(news);
+            view.Toggle(sponser);
+            view.Toggle(news.Sponsers.First(s => s != sponser));
+            Assert.Equal(new[] { sponser }, view.Selected);
+            view.ConfirmNews();
+            Assert.Equal(new[] { sponser }, today.Sponsers);
+
+            while (sponser.State == TFM.SponserState.Progress && today.Time.Season == 2021)
+            {
+                ConfirmAll(today);
+                PlayDay(today);
+                var (gold, materials) = (today.Gold, today.Materials.ToArray());
+                today.ToNext();
+                if (sponser.State == TFM.SponserState.Succeed)
+                {
+                    Assert.Equal(gold + sponser.Income, today.Gold);
+                    Assert.Equal(materials.Zip(sponser.Materials, (a, b) => a + b), today.Materials);
+                }
+            }
+            Assert.Equal(TFM.SponserState.Succeed, sponser.State);
+            Assert.Contains(today.News, n => n.TitleKey == "news.sponser_succeed.title");
+        }
+        finally
+        {
+            UnityEngine.Object.DestroyImmediate(runner.gameObject);
+        }
     }
 }

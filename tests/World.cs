@@ -123,7 +123,7 @@ static class World
                     var part = child.AddComponent(type);
                     // The project's own parts sit on images, which their code takes.
                     if (type.Assembly != typeof(Component).Assembly && !typeof(Graphic).IsAssignableFrom(type))
-                        child.AddComponent<Image>();
+                        child.AddComponent<Image>().sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
                     f.SetValue(c, type.Assembly == typeof(Component).Assembly ? part : Fill(part, depth + 1));
                 }
                 else if (f.GetValue(c) == null && type == typeof(string))

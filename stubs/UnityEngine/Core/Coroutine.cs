@@ -70,6 +70,7 @@ namespace UnityEngine
 
         internal void Step()
         {
+            int fresh = 0;
             while (true)
             {
                 var top = m_Stack.Peek();
@@ -81,10 +82,12 @@ namespace UnityEngine
                 {
                     m_Stack.Pop();
                     if (m_Stack.Count == 0) { Finish(); return; }
+                    // A nested routine that ends without waiting still costs its caller a frame, as in Unity.
+                    if (fresh > 0) { m_Wait = null; m_Frame = Time.frameCount; return; }
                     continue;
                 }
                 var y = top.Current;
-                if (y is IEnumerator nested) { m_Stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { m_Stack.Push(nested); fresh++; continue; }
                 m_Wait = y;
                 m_Frame = Time.frameCount;
                 if (y is WaitForSeconds w) m_Until = Engine.s_Now + w.m_Seconds;
