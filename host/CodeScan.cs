@@ -1,4 +1,5 @@
-// Reads the scripts (src/) for the components that their code takes with GetComponent: from their own object (a kit) and from the objects of their GameObject fields (what those carry).
+// Reads the scripts (src/) for what the editor gave their objects: the components their code takes with GetComponent from its own
+// object (a kit) and from its fields' objects (what those carry), which fields hold prefabs, and which are left empty ("= null").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +9,17 @@ using UnityEngine;
 
 static class CodeScan
 {
+    // Where the object made from the field is used: the callback's body, or the next lines after x = Instantiate(...).
+    static string Scope(string text, Match m)
+    {
+        int end = Math.Min(text.Length, m.Index + 1500);
+        if (m.Groups[3].Success)
+            for (int i = m.Index + m.Length, depth = 0; i < end; i++)
+                if (text[i] == '{' || text[i] == '(') depth++;
+                else if ((text[i] == '}' || text[i] == ')') && --depth < 0 || depth == 0 && (text[i] == ';' || text[i] == ',')) { end = i; break; }
+        return text.Substring(m.Index, end - m.Index);
+    }
+
     public static void Run(string src)
     {
         var types = typeof(Config).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes())
@@ -47,16 +59,19 @@ static class CodeScan
             // Field.GetComponent<T>(), Field[i].GetComponent<T>(), Instantiate(Field).GetComponent<T>()
             foreach (Match m in Regex.Matches(text, @"\b(\w+)(?:\[[^\]]*\])?\)?\.GetComponent<([\w.]+)>"))
                 if (fields.Contains(m.Groups[1].Value)) Take(Owner(m.Index), m.Groups[1].Value, m.Groups[2].Value, Wiring.Carries);
+            // An athlete's name is a name key, so the text showing it translates (an I18nLabel).
+            foreach (Match m in Regex.Matches(text, @"\b(\w+)\.text\s*=\s*[\w.]*[Aa]thlete\.Name\s*;"))
+                if (Owner(m.Index) is string o) Take(o, m.Groups[1].Value, nameof(I18nLabel), Wiring.Carries);
             // Instantiated, or handed to a list's Add/Init with a render callback: a prefab.
-            foreach (Match m in Regex.Matches(text, @"Instantiate\(\s*(\w+)\b|\(\s*(\w+)\s*,\s*\(?\s*(?:GameObject\s+)?(\w+)\s*,"))
+            foreach (Match m in Regex.Matches(text, @"Instantiate\(\s*(\w+)\b|\(\s*(\w+)\s*,\s*\(\s*(?:GameObject\s+)?(\w+)\s*,[^)]*\)\s*=>"))
             {
                 var f = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
                 if (!fields.Contains(f) || !(Owner(m.Index) is string o)) continue;
                 Wiring.Prefabs.Add(o + "." + f);
                 // x = Instantiate(Field...); ... x.GetComponent<T>(), or the callback's obj.GetComponent<T>()
-                var v = m.Groups[3].Success ? m.Groups[3].Value : Regex.Match(text.Substring(0, m.Index), @"(\w+)\s*=\s*(?:GameObject\.)?$").Groups[1].Value;
+                var v = m.Groups[3].Success ? m.Groups[3].Value : Regex.Match(text.Substring(Math.Max(0, m.Index - 80), Math.Min(80, m.Index)), @"(\w+)\s*=\s*(?:GameObject\.)?$").Groups[1].Value;
                 if (v.Length == 0) continue;
-                foreach (Match u in Regex.Matches(text.Substring(m.Index, Math.Min(1500, text.Length - m.Index)), @"\b" + v + @"\.GetComponent<([\w.]+)>"))
+                foreach (Match u in Regex.Matches(Scope(text, m), @"\b" + v + @"\.GetComponent<([\w.]+)>"))
                     Take(o, f, u.Groups[1].Value, Wiring.Carries);
             }
         }

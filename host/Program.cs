@@ -8,6 +8,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
+// What the host refuses, as the screen would (not the game's fault).
+class Refused : Exception
+{
+    public Refused(string message) : base(message) { }
+}
+
 static class Program
 {
     static int Main()
@@ -25,7 +31,8 @@ static class Program
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
             try { Act(line); }
-            catch (Exception e) { Console.WriteLine("  ! " + (e is TargetInvocationException t ? t.InnerException : e).Message); Debug.LogException(e); }
+            catch (Refused e) { Console.WriteLine("  ! " + e.Message); }
+            catch (Exception e) { Console.WriteLine("  ! " + e.Message); Debug.LogException(e); }
             if (!Engine.QuitRequested) Engine.Frame();
             foreach (var g in Stack()) Stacked.Add(g);
         }
@@ -45,13 +52,26 @@ static class Program
         {
             case "click": Click(rest); break;
             case "type": Type(rest); break;
-            case "wait": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+            case "wait": Wait(float.Parse(rest, CultureInfo.InvariantCulture)); break;
             case "press": Input.anyKey = true; Engine.Frame(); Input.anyKey = false; break;
             case "screen": Screen(); break;
             case "quit": Application.Quit(); break;
-            case "get": { var (c, m) = Target(rest); Console.WriteLine("  = " + c.GetType().GetField(m, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(c)); } break;
-            case "tree": foreach (var g in SceneObjects()) { int d = 0; for (var p = g.transform.parent; p != null; p = p.parent) d++; Console.WriteLine(new string(' ', 2 * d) + g.name + (g.activeInHierarchy ? "" : " (off)") + " [" + string.Join(",", g.GetComponents<Component>().Select(c => c.GetType().Name)) + "]"); } break;
-            default: throw new ArgumentException("unknown action: " + parts[0]);
+            default: throw new Refused("unknown action: " + parts[0]);
+        }
+    }
+
+    // Game time runs at most Speed times faster than real time, so that the work of GameRunner's threads
+    // (the AI's ban/pick search, the matches) keeps pace as it does on screen.
+    const double Speed = 10;
+
+    static void Wait(float seconds)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int n = 1; n <= (int)Math.Ceiling(seconds / Engine.FrameTime - 1e-4) && !Engine.QuitRequested; n++)
+        {
+            Engine.Frame();
+            var ahead = n * Engine.FrameTime / Speed - clock.Elapsed.TotalSeconds;
+            if (ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
         }
     }
 
@@ -61,6 +81,10 @@ static class Program
         var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var (comp, member) = Target(words[0]);
         var args = words.Skip(1).ToArray();
+        // As the event system, a click doesn't reach what a non-interactable group covers.
+        for (var t = comp.transform; t != null; t = t.parent)
+            if (t.GetComponent<CanvasGroup>() is var cg && cg && !cg.interactable)
+                throw new Refused(words[0] + " is not interactable now");
         if (comp.GetType().GetField(member)?.GetValue(comp) is Button button)
         {
             button.onClick.Invoke();
@@ -68,7 +92,7 @@ static class Program
         }
         var method = comp.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .FirstOrDefault(m => m.Name == member && m.GetParameters().Length == args.Length)
-            ?? throw new MissingMethodException(comp.GetType().Name, member);
+            ?? throw new Refused("no method " + words[0]);
         var ps = method.GetParameters();
         var values = new object[args.Length];
         for (int i = 0; i < args.Length; i++)
@@ -86,13 +110,13 @@ static class Program
         var (comp, member) = Target(parts[0]);
         var text = parts.Length > 1 ? parts[1] : "";
         var field = comp.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            ?? throw new MissingFieldException(comp.GetType().Name, member);
+            ?? throw new Refused("no field " + parts[0]);
         switch (field.GetValue(comp))
         {
             case InputField input: input.text = text; break;
             case Text label: label.text = text; break;
             case TMPro.TMP_Text tmp: tmp.text = text; break;
-            default: throw new ArgumentException(parts[0] + " is not a text field");
+            default: throw new Refused(parts[0] + " is not a text field");
         }
     }
 
@@ -110,11 +134,11 @@ static class Program
         }
         var type = typeof(InGameManager).Assembly.GetTypes().Concat(typeof(MonoBehaviour).Assembly.GetTypes())
             .FirstOrDefault(t => t.FullName == typeName || t.Name == typeName)
-            ?? throw new TypeLoadException("no type " + typeName);
+            ?? throw new Refused("no class " + typeName);
         var all = SceneObjects().SelectMany(g => g.GetComponents<Component>()).Where(type.IsInstanceOfType).ToList();
         var comp = index >= 0 ? all.Where(c => c.gameObject.activeInHierarchy).ElementAtOrDefault(index)
             : all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault()
-            ?? throw new ArgumentException("no " + typeName + " in " + SceneManager.GetActiveScene().name);
+            ?? throw new Refused("no " + typeName + " in " + SceneManager.GetActiveScene().name);
         return (comp, spec.Substring(dot + 1));
     }
 

@@ -22,7 +22,7 @@ static class Scenes
             ("GamingHouseAthlete.NamePrefab", new[] { typeof(I18nLabel) }),
             ("GamingHouseCoach.NamePrefab", new[] { typeof(UnityEngine.UI.Text), typeof(Ver2.MemberName) }),
             ("ScheduleSlot.MatchPrefab", new[] { typeof(Ver2.MatchContents) }),
-            ("AthleteBrief.ExpSlot", new[] { typeof(ExpColorSetter) }),
+            ("AthleteBrief.ExpSlot", new[] { typeof(ExpColorSetter), typeof(UIHover) }),
             ("ScheduleSlot.PracticePrefab", new[] { typeof(Ver2.PracticeContents) }),
         };
         foreach (var (f, t) in carries) Wiring.Carries[f] = t;
@@ -32,6 +32,10 @@ static class Scenes
         Wiring.Values["GamingHouseAthlete.Speed"] = 20f;
         Wiring.Values["GamingHouse.CarSpeed"] = 20f;
         Wiring.Values["CutScene.RunTextSpeed"] = 0.03f;
+        // A grid is a single column, top to bottom.
+        Wiring.Values["GridContainer.UpDown"] = true;
+        Wiring.Values["GridContainer.Height"] = -1;
+        Wiring.Values["GridContainer.Width"] = 1;
         Wiring.Counts["InGameManager.HousePrefab"] = 3;
         Wiring.Counts["CutScene.Images"] = 5;
         Wiring.Counts["ProgressSchedule.Slots"] = 4;
@@ -65,13 +69,18 @@ static class Scenes
         Wiring.Root<EventSystem>("EventSystem");
         Wiring.Root<Camera>("Main Camera", "MainCamera");
         Wiring.Root<FocusStack>("FocusStack");
-        Wiring.Root<Modal>("Modal", "Modal");
+        var modal = Wiring.Root<Modal>("Modal", "Modal");
         Wiring.Root<RectTransform>("Canvas", "Canvas");
         Wiring.Root<RectTransform>("ObjectPool", "ObjectPool");
         Wiring.Root<GameRunner>("GameRunner").IsRunSchedule = true;
         Wiring.Root<SteamworksHandler>("SteamworksHandler");
         roots();
         Wiring.WireRoots();
+        // The dialogs' texts and buttons sit in their panels.
+        foreach (var c in new Component[] { modal.YesNoDesc, modal.Yes, modal.No, modal.YesButton, modal.NoButton })
+            c.transform.SetParent(modal.YesNoModal.transform, false);
+        foreach (var c in new Component[] { modal.OkDesc, modal.Close, modal.CloseButton })
+            c.transform.SetParent(modal.OkModal.transform, false);
     }
 
     static void BuildTitle()
@@ -127,6 +136,7 @@ static class Scenes
         var board = Wiring.Root<MatchRankBoard>("MatchRankBoard");
         board.InGameScene = InGame;
         board.EndingScene = Ending;
+        board.gameObject.SetActive(false);
     }
 
     static void BuildSeasonResult()

@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 static class Wiring
 {
     const int MaxDepth = 4;
-    // Entries that a list or array field of components gets ("Type.Field" -> count); others stay empty.
+    // Entries that a list or array field gets ("Type.Field" -> count); others stay empty (lists of blank sprites and such: 8).
     public static readonly Dictionary<string, int> Counts = new Dictionary<string, int>();
     // The components that the code takes from the object of a GameObject or component field, prefab or not ("Type.Field").
     public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>();
@@ -27,7 +27,7 @@ static class Wiring
     public static readonly HashSet<string> Unset = new HashSet<string>();
     // Fields left empty in the editor ("Type.Field"), per scene.
     public static readonly HashSet<string> Leave = new HashSet<string>();
-    // The scene's roots (and their ancestors' components) that fields of their type point at.
+    // The scene's roots, that fields of their class point at; the owners being wired, outermost first.
     static readonly List<Component> s_Roots = new List<Component>();
     static readonly List<Component> s_Chain = new List<Component>();
     static readonly HashSet<string> s_Missing = new HashSet<string>();
@@ -211,8 +211,8 @@ static class Wiring
             }
             if (type.IsAbstract || depth >= MaxDepth) return null;
             var child = Child(go, name, prefab);
-            var made = type == typeof(Transform) || type == typeof(RectTransform) ? child.transform : AddKit(child, type);
             foreach (var t in carries ?? Type.EmptyTypes) AddKit(child, t);
+            var made = type == typeof(Transform) || type == typeof(RectTransform) ? child.transform : AddKit(child, type);
             if (s_Later != null && !prefab) s_Later.Add((child, s_Chain[s_Chain.Count - 1]));
             else WireAll(child, depth + 1);
             return made;
@@ -232,12 +232,15 @@ static class Wiring
         return blank;
     }
 
-    // What an enclosing owner (not the field's own) holds in a field of that class: one panel shared by its parts.
+    // What an enclosing scene root (not the field's own owner) holds in a field of that class: one panel of the
+    // scripts shared by the root's parts (not a widget such as a label).
     static Component Shared(Type type)
     {
+        if (type.BaseType != typeof(MonoBehaviour)) return null;
         for (int i = s_Chain.Count - 2; i >= 0; i--)
-            foreach (var f in s_Chain[i].GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (f.FieldType == type && f.GetValue(s_Chain[i]) is Component c && c) return c;
+            if (s_Roots.Contains(s_Chain[i]))
+                foreach (var f in s_Chain[i].GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (f.FieldType == type && f.GetValue(s_Chain[i]) is Component c && c) return c;
         return null;
     }
 
