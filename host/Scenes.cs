@@ -24,10 +24,14 @@ static class Scenes
             ("ScheduleSlot.MatchPrefab", new[] { typeof(Ver2.MatchContents) }),
             ("AthleteBrief.ExpSlot", new[] { typeof(ExpColorSetter), typeof(UIHover) }),
             ("ScheduleSlot.PracticePrefab", new[] { typeof(Ver2.PracticeContents) }),
+            // The champion's panel shows its athlete's name, a key of the name table.
+            ("MatchChampion.Name", new[] { typeof(I18nLabel) }),
         };
         foreach (var (f, t) in carries) Wiring.Carries[f] = t;
         CodeScan.Run(Path.Combine(Application.dataPath, "..", "src"));
         Wiring.Prefabs.Add("ChampionView.InfoUI");
+        // The news popup carries the layout whose element its news bodies focus (NewsContents.TriggerFocus).
+        Wiring.Kit[typeof(Ver2.NewsPanel)] = Wiring.Kit[typeof(Ver2.NewsPanel)].Append(typeof(UILayout)).ToArray();
         Wiring.AssetNames["MentalProgress.Property"] = "MentalProperty";
         Wiring.Values["GamingHouseAthlete.Speed"] = 20f;
         Wiring.Values["GamingHouse.CarSpeed"] = 20f;
@@ -91,6 +95,10 @@ static class Scenes
         Wiring.Root<TitleGameRunner>("GameView");
         Wiring.Root<LoadButton>("NewGameButton").InGameScene = NewGame;
         Wiring.Root<RecentCheck>("LoadGameButton");
+        // Continue: its button calls ResetStore, then Click.
+        var resume = Wiring.Root<LoadButton>("ContinueButton");
+        resume.InGameScene = InGame;
+        resume.gameObject.AddComponent<RecentCheck>().IsContinue = true;
         Wiring.Root<QuitButton>("QuitButton");
         Wiring.Root<VersionText>("VersionText");
         Wiring.Root<NewGamePlusButton>("NewGamePlusButton");

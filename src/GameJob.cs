@@ -79,8 +79,6 @@ public class GameJob : IRunJob
                     {
                         Game = game,
                         PutFrame = false,
-                        Blues = blue.Athletes.Take(playerCount).ToList(),
-                        Reds = red.Athletes.Take(playerCount).ToList(),
                         PlayerCount = playerCount,
                         Seed = seed,
                     }.RunWithBanpick(blueBanpick, redBanpick);

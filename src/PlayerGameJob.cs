@@ -33,16 +33,17 @@ public class PlayerGameJob : IRunJob
     }
 
     /// <summary>
-    /// Both sides ban and pick (with one advisor, or one per side), each athlete of Blues/Reds
-    /// takes the champion the advisor rates best for them, then the game is played.
+    /// Both sides ban and pick (with one advisor, or one per side) with the teams' athletes as they
+    /// are now, which may differ from Blues/Reds taken when the job was queued; each athlete takes
+    /// the champion the advisor rates best for them, then the game is played.
     /// </summary>
     public void RunWithBanpick(Banpick.IBanPick banpick, Banpick.IBanPick redBanpick = null)
     {
         var (bluePicks, redPicks) = Banpick.BanpickUtil.RunBanpick(banpick, redBanpick ?? banpick, Game, PlayerCount);
         foreach (var pick in bluePicks)
-            Game.AddChampion(pick.Champ.Name, TeamType.Blue, Blues.Find(a => a.ID == pick.Cache.ID));
+            Game.AddChampion(pick.Champ.Name, TeamType.Blue, Game.BlueTeam.Athletes.Find(a => a.ID == pick.Cache.ID));
         foreach (var pick in redPicks)
-            Game.AddChampion(pick.Champ.Name, TeamType.Red, Reds.Find(a => a.ID == pick.Cache.ID));
+            Game.AddChampion(pick.Champ.Name, TeamType.Red, Game.RedTeam.Athletes.Find(a => a.ID == pick.Cache.ID));
         Run();
     }
 }
