@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// Plays a scheduled series off the main thread; its GameJobResult is applied on the main thread.

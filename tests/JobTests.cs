@@ -85,4 +85,20 @@ public class JobTests
             Assert.Contains(job.Result.Result, champs.Skip(3).Select(c => c.Name));
         }
     }
+    [Fact]
+    public void PracticeGameQueuedBeforeTheLineUpChangesPlaysWithTheTeamAsItIsNow()
+    {
+        var today = World.NewGame();
+        var team = Store.Global.Get<TeamInfo>();
+        var enemy = team.Participating.Teams.First(t => t.ID != 0);
+        var game = new Game(today.PlayerCount, 1, Store.Global.Config.Game, team, enemy, new RandomWrapper(1), false);
+        // As GameRunner queues it: the line-ups are taken now, the game is played later.
+        var job = new PlayerGameJob { Game = game, Blues = team.Athletes.Take(today.PlayerCount).ToList(), Reds = enemy.Athletes.Take(today.PlayerCount).ToList(), PlayerCount = today.PlayerCount };
+        team.Athletes.Reverse();
+
+        job.RunWithBanpick(new Banpick.RandomBanPick(game.Config, today.Patch, new RandomWrapper(2)));
+
+        Assert.True(game.IsEnd);
+        Assert.Equal(team.Athletes.Take(today.PlayerCount).Select(a => a.ID).OrderBy(i => i), game.FindChampions(c => c.Team == TeamType.Blue).Select(c => c.Athlete.ID).OrderBy(i => i));
+    }
 }
