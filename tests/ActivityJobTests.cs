@@ -230,6 +230,8 @@ public class ActivityJobTests
     [Fact]
     public void EquipmentMadeFromMaterialsCanBeEquipped()
     {
+        // The item made is drawn at random; one seed keeps it apart from the items handed out on the way.
+        UnityEngine.Random.InitState(1);
         var today = World.NewGame();
         today.Gold = 1000;
         var making = today.Makings[0];
