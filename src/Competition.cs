@@ -68,19 +68,14 @@ public class Competition : Savable
     /// Sorted copy of PlayerResults. isDesc keeps the comparer's own order (fewest kills first), so
     /// the best player is last, as the history view reads it; false gives the best first.
     /// </summary>
-    public List<PlayerResult> GetKillRankList(bool isDesc)
-    {
-        var results = new List<PlayerResult>(PlayerResults);
-        results.Sort(new KillCompare());
-        if (!isDesc)
-            results.Reverse();
-        return results;
-    }
+    public List<PlayerResult> GetKillRankList(bool isDesc) => GetRankList(new KillCompare(), isDesc);
 
-    public List<PlayerResult> GetAssistRankList(bool isDesc)
+    public List<PlayerResult> GetAssistRankList(bool isDesc) => GetRankList(new AssistCompare(), isDesc);
+
+    private List<PlayerResult> GetRankList(IComparer<PlayerResult> comparer, bool isDesc)
     {
         var results = new List<PlayerResult>(PlayerResults);
-        results.Sort(new AssistCompare());
+        results.Sort(comparer);
         if (!isDesc)
             results.Reverse();
         return results;
