@@ -74,13 +74,7 @@ public class GameJob : IRunJob
                     {
                         blueBanpick = redBanpick = new Banpick.RandomBanPick(Config, Patch, new RandomWrapper(seed));
                     }
-                    new PlayerGameJob
-                    {
-                        Game = game,
-                        PutFrame = false,
-                        PlayerCount = playerCount,
-                        Seed = seed,
-                    }.RunWithBanpick(blueBanpick, redBanpick);
+                    new PlayerGameJob { Game = game, PlayerCount = playerCount }.RunWithBanpick(blueBanpick, redBanpick);
                     result.Games.Add(game);
                     // A tie counts as a red win.
                     team1Win = (game.BlueScore > game.RedScore) == (blue == team1);
