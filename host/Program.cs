@@ -16,13 +16,14 @@ class Refused : Exception
 
 static class Program
 {
-    static int Main()
+    // The scene to start at: Unity's build index 0, the boot scene, unless one is named (as the editor plays the open scene).
+    static int Main(string[] args)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Scenes.Register();
         HostAssets.Load();
-        SceneManager.LoadScene(Scenes.Title);
+        SceneManager.LoadScene(args.Length > 0 ? args[0] : Scenes.Boot);
         Engine.Frame();
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
@@ -53,7 +54,7 @@ static class Program
             case "click": Click(rest); break;
             case "type": Type(rest); break;
             case "wait": Wait(float.Parse(rest, CultureInfo.InvariantCulture)); break;
-            case "press": Input.anyKey = true; Engine.Frame(); Input.anyKey = false; break;
+            case "press": Press(rest); break;
             case "screen": Screen(); break;
             case "quit": Application.Quit(); break;
             default: throw new Refused("unknown action: " + parts[0]);
@@ -75,17 +76,44 @@ static class Program
         }
     }
 
-    // click Type.Method [args]: as a button's onClick calls that method; click Type.Field: presses that Button.
+    // press: any key for one frame; press Button [S]: that ButtonType, sent to the scene's InputHandler as the Input System's
+    // PlayerInput does (its On<Name> message, ESC's OnCancel), pressed, then released after S seconds (one frame by default).
+    static void Press(string rest)
+    {
+        var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        InputHandler handler = null;
+        string message = null;
+        if (words.Length > 0)
+        {
+            if (!Enum.TryParse<ButtonType>(words[0], true, out var button)) throw new Refused("no button " + words[0]);
+            message = "On" + (button == ButtonType.ESC ? "Cancel" : button.ToString());
+            handler = SceneObjects().Select(g => g.GetComponent<InputHandler>()).FirstOrDefault(h => h && h.isActiveAndEnabled)
+                ?? throw new Refused("no InputHandler in " + SceneManager.GetActiveScene().name);
+            handler.SendMessage(message, new UnityEngine.InputSystem.InputValue(1f));
+        }
+        Input.anyKey = true;
+        if (words.Length > 1) Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); else Engine.Frame();
+        Input.anyKey = false;
+        if (handler) handler.SendMessage(message, new UnityEngine.InputSystem.InputValue(0f));
+    }
+
+    // click Type.Method [args]: as a button's onClick calls that method; click Type.Field: presses that Button;
+    // click Type#n: presses that object's own Button (a slot that binds its click in code).
     static void Click(string rest)
     {
         var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var (comp, member) = Target(words[0]);
         var args = words.Skip(1).ToArray();
-        // As the event system, a click doesn't reach what a non-interactable group covers.
-        for (var t = comp.transform; t != null; t = t.parent)
+        var button = member == null ? comp.GetComponent<Button>() ?? throw new Refused("no Button on " + words[0])
+            : comp.GetType().GetField(member)?.GetValue(comp) as Button;
+        if (button && !button.gameObject.activeInHierarchy) throw new Refused(words[0] + " is not on screen");
+        // As the event system, a click doesn't reach what a non-interactable group covers; only the groups above a popup
+        // count for its Open.
+        var from = button ? button.transform : comp is Ver2.PopupWindow && member == "Open" ? comp.transform.parent : comp.transform;
+        for (var t = from; t != null; t = t.parent)
             if (t.GetComponent<CanvasGroup>() is var cg && cg && !cg.interactable)
                 throw new Refused(words[0] + " is not interactable now");
-        if (comp.GetType().GetField(member)?.GetValue(comp) is Button button)
+        if (button)
         {
             button.onClick.Invoke();
             return;
@@ -120,26 +148,28 @@ static class Program
         }
     }
 
-    // The active scene's component of that type: the first active one in tree order, else the first one;
-    // Type#n is the n-th active one (from 0), for a slot of a list.
+    // The active scene's component of that type: the first one active in the hierarchy, in tree order; Type#n is the
+    // n-th active one (from 0), for a slot of a list, and Type#n alone names no member.
     static (Component, string) Target(string spec)
     {
-        int dot = spec.LastIndexOf('.');
-        var typeName = spec.Substring(0, dot);
-        int index = -1;
-        if (typeName.Contains('#'))
+        int hash = spec.IndexOf('#'), dot = spec.LastIndexOf('.');
+        bool bare = hash >= 0 && dot < hash;
+        var typeName = bare ? spec : spec.Substring(0, dot);
+        int index = 0;
+        if (hash >= 0)
         {
-            index = int.Parse(typeName.Substring(typeName.IndexOf('#') + 1));
-            typeName = typeName.Substring(0, typeName.IndexOf('#'));
+            index = int.Parse(typeName.Substring(hash + 1));
+            typeName = typeName.Substring(0, hash);
         }
         var type = typeof(InGameManager).Assembly.GetTypes().Concat(typeof(MonoBehaviour).Assembly.GetTypes())
             .FirstOrDefault(t => t.FullName == typeName || t.Name == typeName)
             ?? throw new Refused("no class " + typeName);
-        var all = SceneObjects().SelectMany(g => g.GetComponents<Component>()).Where(type.IsInstanceOfType).ToList();
-        var comp = index >= 0 ? all.Where(c => c.gameObject.activeInHierarchy).ElementAtOrDefault(index)
-            : all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault()
-            ?? throw new Refused("no " + typeName + " in " + SceneManager.GetActiveScene().name);
-        return (comp, spec.Substring(dot + 1));
+        // A popup opens from its PopupOpenButton outside it, though the popup itself is inactive.
+        bool outside = !bare && spec.EndsWith(".Open") && typeof(Ver2.PopupWindow).IsAssignableFrom(type);
+        var comp = SceneObjects().Where(g => g.activeInHierarchy || outside).SelectMany(g => g.GetComponents<Component>())
+                       .Where(type.IsInstanceOfType).ElementAtOrDefault(index)
+                   ?? throw new Refused("no active " + spec.Substring(0, bare ? spec.Length : dot) + " in " + SceneManager.GetActiveScene().name);
+        return (comp, bare ? null : spec.Substring(dot + 1));
     }
 
     // The active scene's objects in tree order (depth first).

@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 
 static class Scenes
 {
-    public const string Title = "TitleScene", NewGame = "NewGameScene", InGame = "InGameScene",
+    public const string Boot = "BootScene", Loading = "LoadingScene", Title = "TitleScene", NewGame = "NewGameScene", InGame = "InGameScene",
         Match = "MatchScene", SeasonResult = "SeasonResultScene", Ending = "EndingScene";
 
     public static void Register()
@@ -56,7 +56,10 @@ static class Scenes
         Wiring.Counts["MatchSelectPanel.Enemies"] = 4;
         Wiring.Counts["MatchHandler.BlueAthletes"] = Wiring.Counts["MatchHandler.RedAthletes"] = 4;
         Wiring.Counts["NewGamePanel.Symbols"] = Wiring.Counts["NewGamePanel.Hairs"] = 4;
+        // Build index 0, where Unity starts: the boot switch to the title.
+        SceneManager.Register(Boot, () => Build(() => Wiring.Root<ChangeScene>("ChangeScene").SceneName = Title, false));
         SceneManager.Register(Title, () => Build(BuildTitle));
+        SceneManager.Register(Loading, () => Build(() => Wiring.Root<SceneLoader>("SceneLoader"), false));
         SceneManager.Register(NewGame, () => Build(BuildNewGame));
         SceneManager.Register(InGame, () => Build(BuildInGame));
         SceneManager.Register(Match, () => Build(BuildMatch));
@@ -64,9 +67,16 @@ static class Scenes
         SceneManager.Register(Ending, () => Build(() => Wiring.Root<Ver2.ToTitle>("ToTitle")));
     }
 
-    static void Build(System.Action roots)
+    // A scene with its roots; a menu scene also holds the shared UI roots (i18n, input, focus, dialogs, the game runner).
+    static void Build(System.Action roots, bool ui = true)
     {
         Wiring.Begin();
+        if (!ui)
+        {
+            roots();
+            Wiring.WireRoots();
+            return;
+        }
         var i18n = Wiring.Root<I18n>("I18n", "I18n");
         i18n.Json = AssetLoader.Get<TextAsset>("I18n");
         Wiring.Root<InputHandler>("InputHandler", "InputHandler");
@@ -97,7 +107,7 @@ static class Scenes
         Wiring.Root<RecentCheck>("LoadGameButton");
         // Continue: its button calls ResetStore, then Click.
         var resume = Wiring.Root<LoadButton>("ContinueButton");
-        resume.InGameScene = InGame;
+        resume.InGameScene = Loading;
         resume.gameObject.AddComponent<RecentCheck>().IsContinue = true;
         Wiring.Root<QuitButton>("QuitButton");
         Wiring.Root<VersionText>("VersionText");
