@@ -65,6 +65,7 @@ static class Scenes
         SceneManager.Register(Match, () => Build(BuildMatch));
         SceneManager.Register(SeasonResult, () => Build(BuildSeasonResult));
         SceneManager.Register(Ending, () => Build(() => Wiring.Root<Ver2.ToTitle>("ToTitle")));
+        RegisterTools();
     }
 
     // A scene with its roots; a menu scene also holds the shared UI roots (i18n, input, focus, dialogs, the game runner).
@@ -146,19 +147,69 @@ static class Scenes
             typeof(Wiring).GetMethod(nameof(Wiring.Root)).MakeGenericMethod(t).Invoke(null, new object[] { t.Name, null });
     }
 
-    static void BuildMatch()
+    static void BuildMatch() => BuildMatch<MatchHandler>();
+
+    static T BuildMatch<T>() where T : MatchHandler
     {
         Wiring.Root<RectTransform>("ChampionInfoUI", "ChampionInfoUI");
-        Wiring.Root<MatchHandler>("MatchHandler");
+        var handler = Wiring.Root<T>("MatchHandler");
         Wiring.Root<GameView>("GameView");
         var board = Wiring.Root<MatchRankBoard>("MatchRankBoard");
         board.InGameScene = InGame;
         board.EndingScene = Ending;
         board.gameObject.SetActive(false);
+        return handler;
     }
 
     static void BuildSeasonResult()
     {
         Wiring.Root<AwardsScenario>("AwardsScenario").InGameScene = InGame;
+    }
+
+    // The game's development scenes, played from the editor (after the game's scenes, whose build indices stay).
+    static void RegisterTools()
+    {
+        Wiring.Counts["TestMatchHandler.BluePlayer"] = Wiring.Counts["TestMatchHandler.RedPlayer"] = 2;
+        SceneManager.Register("TestStarterScene", () => Build(BuildTestStarter));
+        SceneManager.Register("TestMatchScene", () => Build(BuildTestMatch));
+        SceneManager.Register("BanpickTesterScene", () => Build(() =>
+        {
+            Wiring.Root<BanpickTester>("BanpickTester");
+            BuildMatch();
+        }));
+        SceneManager.Register("BanPickTestScene", () => Build(BuildBanPickTest));
+    }
+
+    // A fresh save in the semi-pro league, with gold to spend.
+    static void BuildTestStarter()
+    {
+        var starter = Wiring.Root<TestStarter>("TestStarter");
+        starter.Level = LeagueLevel.SemiPro;
+        starter.Gold = 1000;
+    }
+
+    // Two athletes a side, with their champions; the tester's store gives the name table and the growth curves.
+    static void BuildTestMatch()
+    {
+        Wiring.Root<BanpickTester>("BanpickTester");
+        var handler = BuildMatch<TestMatchHandler>();
+        handler.BlueChamp = new System.Collections.Generic.List<string> { "Knight", "Mage" };
+        handler.RedChamp = new System.Collections.Generic.List<string> { "Archer", "Rogue" };
+    }
+
+    // The ban/pick AI's bench: 3 a side, a few matches, a light search.
+    static void BuildBanPickTest()
+    {
+        var bench = Wiring.Root<Syvovan.Tool.BanPickTestHandler>("BanPickTestHandler");
+        bench.Reset = true;
+        bench.MatchCount = 4;
+        bench.RandomCount = 2;
+        bench.BlueMonteK = bench.RedMonteK = 100;
+        bench.BlueStatMin = bench.RedStatMin = 5;
+        bench.BlueStatMax = bench.RedStatMax = 15;
+        bench.ExpMin = 0;
+        bench.ExpMax = 50;
+        bench.PatchRound = 1;
+        bench.Patch = 99;
     }
 }

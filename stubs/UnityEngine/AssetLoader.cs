@@ -13,6 +13,8 @@ namespace UnityEngine
 {
     // Rules of Assets/ (all names are file names without their extension, unique across the folder):
     // - A file under a folder named "Text" (any extension) is a TextAsset holding the file's text.
+    // - A .json file that holds no JSON object (a list, as the development tools write under BanpickTest/) is a
+    //   TextAsset, as Unity imports it.
     // - Any other .json file is one asset: a JSON object whose "$type" names its class ("ChampionInfo"
     //   or "ChampionInfo, Assembly-CSharp"). Its fields are filled as Unity's serializer does:
     //   public and [SerializeField] fields (inherited ones too), not properties, [NonSerialized] or readonly.
@@ -52,7 +54,12 @@ namespace UnityEngine
                     continue;
                 }
                 if (Path.GetExtension(path) != ".json") continue;
-                var json = JObject.Parse(File.ReadAllText(path));
+                var text = File.ReadAllText(path);
+                if (!(JToken.Parse(text) is JObject json))
+                {
+                    s_Assets[name] = new TextAsset(text) { name = name };
+                    continue;
+                }
                 var obj = Create(json, typeof(ScriptableObject), path);
                 obj.name = name;
                 s_Assets[name] = obj;
