@@ -28,6 +28,7 @@ static class Scenes
             ("MatchChampion.Name", new[] { typeof(I18nLabel) }),
         };
         foreach (var (f, t) in carries) Wiring.Carries[f] = t;
+        RegisterMenus();
         CodeScan.Run(Path.Combine(Application.dataPath, "..", "src"));
         Wiring.Prefabs.Add("ChampionView.InfoUI");
         // The news popup carries the layout whose element its news bodies focus (NewsContents.TriggerFocus).
@@ -118,6 +119,7 @@ static class Scenes
         panel.TitleScene = Title;
         plus.gameObject.SetActive(false);
         panel.gameObject.SetActive(false);
+        BuildPlusRows(plus);
         Wiring.Root<Ver2.LoadUI>("LoadUI").gameObject.SetActive(false);
     }
 
@@ -136,7 +138,7 @@ static class Scenes
         manager.MatchScene = Match;
         manager.SeasonResultScene = SeasonResult;
         Wiring.Root<Ver2.MainHeader>("MainHeader");
-        Wiring.Root<PauseHandler>("PauseHandler");
+        BuildPause(Wiring.Root<PauseHandler>("PauseHandler"));
         Wiring.Root<SaveButton>("SaveButton");
         Wiring.Root<Ver2.ToTitle>("ToTitle");
         // The hub's popups, one of each.
@@ -160,5 +162,94 @@ static class Scenes
     static void BuildSeasonResult()
     {
         Wiring.Root<AwardsScenario>("AwardsScenario").InGameScene = InGame;
+    }
+
+    // The title's credits and New Game+, the hub's pause menu and its options: their editor values.
+    static void RegisterMenus()
+    {
+        Wiring.Values["Credit.Speed"] = 100f;
+        // The title's buttons and the NG+ panel get focus back when what covers them closes.
+        Wiring.Carries["TitleHandler.Buttons"] = new[] { typeof(UIElement) };
+        Wiring.Kit[typeof(NewGamePlusPanel)] = new[] { typeof(UIElement) };
+        // The NG+ rows start at a normal game's options: Normal difficulty, 2 players, normal patches, classic champions, no ban/pick timer.
+        Wiring.Values["NewGamePlusTerm.DefaultOption"] = Wiring.Values["NewGamePlusIntensity.DefaultOption"] = 1;
+    }
+
+    // A part of a panel, with those components.
+    static GameObject Part(Transform parent, string name, params Type[] types)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        go.transform.SetParent(parent, false);
+        foreach (var t in types) go.AddComponent(t);
+        return go;
+    }
+
+    static T Root<T>(Transform parent, string name) where T : Component
+    {
+        var c = Wiring.Root<T>(name);
+        c.transform.SetParent(parent, false);
+        return c;
+    }
+
+    // The NG+ panel is shown by making it active (as Process and NewGamePanel.Close do), so its button (shown once a save exists)
+    // activates it and opens it. Its six rows each hold a button per option (the button's index is the option); the ban/pick
+    // time's buttons show their seconds.
+    static void BuildPlusRows(NewGamePlusPanel plus)
+    {
+        GameObject.Find("NewGamePlusButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+        {
+            plus.gameObject.SetActive(true);
+            plus.Open();
+        });
+        var rows = new (Type, int)[] { (typeof(NewGamePlusDifficulty), 3), (typeof(NewGamePlusPlayerCount), 3), (typeof(NewGamePlusTerm), 3),
+            (typeof(NewGamePlusIntensity), 3), (typeof(NewGamePlusChampion), 4), (typeof(NewGamePlusBanpick), 4) };
+        foreach (var (type, count) in rows)
+        {
+            var row = (NewGamePlusOptions)typeof(Wiring).GetMethod(nameof(Wiring.Root)).MakeGenericMethod(type).Invoke(null, new object[] { type.Name, null });
+            row.transform.SetParent(plus.transform, false);
+            row.Container = Part(row.transform, "Container").transform;
+            for (int i = 0; i < count; i++)
+            {
+                var button = Part(row.Container, "Option" + i, typeof(UnityEngine.UI.Button), typeof(UIHover), typeof(UIElement));
+                if (row is NewGamePlusBanpick) Part(button.transform, "Text", typeof(I18nLabel)).GetComponent<I18nLabel>().text = "game_plus.time.contents";
+            }
+        }
+    }
+
+    // The pause menu and its options page start inactive. The menu's options button shows the page and pushes it (a GroupPusher);
+    // the page holds the language, resolution, fullscreen and volume settings, each volume a slider linked to its AudioButton
+    // with pad arrows (SoundButton), and a sound whose volume follows the effects' setting.
+    static void BuildPause(PauseHandler pause)
+    {
+        pause.PauseUI = Part(pause.transform, "PauseUI", typeof(CanvasGroup));
+        var option = pause.Option = Part(pause.transform, "Option", typeof(CanvasGroup));
+        pause.PauseUI.SetActive(false);
+        option.SetActive(false);
+        var open = Root<OptionButton>(pause.PauseUI.transform, "OptionButton").gameObject;
+        var pusher = open.AddComponent<GroupPusher>();
+        open.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+        {
+            option.SetActive(true);
+            pusher.PushObject(option);
+        });
+        Root<LanguageButton>(option.transform, "LanguageButton");
+        Root<ResolutionOption>(option.transform, "ResolutionOption");
+        Root<FullscreenButton>(option.transform, "FullscreenButton");
+        foreach (var key in new[] { "MasterVolume", "BGMVolume", "SFXVolume" })
+        {
+            var audio = Root<AudioButton>(option.transform, key);
+            audio.Key = key;
+            var slider = audio.Slider = Part(audio.transform, "Slider", typeof(UnityEngine.UI.Slider)).GetComponent<UnityEngine.UI.Slider>();
+            slider.maxValue = 100;
+            slider.onValueChanged.AddListener(v => audio.SetValue());
+            foreach (var left in new[] { true, false })
+            {
+                var arrow = Root<SoundButton>(audio.transform, left ? "Left" : "Right");
+                arrow.IsLeft = left;
+                arrow.Audio = audio;
+            }
+        }
+        Root<VolumeChanger>(option.transform, "Sound").Key = "SFXVolume";
     }
 }

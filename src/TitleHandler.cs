@@ -35,7 +35,8 @@ public class TitleHandler : MonoBehaviour
         // Nothing is popped when there is no focus context or the top panel is already hidden.
         if (FocusStack.Context == null) return;
         if (!FocusStack.Top.gameObject.activeSelf) return;
-        FocusStack.Pop();
+        // The credits are made inactive, as when they close themselves, so that they stop scrolling.
+        FocusStack.Pop(FocusStack.Top == Credit.GetComponent<CanvasGroup>());
         // After a pop, focus goes back to the new top only if no control holds focus.
         if (InputHandler.Focused == null)
         {

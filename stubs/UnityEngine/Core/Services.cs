@@ -94,7 +94,12 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static bool fullScreen { get; set; } = true;
+        // Kept in PlayerPrefs across runs, as the player keeps it ("Screenmanager Fullscreen mode": 1 full screen, 3 windowed).
+        public static bool fullScreen
+        {
+            get => PlayerPrefs.GetInt("Screenmanager Fullscreen mode", 1) != 3;
+            set => PlayerPrefs.SetInt("Screenmanager Fullscreen mode", value ? 1 : 3);
+        }
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }

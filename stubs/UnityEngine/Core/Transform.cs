@@ -33,7 +33,12 @@ namespace UnityEngine
         static Vector3 Mul(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
 
-        public void Translate(float x, float y, float z) => position = position + new Vector3(x, y, z);
+        // A RectTransform's anchoredPosition moves with it.
+        public void Translate(float x, float y, float z)
+        {
+            position = position + new Vector3(x, y, z);
+            if (this is RectTransform rt) rt.anchoredPosition = rt.anchoredPosition + new Vector2(x, y);
+        }
         public void Rotate(float xAngle, float yAngle, float zAngle) => localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }

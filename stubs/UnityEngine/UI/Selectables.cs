@@ -74,12 +74,25 @@ namespace UnityEngine.UI
         public ToggleTransition toggleTransition = ToggleTransition.Fade;
     }
 
+    // A changed value notifies onValueChanged, as in Unity.
     public class Slider : Selectable
     {
         float m_Value;
+        public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public float minValue { get; set; } = 0f;
         public float maxValue { get; set; } = 1f;
-        public virtual float value { get => m_Value; set => m_Value = Mathf.Clamp(value, minValue, maxValue); }
+        public virtual float value
+        {
+            get => m_Value;
+            set
+            {
+                var v = Mathf.Clamp(value, minValue, maxValue);
+                if (v == m_Value) return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
     }
 
     public class Scrollbar : Selectable
