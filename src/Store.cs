@@ -103,6 +103,17 @@ public class Store
         }
     }
 
+    /// <summary>
+    /// Removes a save with its backup copy and its Steam cloud copy, which the next start would
+    /// otherwise sync back.
+    /// </summary>
+    public static void DeleteFile(string name)
+    {
+        File.Delete(Path.Combine(Application.persistentDataPath, name));
+        File.Delete(Path.Combine(Application.persistentDataPath, name + "_backup"));
+        SteamworksHandler.DeleteFile(name);
+    }
+
     public static SavePreview ReadPreview(string path)
     {
         using (FileStream fileStream = File.OpenRead(Path.Combine(Application.persistentDataPath, path)))

@@ -58,12 +58,35 @@ public class TitleJobTests
         var ui = Make<Ver2.LoadUI>();
         ui.SlotPrefab = World.Prefab<Ver2.LoadSlot>();
         ui.CategorySlotPrefab = World.Prefab<Image>();
-        var scroll = ui.View.GetComponent<ScrollRect>();
-        scroll.content = scroll.viewport = ui.View.GetComponent<RectTransform>();
-        scroll.verticalScrollbar = ui.View.gameObject.AddComponent<Scrollbar>();
+        Scroll(ui.View);
         ui.Open();
         return ui;
     }
+
+    /// <summary> The hub's save list (SaveUI.Open), made as the title's is. </summary>
+    static Ver2.SaveUI OpenSaveList()
+    {
+        var ui = Make<Ver2.SaveUI>();
+        ui.gameObject.AddComponent<Syvovan.UI.UIElement>();
+        ui.SlotPrefab = World.Prefab<Ver2.SaveSlot>();
+        ui.CategorySlotPrefab = World.Prefab<Image>();
+        Scroll(ui.View);
+        ui.Open();
+        return ui;
+    }
+
+    static void Scroll(UIList view)
+    {
+        var scroll = view.GetComponent<ScrollRect>();
+        scroll.content = scroll.viewport = view.GetComponent<RectTransform>();
+        scroll.verticalScrollbar = view.gameObject.AddComponent<Scrollbar>();
+    }
+
+    static void Yes() => GameObject.FindGameObjectWithTag("Modal").GetComponent<Syvovan.UI.Modal>().YesButton.onClick.Invoke();
+
+    /// <summary> A save's file, its backup and its Steam cloud copy. </summary>
+    static List<string> Copies(string save) => new[] { save, save + "_backup", Path.Combine("steam_cloud", save) }
+        .Select(f => Path.Combine(Application.persistentDataPath, f)).ToList();
 
     static Ver2.LoadSlot Row(Ver2.LoadUI ui, int gold) =>
         ui.View.Data.Select(d => d.GetComponent<Ver2.LoadSlot>()).Single(s => s && s.Gold.text == $"{gold}");
@@ -105,17 +128,41 @@ public class TitleJobTests
         {
             var gone = SavedGame(1111);
             SavedGame(2222);
-            var files = new[] { gone, gone + "_backup", Path.Combine("steam_cloud", gone) }
-                .Select(f => Path.Combine(Application.persistentDataPath, f)).ToList();
+            var files = Copies(gone);
             var ui = OpenList();
             ui.ToggleState();
 
             Row(ui, 1111).Click();
             Assert.All(files, f => Assert.True(File.Exists(f)));
-            GameObject.FindGameObjectWithTag("Modal").GetComponent<Syvovan.UI.Modal>().YesButton.onClick.Invoke();
+            Yes();
 
             Assert.All(files, f => Assert.False(File.Exists(f)));
             Assert.Equal("2222", Assert.Single(ui.View.Data.Select(d => d.GetComponent<Ver2.LoadSlot>()).Where(s => s)).Gold.text);
         });
     }
+
+    [Fact]
+    public void TheHubsSaveListDeletesARowWithItsBackupAndCloudCopy() => OnTitle(true, () =>
+    {
+        var gone = SavedGame(1111);
+        SavedGame(2222);
+        var ui = OpenSaveList();
+        ui.ToggleState();
+
+        ui.View.Data.Select(d => d.GetComponent<Ver2.SaveSlot>()).Single(s => s && s.Gold.text == "1111").Click();
+        Yes();
+
+        Assert.All(Copies(gone), f => Assert.False(File.Exists(f)));
+    });
+
+    [Fact]
+    public void TheHubsNewSaveIsASlotWithItsBackupAndCloudCopy() => OnTitle(true, () =>
+    {
+        var recent = SavedGame(1111);
+        OpenSaveList().NewSave();
+        Yes();
+
+        var made = Path.GetFileName(Assert.Single(Directory.GetFiles(Application.persistentDataPath, "slot_*.tfm"), f => !f.EndsWith(recent)));
+        Assert.All(Copies(made), f => Assert.True(File.Exists(f)));
+    });
 }

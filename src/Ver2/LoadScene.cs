@@ -156,10 +156,7 @@ namespace Ver2 {
 
         public void DeleteSlot(string path) {
             Modal.Init(() => {
-                // The save, its backup copy and the Steam cloud copy are all removed together.
-                File.Delete(Path.Combine(Application.persistentDataPath, path));
-                File.Delete(Path.Combine(Application.persistentDataPath, path + "_backup"));
-                SteamworksHandler.DeleteFile(path);
+                Store.DeleteFile(path);
                 FocusStack.Pop();
 
                 // The index is read before Render rebuilds the list, so focus can stay at the same

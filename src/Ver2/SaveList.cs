@@ -147,7 +147,7 @@ namespace Ver2
         {
             Modal.Init(() =>
             {
-                File.Delete(System.IO.Path.Combine(Application.persistentDataPath, path));
+                Store.DeleteFile(path);
                 FocusStack.Pop(true);
 
                 // If the deleted row was last, focus moves up one row. If the list is now empty,
@@ -216,7 +216,7 @@ namespace Ver2
             Modal.Init(() =>
             {
                 // UTC ticks make each new file name unique and sortable by time.
-                string path = Path.Combine(Application.persistentDataPath, $"slot_{System.DateTime.UtcNow.Ticks}.tfm");
+                string path = $"slot_{System.DateTime.UtcNow.Ticks}.tfm";
                 Store.Global.SaveFile(path);
                 FocusStack.Pop(true);
 
