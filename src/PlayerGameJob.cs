@@ -34,16 +34,20 @@ public class PlayerGameJob : IRunJob
 
     /// <summary>
     /// Both sides ban and pick (with one advisor, or one per side) with the teams' athletes as they
-    /// are now, which may differ from Blues/Reds taken when the job was queued; each athlete takes
-    /// the champion the advisor rates best for them, then the game is played.
+    /// are when it starts, which may differ from Blues/Reds taken when the job was queued; each
+    /// athlete takes the champion the advisor rates best for them, then the game is played.
     /// </summary>
     public void RunWithBanpick(Banpick.IBanPick banpick, Banpick.IBanPick redBanpick = null)
     {
+        // The draft's athletes, in the order it lists their picks; one released while it runs
+        // (out of the team, its ID -1) still plays this game.
+        var blues = Game.BlueTeam.Athletes.GetRange(0, PlayerCount);
+        var reds = Game.RedTeam.Athletes.GetRange(0, PlayerCount);
         var (bluePicks, redPicks) = Banpick.BanpickUtil.RunBanpick(banpick, redBanpick ?? banpick, Game, PlayerCount);
-        foreach (var pick in bluePicks)
-            Game.AddChampion(pick.Champ.Name, TeamType.Blue, Game.BlueTeam.Athletes.Find(a => a.ID == pick.Cache.ID));
-        foreach (var pick in redPicks)
-            Game.AddChampion(pick.Champ.Name, TeamType.Red, Game.RedTeam.Athletes.Find(a => a.ID == pick.Cache.ID));
+        for (var i = 0; i < bluePicks.Count; i++)
+            Game.AddChampion(bluePicks[i].Champ.Name, TeamType.Blue, blues[i]);
+        for (var i = 0; i < redPicks.Count; i++)
+            Game.AddChampion(redPicks[i].Champ.Name, TeamType.Red, reds[i]);
         Run();
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -100,5 +101,39 @@ public class JobTests
 
         Assert.True(game.IsEnd);
         Assert.Equal(team.Athletes.Take(today.PlayerCount).Select(a => a.ID).OrderBy(i => i), game.FindChampions(c => c.Team == TeamType.Blue).Select(c => c.Athlete.ID).OrderBy(i => i));
+    }
+
+    /// <summary> A ban/pick during whose search the player releases an athlete (MemberDetail.Fire on the main thread). </summary>
+    class ReleaseDuringSearch : Banpick.IBanPick
+    {
+        public Banpick.IBanPick Inner;
+        public Athlete Released;
+        public void Add(Athlete athlete, TeamType team) => Inner.Add(athlete, team);
+        public void Pick(ChampionInfo champ, TeamType team, Athlete athlete) => Inner.Pick(champ, team, athlete);
+        public void Ban(ChampionInfo champ) => Inner.Ban(champ);
+        public void ApplyRandomWeight(RangeInfo range) => Inner.ApplyRandomWeight(range);
+        public ChampionInfo RecommendPick(TeamType team, bool isMine) => Inner.RecommendPick(team, isMine);
+        public ChampionInfo RecommendBan(TeamType team, bool isMine) => Inner.RecommendBan(team, isMine);
+        public List<Banpick.PickInfo> GetBest(TeamType team)
+        {
+            Released.Team?.RemoveAthlete(Released);
+            return Inner.GetBest(team);
+        }
+    }
+
+    [Fact]
+    public void PracticeGamePlaysWithTheAthletesItStartedWithWhenOneIsReleasedDuringItsBanpick()
+    {
+        var today = World.NewGame();
+        var team = Store.Global.Get<TeamInfo>();
+        var game = new Game(today.PlayerCount, 1, Store.Global.Config.Game, team.Participating.Teams.First(t => t.ID != 0), team, new RandomWrapper(1), false);
+        var released = team.Athletes[0];
+
+        new PlayerGameJob { Game = game, PlayerCount = today.PlayerCount }.RunWithBanpick(new ReleaseDuringSearch
+            { Inner = new Banpick.RandomBanPick(game.Config, today.Patch, new RandomWrapper(2)), Released = released });
+
+        Assert.True(game.IsEnd);
+        Assert.DoesNotContain(released, team.Athletes);
+        Assert.Contains(game.FindChampions(c => c.Team == TeamType.Red), c => c.Athlete.Name == released.Name);
     }
 }
