@@ -16,7 +16,8 @@ public class RosterNews : News
     public override bool NeedConfirm => !IsComplete;
 
     /// <summary>
-    /// The first team starts as the athletes already in it; the player picks minCount to maxCount.
+    /// The first team starts as the athletes already in it, at most maxCount; the player picks
+    /// minCount to maxCount.
     /// </summary>
     public RosterNews(SeasonTime date, string competitionName, int season, int minCount, int maxCount, string timeKey, List<Athlete> athletes)
         : base(date, "news.roster_" + timeKey + ".title", new Dictionary<string, string> { { "competition", competitionName }, { "season", season.ToString() } },
@@ -25,7 +26,7 @@ public class RosterNews : News
         MinCount = minCount;
         MaxCount = maxCount;
         TimeKey = timeKey;
-        FirstTeam = athletes.Where(a => a.Belong == AthleteBelong.FirstTeam).Select(a => a.ID).ToList();
+        FirstTeam = athletes.Where(a => a.Belong == AthleteBelong.FirstTeam).Take(maxCount).Select(a => a.ID).ToList();
         IsComplete = false;
     }
 }

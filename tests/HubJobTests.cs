@@ -260,9 +260,10 @@ public class HubJobTests
         Assert.Equal((2, 3), (news.MinCount, news.MaxCount));
 
         var view = OpenRoster(news);
+        // The first team as it comes, cut to the maximum.
+        Assert.Equal(ids.Take(news.MaxCount), news.FirstTeam);
         foreach (var id in ids)
             view.Toggle(id);
-        view.Toggle(ids[3]);
         view.ConfirmNews();
         Assert.True(news.NeedConfirm);
         view.Toggle(ids[0]);
