@@ -42,7 +42,8 @@ public class Modal : MonoBehaviour
             FocusStack.Pop();
         });
 
-        FocusStack.Push(YesNoModal);
+        // Shown as it is pushed: a yes handler may close it with Pop(true), which hides it.
+        FocusStack.Push(YesNoModal, true);
     }
 
     public void Init(string desc, string close)
@@ -55,7 +56,7 @@ public class Modal : MonoBehaviour
             FocusStack.Pop();
         });
 
-        FocusStack.Push(OkModal);
+        FocusStack.Push(OkModal, true);
     }
 
     /// <summary>
