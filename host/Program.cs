@@ -129,6 +129,7 @@ static class Program
             values[i] = t.IsEnum ? Enum.Parse(t, args[i], true) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
         }
         method.Invoke(comp, BindingFlags.DoNotWrapExceptions, null, values, null);
+        if (Wiring.Clicks.TryGetValue(comp.GetType().Name + "." + member, out var then)) then(comp);
     }
 
     // type Type.Field text: as typing into that field does.

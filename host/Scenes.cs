@@ -28,6 +28,7 @@ static class Scenes
             ("MatchChampion.Name", new[] { typeof(I18nLabel) }),
         };
         foreach (var (f, t) in carries) Wiring.Carries[f] = t;
+        HubScreens();
         CodeScan.Run(Path.Combine(Application.dataPath, "..", "src"));
         Wiring.Prefabs.Add("ChampionView.InfoUI");
         // The news popup carries the layout whose element its news bodies focus (NewsContents.TriggerFocus).
@@ -144,6 +145,7 @@ static class Scenes
                      .Where(t => typeof(Ver2.PopupWindow).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Ver2.PopupWindow)
                                  && t != typeof(Ver2.LoadUI) && t != typeof(NewGamePlusPanel)))
             typeof(Wiring).GetMethod(nameof(Wiring.Root)).MakeGenericMethod(t).Invoke(null, new object[] { t.Name, null });
+        BuildHubScreens();
     }
 
     static void BuildMatch()
@@ -160,5 +162,49 @@ static class Scenes
     static void BuildSeasonResult()
     {
         Wiring.Root<AwardsScenario>("AwardsScenario").InGameScene = InGame;
+    }
+
+    // The hub's screens H17-H25 (members, equipment and making, upgrades, schedule, standings, champion info, history and team
+    // stats): the lists, slots and components their prefabs carry in the editor.
+    static void HubScreens()
+    {
+        Wiring.Carries["MemberList.HeaderPrefab"] = new[] { typeof(I18nLabel) };
+        Wiring.Counts["MemberSlot.Exps"] = 4;
+        Wiring.Counts["MemberSlot.Stars"] = 5;
+        // The detail's rename button also shows the name changer (it starts inactive); the changer's buttons hide it once it is closed.
+        Wiring.Clicks["MemberDetail.NameChange"] = c => ((Ver2.MemberDetail)c).NameChanger.gameObject.SetActive(true);
+        Wiring.Clicks["MemberNameChange.ChangeName"] = Wiring.Clicks["MemberNameChange.Close"] =
+            c => c.gameObject.SetActive(FocusStack.Contains(c.GetComponent<CanvasGroup>()));
+        Wiring.Counts["EquipList.Slots"] = Wiring.Counts["EquipList.MaterialCounts"] = 4;
+        Wiring.Counts["EquipList.Makings"] = 3;
+        foreach (var f in new[] { "EquipMakingSlot.Materials", "EquipMakingSlot.UsedCount", "EquipMakingPopup.Slots", "EquipMakingPopup.UsedState", "EquipMakingPopup.MaterialCounts" })
+            Wiring.Counts[f] = 4;
+        // Each making slot's Idx and each material slot's Type is its place in its list.
+        int making = 0, material = 0;
+        Wiring.Values["EquipMakingSlot.Idx"] = new System.Func<object>(() => making++ % 3);
+        Wiring.Values["MakingMaterialSlot.Type"] = new System.Func<object>(() => material++ % 4);
+        Wiring.Counts["ScheduleList.Slots"] = 4;
+        Wiring.Counts["ChampInfoUI.TagButtons"] = 6;
+        Wiring.Counts["HistoryUI.Tabs"] = Wiring.Counts["HistoryUI.TabButtons"] = 2;
+        Wiring.Carries["HistoryUI.PerfPrefab"] = new[] { typeof(Ver2.HistoryPerfSlot) };
+        Wiring.Carries["HistoryUI.StatPrefab"] = new[] { typeof(Ver2.HistoryStatSlot) };
+        // Taken through ObjectPool.Pull, which the scan doesn't read.
+        Wiring.Carries["TeamStat.SlotPrefab"] = new[] { typeof(Ver2.TeamStatSlot) };
+        Wiring.Carries["TeamStatMemberSlot.ExpSlot"] = new[] { typeof(Ver2.MemberChampSlot) };
+        Wiring.Carries["TeamStatMemberSlot.DetailSlot"] = new[] { typeof(Ver2.TeamStatMemberDetail) };
+        Wiring.Carries["TeamStatMatchSide.PickSlot"] = Wiring.Carries["TeamStatMatchSlot.BanSlot"] = new[] { typeof(Ver2.TeamStatPickban) };
+        // The scan gives the card's own Button to the older TeamStatSlot of the same name (TeamInfoData.cs).
+        Wiring.Kit[typeof(Ver2.TeamStatSlot)] = new[] { typeof(UnityEngine.UI.Button) };
+    }
+
+    static void BuildHubScreens()
+    {
+        Wiring.Values["UpgradePopup.Upgrades"] = AssetLoader.All<UpgradeConfig>().OrderBy(u => u.ID).ToList();
+        // Inactive until opened: the name changer, and the champion's details (which show themselves, FocusStack.Push(.., true)).
+        GameObject.Find(nameof(Ver2.MemberNameChange)).SetActive(false);
+        GameObject.Find(nameof(Ver2.ChampDetailInfoUI)).SetActive(false);
+        var ranking = Wiring.Root<Ver2.RankingButton>("RankingButton");
+        ranking.Ranking = GameObject.Find(nameof(Ver2.RankList)).GetComponent<Ver2.RankList>();
+        ranking.Worlds = GameObject.Find(nameof(Ver2.WorldsList)).GetComponent<Ver2.WorldsList>();
     }
 }

@@ -15,7 +15,7 @@ static class Wiring
     public static readonly Dictionary<string, int> Counts = new Dictionary<string, int>();
     // The components that the code takes from the object of a GameObject or component field, prefab or not ("Type.Field").
     public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>();
-    // Numbers set in the editor ("Type.Field" -> value).
+    // Numbers set in the editor ("Type.Field" -> value); a System.Func<object> gives each object its own (its place in a list).
     public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
     // The asset a field gets where several of its type exist and its name is none of theirs ("Type.Field" -> asset name).
     public static readonly Dictionary<string, string> AssetNames = new Dictionary<string, string>();
@@ -23,6 +23,8 @@ static class Wiring
     public static readonly HashSet<string> Prefabs = new HashSet<string>();
     // Components that sit beside a component on its object, because its code takes them with GetComponent (by class, base classes too).
     public static readonly Dictionary<Type, Type[]> Kit = new Dictionary<Type, Type[]>();
+    // The rest of a button's onClick in the editor, after the method that `click Type.Method` calls ("Type.Method").
+    public static readonly Dictionary<string, System.Action<Component>> Clicks = new Dictionary<string, System.Action<Component>>();
     // Fields declared "= null", left empty in the editor for the code to set ("Type.Field").
     public static readonly HashSet<string> Unset = new HashSet<string>();
     // Fields left empty in the editor ("Type.Field"), per scene.
@@ -132,7 +134,7 @@ static class Wiring
                 if (!Counts.ContainsKey(key) && !Carries.ContainsKey(key) && !Prefabs.Contains(key) && !AssetNames.ContainsKey(key) && !Leave.Contains(key) && !Values.ContainsKey(key))
                     key = t.Name + "." + f.Name;
                 if (Leave.Contains(key) || Unset.Contains(key)) continue;
-                if (Values.TryGetValue(key, out var value)) { f.SetValue(owner, value); continue; }
+                if (Values.TryGetValue(key, out var value)) { f.SetValue(owner, value is System.Func<object> each ? each() : value); continue; }
                 var cur = f.GetValue(owner);
                 if (cur is Object o ? (bool)o : cur != null)
                 {
