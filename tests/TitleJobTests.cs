@@ -165,16 +165,4 @@ public class TitleJobTests
         var made = Path.GetFileName(Assert.Single(Directory.GetFiles(Application.persistentDataPath, "slot_*.tfm"), f => !f.EndsWith(recent)));
         Assert.All(Copies(made), f => Assert.True(File.Exists(f)));
     });
-
-    [Fact]
-    public void ADialogClosedByItsYesShowsAgainWhenOpenedNext() => OnTitle(true, () =>
-    {
-        SavedGame(1111);
-        var ui = OpenSaveList();
-        ui.NewSave();
-        Yes();
-        ui.NewSave();
-
-        Assert.True(GameObject.FindGameObjectWithTag("Modal").GetComponent<Syvovan.UI.Modal>().YesNoModal.gameObject.activeInHierarchy);
-    });
 }

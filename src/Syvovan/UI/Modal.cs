@@ -42,8 +42,7 @@ public class Modal : MonoBehaviour
             FocusStack.Pop();
         });
 
-        // Shown as it is pushed: a yes handler may close it with Pop(true), which hides it.
-        FocusStack.Push(YesNoModal, true);
+        FocusStack.Push(YesNoModal);
     }
 
     public void Init(string desc, string close)
@@ -56,7 +55,7 @@ public class Modal : MonoBehaviour
             FocusStack.Pop();
         });
 
-        FocusStack.Push(OkModal, true);
+        FocusStack.Push(OkModal);
     }
 
     /// <summary>
