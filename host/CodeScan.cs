@@ -62,8 +62,9 @@ static class CodeScan
             // An athlete's name is a name key, so the text showing it translates (an I18nLabel).
             foreach (Match m in Regex.Matches(text, @"\b(\w+)\.text\s*=\s*[\w.]*[Aa]thlete\.Name\s*;"))
                 if (Owner(m.Index) is string o) Take(o, m.Groups[1].Value, nameof(I18nLabel), Wiring.Carries);
-            // Instantiated, or handed to a list's Add/Init with a render callback: a prefab.
-            foreach (Match m in Regex.Matches(text, @"Instantiate\(\s*(\w+)\b|\(\s*(\w+)\s*,\s*\(\s*(?:GameObject\s+)?(\w+)\s*,[^)]*\)\s*=>"))
+            // Instantiated (Instantiate(this.X), Instantiate<GameObject>(X)), pulled from the pool, or handed to a list's Add/Init
+            // with a render callback: a prefab.
+            foreach (Match m in Regex.Matches(text, @"(?:Instantiate(?:<\w+>)?|ObjectPool\.Pull)\(\s*(?:this\.)?(\w+)\b|\(\s*(\w+)\s*,\s*\(\s*(?:GameObject\s+)?(\w+)\s*,[^)]*\)\s*=>"))
             {
                 var f = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
                 if (!fields.Contains(f) || !(Owner(m.Index) is string o)) continue;
@@ -71,7 +72,11 @@ static class CodeScan
                 // x = Instantiate(Field...); ... x.GetComponent<T>(), or the callback's obj.GetComponent<T>()
                 var v = m.Groups[3].Success ? m.Groups[3].Value : Regex.Match(text.Substring(Math.Max(0, m.Index - 80), Math.Min(80, m.Index)), @"(\w+)\s*=\s*(?:GameObject\.)?$").Groups[1].Value;
                 if (v.Length == 0) continue;
-                foreach (Match u in Regex.Matches(Scope(text, m), @"\b" + v + @"\.GetComponent<([\w.]+)>"))
+                // ... up to where a variable or callback parameter of that name is declared again.
+                var scope = Scope(text, m);
+                var again = Regex.Match(scope.Substring(m.Length), @"\b(?:var|[A-Z][\w.]*)\s+" + v + @"\s*=(?!=)|\(\s*(?:GameObject\s+)?" + v + @"\s*,");
+                if (again.Success) scope = scope.Substring(0, m.Length + again.Index);
+                foreach (Match u in Regex.Matches(scope, @"\b" + v + @"\.GetComponent<([\w.]+)>"))
                     Take(o, f, u.Groups[1].Value, Wiring.Carries);
             }
         }

@@ -107,6 +107,8 @@ static class Program
         var button = member == null ? comp.GetComponent<Button>() ?? throw new Refused("no Button on " + words[0])
             : comp.GetType().GetField(member)?.GetValue(comp) as Button;
         if (button && !button.gameObject.activeInHierarchy) throw new Refused(words[0] + " is not on screen");
+        // A disabled button (the one pressed, or the object's own for its method) takes no click.
+        if ((button ?? comp.GetComponent<Button>()) is Button own && own && !own.interactable) throw new Refused(words[0] + " is not interactable now");
         // As the event system, a click doesn't reach what a non-interactable group covers; only the groups above a popup
         // count for its Open.
         var from = button ? button.transform : comp is Ver2.PopupWindow && member == "Open" ? comp.transform.parent : comp.transform;

@@ -56,6 +56,7 @@ static class Scenes
         Wiring.Counts["MatchSelectPanel.Enemies"] = 4;
         Wiring.Counts["MatchHandler.BlueAthletes"] = Wiring.Counts["MatchHandler.RedAthletes"] = 4;
         Wiring.Counts["NewGamePanel.Symbols"] = Wiring.Counts["NewGamePanel.Hairs"] = 4;
+        HubScreens();
         // Build index 0, where Unity starts: the boot switch to the title.
         SceneManager.Register(Boot, () => Build(() => Wiring.Root<ChangeScene>("ChangeScene").SceneName = Title, false));
         SceneManager.Register(Title, () => Build(BuildTitle));
@@ -65,6 +66,43 @@ static class Scenes
         SceneManager.Register(Match, () => Build(BuildMatch));
         SceneManager.Register(SeasonResult, () => Build(BuildSeasonResult));
         SceneManager.Register(Ending, () => Build(() => Wiring.Root<Ver2.ToTitle>("ToTitle")));
+    }
+
+    // The hub's screens H7-H16 (interview, sponsors, training, scrim, streaming, special and mental training, recruit): the lists,
+    // slots and parts that their editor objects hold.
+    static void HubScreens()
+    {
+        // Sponsors: a slot for each that the facility can reach (one, and one more by upgrade).
+        Wiring.Counts["SponserList.Slots"] = 2;
+        // Training: the point pips, each row's arrows, a category button for each category (Total first).
+        Wiring.Carries["TrainingSetting.BigPointPrefab"] = Wiring.Carries["TrainingStateSlot.PointPrefab"] = new[] { typeof(Ver2.TrainingPoint) };
+        Wiring.Parts[typeof(Ver2.TrainingStateSlot)] = new[] { ("Left", typeof(UnityEngine.UI.Button)), ("Right", typeof(UnityEngine.UI.Button)) };
+        Wiring.Counts["TrainingCategoryPopup.Slots"] = 6;
+        Wiring.Carries["TrainingCategoryPopup.Slots"] = new[] { typeof(UIHover) };
+        Wiring.Indexed.Add("TrainingCategorySlot.Category");
+        // Scrim: a result slot for each champion of a side.
+        Wiring.Counts["ScrimResultUI.BlueSlots"] = Wiring.Counts["ScrimResultUI.RedSlots"] = 4;
+        // Streaming: the mission slots, the donation icons.
+        Wiring.Carries["StreamingMissionSelect.MissionPrefab"] = new[] { typeof(StreamingMissionSlot), typeof(UIHover) };
+        Wiring.Counts["StreamingProgress.DonationIconPrefab"] = 3;
+        // Special training: the options of a champion (train, random, a category each); the champions' rows are options too.
+        Wiring.Counts["SpecialTrainingSelect.Subs"] = 7;
+        Wiring.Carries["AthleteBrief.ExpSlot"] = Wiring.Carries["AthleteBrief.ExpSlot"].Append(typeof(SpecialTrainingSlot)).ToArray();
+        // Mental training: three traits, their buttons and the change-all button; three effect spots.
+        Wiring.Counts["MentalPropertySelect.PropertyTitle"] = Wiring.Counts["MentalPropertySelect.PropertyDesc"] = 3;
+        Wiring.Counts["MentalPropertySelect.PropertyButtonText"] = 3;
+        Wiring.Counts["MentalPropertySelect.PropertyButtons"] = 4;
+        Wiring.Counts["MentalProgress.EffectPos"] = Wiring.Counts["MentalProgress.Pres"] = Wiring.Counts["MentalProgress.Afters"] = 3;
+        // Recruit: a slot for each of the day's recruits; the slots refocus their popup.
+        Wiring.Counts["RecruitPopup.Slots"] = 4;
+        // The weekly activities' popups and the dialogs are closed with their object (FocusStack.Pop(true)) and opened again by
+        // the code (Open, Modal.Init) without it: they carry a focus effect, so that closing leaves them in the scene, shown while
+        // on the focus stack.
+        var popup = typeof(Ver2.PopupWindow);
+        Wiring.Kit[popup] = (Wiring.Kit.TryGetValue(popup, out var had) ? had : Type.EmptyTypes).Append(typeof(Syvovan.UI.FocusEffect)).ToArray();
+        Wiring.Carries["Modal.YesNoModal"] = Wiring.Carries["Modal.OkModal"] = new[] { typeof(Syvovan.UI.FocusEffect) };
+        var recruit = typeof(Ver2.RecruitPopup);
+        Wiring.Kit[recruit] = (Wiring.Kit.TryGetValue(recruit, out var kit) ? kit : Type.EmptyTypes).Append(typeof(Syvovan.UI.UIElement)).ToArray();
     }
 
     // A scene with its roots; a menu scene also holds the shared UI roots (i18n, input, focus, dialogs, the game runner).

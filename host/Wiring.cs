@@ -23,6 +23,11 @@ static class Wiring
     public static readonly HashSet<string> Prefabs = new HashSet<string>();
     // Components that sit beside a component on its object, because its code takes them with GetComponent (by class, base classes too).
     public static readonly Dictionary<Type, Type[]> Kit = new Dictionary<Type, Type[]>();
+    // Named children that an object of a class has, which its code finds by name (transform.Find) (class -> name, component).
+    public static readonly Dictionary<Type, (string, Type)[]> Parts = new Dictionary<Type, (string, Type)[]>();
+    // Fields whose value in the n-th entry of a list is n, as set in the editor (a slot's index or category) ("Type.Field").
+    public static readonly HashSet<string> Indexed = new HashSet<string>();
+    static int s_Index = -1;
     // Fields declared "= null", left empty in the editor for the code to set ("Type.Field").
     public static readonly HashSet<string> Unset = new HashSet<string>();
     // Fields left empty in the editor ("Type.Field"), per scene.
@@ -52,6 +57,8 @@ static class Wiring
         for (var t = type; t != null; t = t.BaseType)
             if (Kit.TryGetValue(t, out var kit))
                 foreach (var k in kit) if (!HasComponent(go, k)) AddKit(go, k);
+        if (Parts.TryGetValue(type, out var parts))
+            foreach (var (name, part) in parts) if (!go.transform.Find(name)) AddKit(Child(go, name, false), part);
         return c;
     }
 
@@ -91,10 +98,11 @@ static class Wiring
     {
         foreach (var c in go.GetComponents<Component>())
             if (c.GetType().Assembly != s_Engine) Wire(c, depth);
-            else if (depth < MaxDepth && !(c is Transform)) WireEngine(c, depth);
+            else if (!(c is Transform)) WireEngine(c, depth);
     }
 
-    // An engine component's own references (a ScrollRect's content, viewport and scrollbars, an InputField's text, a sprite, ...).
+    // An engine component's own references (a ScrollRect's content, viewport and scrollbars, an InputField's text, a sprite, ...);
+    // its art (a sprite, ...) is a blank object at any depth.
     static void WireEngine(Component c, int depth)
     {
         foreach (var p in c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
@@ -103,7 +111,7 @@ static class Wiring
                 || p.PropertyType.IsAbstract || p.PropertyType == typeof(GameObject) || p.PropertyType == typeof(Material) || p.GetValue(c) != null)
                 continue;
             if (!typeof(Component).IsAssignableFrom(p.PropertyType)) p.SetValue(c, Blank(p.PropertyType, p.Name));
-            else
+            else if (depth < MaxDepth)
             {
                 var child = Child(c.gameObject, p.Name, false);
                 p.SetValue(c, p.PropertyType == typeof(RectTransform) ? child.transform : AddKit(child, p.PropertyType));
@@ -133,6 +141,11 @@ static class Wiring
                     key = t.Name + "." + f.Name;
                 if (Leave.Contains(key) || Unset.Contains(key)) continue;
                 if (Values.TryGetValue(key, out var value)) { f.SetValue(owner, value); continue; }
+                if (Indexed.Contains(key) && s_Index >= 0)
+                {
+                    f.SetValue(owner, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, s_Index) : Convert.ChangeType(s_Index, f.FieldType));
+                    continue;
+                }
                 var cur = f.GetValue(owner);
                 if (cur is Object o ? (bool)o : cur != null)
                 {
@@ -160,7 +173,12 @@ static class Wiring
             if (!Counts.TryGetValue(key, out int n) && elem.Assembly == s_Engine && !typeof(Component).IsAssignableFrom(elem)
                 && elem != typeof(GameObject) && typeof(Object).IsAssignableFrom(elem) && !typeof(ScriptableObject).IsAssignableFrom(elem)
                 && elem != typeof(TextAsset)) n = 8;
-            for (int i = 0; i < n; i++) items.Add(Make(elem, name + i, key, go, depth));
+            var outer = s_Index;
+            for (int i = 0; i < n; i++, s_Index = outer)
+            {
+                s_Index = i;
+                items.Add(Make(elem, name + i, key, go, depth));
+            }
             if (type.IsArray)
             {
                 var a = Array.CreateInstance(elem, n);
