@@ -24,13 +24,17 @@ static class CodeScan
     {
         var types = typeof(Config).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes())
             .Where(t => typeof(Component).IsAssignableFrom(t)).ToList();
-        Type Find(string name) => types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name.Split('.').Last());
+        // A class of the file's own namespace first (Ver2.TeamStatSlot in Ver2's files, not the global TeamStatSlot).
+        string ns = null;
+        Type Find(string name) => types.FirstOrDefault(t => t.FullName == ns + "." + name) ?? types.FirstOrDefault(t => t.FullName == name)
+            ?? types.FirstOrDefault(t => t.Name == name.Split('.').Last());
         var files = Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories).Select(File.ReadAllText).ToList();
         // Serialized field names of every class (a base class' fields are used in its subclasses' files).
         var fields = files.SelectMany(text => Regex.Matches(text, @"(?:public|\[SerializeField\][\w\s]*?)\s+[\w.]+(?:<[\w.]+>|\[\])?\s+(\w+)\s*;")
             .Select(m => m.Groups[1].Value)).ToHashSet();
         foreach (var text in files)
         {
+            ns = Regex.Match(text, @"\bnamespace\s+([\w.]+)").Groups[1].Value;
             var classes = Regex.Matches(text, @"\bclass\s+(\w+)").Select(m => (m.Index, m.Groups[1].Value)).ToList();
             string Owner(int at) => classes.LastOrDefault(c => c.Index < at).Value;
             void Take(string owner, string field, string type, Dictionary<string, Type[]> into)
