@@ -63,7 +63,7 @@ static class CodeScan
             foreach (Match m in Regex.Matches(text, @"\b(\w+)\.text\s*=\s*[\w.]*[Aa]thlete\.Name\s*;"))
                 if (Owner(m.Index) is string o) Take(o, m.Groups[1].Value, nameof(I18nLabel), Wiring.Carries);
             // Instantiated, or handed to a list's Add/Init with a render callback: a prefab.
-            foreach (Match m in Regex.Matches(text, @"Instantiate\(\s*(\w+)\b|\(\s*(\w+)\s*,\s*\(\s*(?:GameObject\s+)?(\w+)\s*,[^)]*\)\s*=>"))
+            foreach (Match m in Regex.Matches(text, @"Instantiate\(\s*(?:this\.)?(\w+)\b|\(\s*(\w+)\s*,\s*\(\s*(?:GameObject\s+)?(\w+)\s*,[^)]*\)\s*=>"))
             {
                 var f = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
                 if (!fields.Contains(f) || !(Owner(m.Index) is string o)) continue;

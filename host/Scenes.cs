@@ -28,6 +28,7 @@ static class Scenes
             ("MatchChampion.Name", new[] { typeof(I18nLabel) }),
         };
         foreach (var (f, t) in carries) Wiring.Carries[f] = t;
+        RegisterLeague();
         CodeScan.Run(Path.Combine(Application.dataPath, "..", "src"));
         Wiring.Prefabs.Add("ChampionView.InfoUI");
         // The news popup carries the layout whose element its news bodies focus (NewsContents.TriggerFocus).
@@ -62,7 +63,7 @@ static class Scenes
         SceneManager.Register(Loading, () => Build(() => Wiring.Root<SceneLoader>("SceneLoader"), false));
         SceneManager.Register(NewGame, () => Build(BuildNewGame));
         SceneManager.Register(InGame, () => Build(BuildInGame));
-        SceneManager.Register(Match, () => Build(BuildMatch));
+        SceneManager.Register(Match, () => { Build(BuildMatch); ArrangeMatch(); });
         SceneManager.Register(SeasonResult, () => Build(BuildSeasonResult));
         SceneManager.Register(Ending, () => Build(() => Wiring.Root<Ver2.ToTitle>("ToTitle")));
     }
@@ -151,6 +152,8 @@ static class Scenes
         Wiring.Root<RectTransform>("ChampionInfoUI", "ChampionInfoUI");
         Wiring.Root<MatchHandler>("MatchHandler");
         Wiring.Root<GameView>("GameView");
+        // The locker room, a world object of the scene, is the one view that the room and its coach's chat play.
+        Wiring.Root<Ver2.Ingame.Stadium.LockerRoomView>("LockerRoomView");
         var board = Wiring.Root<MatchRankBoard>("MatchRankBoard");
         board.InGameScene = InGame;
         board.EndingScene = Ending;
@@ -160,5 +163,29 @@ static class Scenes
     static void BuildSeasonResult()
     {
         Wiring.Root<AwardsScenario>("AwardsScenario").InGameScene = InGame;
+    }
+
+    // The match scene past set 1 (surrender, the locker room, the league's result board) and the award day:
+    // what their prefabs carry and how many entries their lists hold.
+    static void RegisterLeague()
+    {
+        Wiring.Carries["MatchHandler.SurrenderUI"] = new[] { typeof(SurrenderUI) };
+        Wiring.Carries["LockerRoomView.PlayerPrefab"] = new[] { typeof(LockerRoomPlayer), typeof(LockerRoomPeople) };
+        Wiring.Carries["LockerRoomView.CoachPrefab"] = new[] { typeof(LockerRoomPeople) };
+        Wiring.Carries["AwardsScenario.AthletePrefab"] = Wiring.Carries["AwardsScenario.CoachPrefab"] = new[] { typeof(SpriteRenderer), typeof(Animator) };
+        foreach (var f in new[] { "Standing", "ChairSits", "Chairs", "CandSit", "CandEnds" }) Wiring.Counts["LockerRoomView." + f] = 4;
+        Wiring.Counts["LockerRoomChat.Buttons"] = Wiring.Counts["MatchResultReward.Materials"] = 4;
+    }
+
+    // As in the scene: each side's athlete slots sit under its panel, the coach's line and answers under the chat's
+    // panel, and the line-up panel is hidden until InitSelect opens it.
+    static void ArrangeMatch()
+    {
+        var handler = GameObject.Find("MatchHandler").GetComponent<MatchHandler>();
+        foreach (var slot in handler.BlueAthletes) slot.transform.SetParent(handler.BluePanel, false);
+        foreach (var slot in handler.RedAthletes) slot.transform.SetParent(handler.RedPanel, false);
+        var chat = handler.LockerRoom.Chat;
+        foreach (var label in chat.Buttons.Append(chat.Contents)) label.transform.SetParent(chat.Panel.transform, false);
+        handler.SelectPanel.gameObject.SetActive(false);
     }
 }
