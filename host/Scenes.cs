@@ -30,6 +30,7 @@ static class Scenes
         foreach (var (f, t) in carries) Wiring.Carries[f] = t;
         RegisterMenus();
         HubScreens();
+        RegisterLeague();
         CodeScan.Run(Path.Combine(Application.dataPath, "..", "src"));
         Wiring.Prefabs.Add("ChampionView.InfoUI");
         // The news popup carries the layout whose element its news bodies focus (NewsContents.TriggerFocus).
@@ -65,7 +66,7 @@ static class Scenes
         SceneManager.Register(Loading, () => Build(() => Wiring.Root<SceneLoader>("SceneLoader"), false));
         SceneManager.Register(NewGame, () => Build(BuildNewGame));
         SceneManager.Register(InGame, () => Build(BuildInGame));
-        SceneManager.Register(Match, () => Build(BuildMatch));
+        SceneManager.Register(Match, () => { Build(BuildMatch); ArrangeMatch(); });
         SceneManager.Register(SeasonResult, () => Build(BuildSeasonResult));
         SceneManager.Register(Ending, () => Build(() => Wiring.Root<Ver2.ToTitle>("ToTitle")));
         RegisterTools();
@@ -196,6 +197,8 @@ static class Scenes
         Wiring.Root<RectTransform>("ChampionInfoUI", "ChampionInfoUI");
         var handler = Wiring.Root<T>("MatchHandler");
         Wiring.Root<GameView>("GameView");
+        // The locker room, a world object of the scene, is the one view that the room and its coach's chat play.
+        Wiring.Root<Ver2.Ingame.Stadium.LockerRoomView>("LockerRoomView");
         var board = Wiring.Root<MatchRankBoard>("MatchRankBoard");
         board.InGameScene = InGame;
         board.EndingScene = Ending;
@@ -213,12 +216,16 @@ static class Scenes
     {
         Wiring.Counts["TestMatchHandler.BluePlayer"] = Wiring.Counts["TestMatchHandler.RedPlayer"] = 2;
         SceneManager.Register("TestStarterScene", () => Build(BuildTestStarter));
-        SceneManager.Register("TestMatchScene", () => Build(BuildTestMatch));
-        SceneManager.Register("BanpickTesterScene", () => Build(() =>
+        SceneManager.Register("TestMatchScene", () => { Build(BuildTestMatch); ArrangeMatch(); });
+        SceneManager.Register("BanpickTesterScene", () =>
         {
-            Wiring.Root<BanpickTester>("BanpickTester");
-            BuildMatch();
-        }));
+            Build(() =>
+            {
+                Wiring.Root<BanpickTester>("BanpickTester");
+                BuildMatch();
+            });
+            ArrangeMatch();
+        });
         SceneManager.Register("BanPickTestScene", () => Build(BuildBanPickTest));
     }
 
@@ -376,5 +383,29 @@ static class Scenes
         var ranking = Wiring.Root<Ver2.RankingButton>("RankingButton");
         ranking.Ranking = GameObject.Find(nameof(Ver2.RankList)).GetComponent<Ver2.RankList>();
         ranking.Worlds = GameObject.Find(nameof(Ver2.WorldsList)).GetComponent<Ver2.WorldsList>();
+    }
+
+    // The match scene past set 1 (surrender, the locker room, the league's result board) and the award day:
+    // what their prefabs carry and how many entries their lists hold.
+    static void RegisterLeague()
+    {
+        Wiring.Carries["MatchHandler.SurrenderUI"] = new[] { typeof(SurrenderUI) };
+        Wiring.Carries["LockerRoomView.PlayerPrefab"] = new[] { typeof(LockerRoomPlayer), typeof(LockerRoomPeople) };
+        Wiring.Carries["LockerRoomView.CoachPrefab"] = new[] { typeof(LockerRoomPeople) };
+        Wiring.Carries["AwardsScenario.AthletePrefab"] = Wiring.Carries["AwardsScenario.CoachPrefab"] = new[] { typeof(SpriteRenderer), typeof(Animator) };
+        foreach (var f in new[] { "Standing", "ChairSits", "Chairs", "CandSit", "CandEnds" }) Wiring.Counts["LockerRoomView." + f] = 4;
+        Wiring.Counts["LockerRoomChat.Buttons"] = Wiring.Counts["MatchResultReward.Materials"] = 4;
+    }
+
+    // As in the scene: each side's athlete slots sit under its panel, the coach's line and answers under the chat's
+    // panel, and the line-up panel is hidden until InitSelect opens it.
+    static void ArrangeMatch()
+    {
+        var handler = GameObject.Find("MatchHandler").GetComponent<MatchHandler>();
+        foreach (var slot in handler.BlueAthletes) slot.transform.SetParent(handler.BluePanel, false);
+        foreach (var slot in handler.RedAthletes) slot.transform.SetParent(handler.RedPanel, false);
+        var chat = handler.LockerRoom.Chat;
+        foreach (var label in chat.Buttons.Append(chat.Contents)) label.transform.SetParent(chat.Panel.transform, false);
+        handler.SelectPanel.gameObject.SetActive(false);
     }
 }
