@@ -97,6 +97,8 @@ static class Scenes
         Wiring.Counts["MentalPropertySelect.PropertyButtonText"] = 3;
         Wiring.Counts["MentalPropertySelect.PropertyButtons"] = 4;
         Wiring.Counts["MentalProgress.EffectPos"] = Wiring.Counts["MentalProgress.Pres"] = Wiring.Counts["MentalProgress.Afters"] = 3;
+        // Interview: an answer button for each answer type.
+        Wiring.Counts["InterviewAnswer.Answers"] = 4;
         // Recruit: a slot for each of the day's recruits; the slots refocus their popup.
         Wiring.Counts["RecruitPopup.Slots"] = 4;
         // The weekly activities' popups and the dialogs are closed with their object (FocusStack.Pop(true)) and opened again by
