@@ -44,8 +44,10 @@ static class CodeScan
                 var key = owner + "." + field;
                 into[key] = (into.TryGetValue(key, out var had) ? had : Type.EmptyTypes).Append(t).Distinct().ToArray();
             }
-            // Taken from its own object, unless only tested for (if (GetComponent<T>()), x = GetComponent<T>(); if (x)).
-            foreach (Match m in Regex.Matches(text, @"(?<![\w.])(?:this\.|gameObject\.)?GetComponent<([\w.]+)>\(\)"))
+            // Taken from its own object, unless only tested for (if (GetComponent<T>()), x = GetComponent<T>(); if (x)); in a file
+            // with a local named gameObject, gameObject.GetComponent is that object's.
+            var own = Regex.IsMatch(text, @"GameObject\s+gameObject\s*=") ? @"(?:this\.)?" : @"(?:this\.|gameObject\.)?";
+            foreach (Match m in Regex.Matches(text, @"(?<![\w.])" + own + @"GetComponent<([\w.]+)>\(\)"))
             {
                 var before = text.Substring(Math.Max(0, m.Index - 12), Math.Min(12, m.Index));
                 var after = text.Substring(m.Index + m.Length, Math.Min(80, text.Length - m.Index - m.Length));
