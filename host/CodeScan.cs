@@ -58,7 +58,7 @@ static class CodeScan
                 var t = Find(m.Groups[1].Value);
                 var ot = owner == null ? null : Find(owner);
                 if (t != null && ot != null && !t.IsAbstract)
-                    Wiring.Kit[ot] = (Wiring.Kit.TryGetValue(ot, out var had) ? had : Type.EmptyTypes).Append(t).Distinct().ToArray();
+                    Wiring.AddToKit(ot, t);
             }
             foreach (Match m in Regex.Matches(text, @"public\s+[\w.<>\[\]]+\s+(\w+)\s*=\s*null\s*;"))
                 if (Owner(m.Index) is string o) Wiring.Unset.Add(o + "." + m.Groups[1].Value);

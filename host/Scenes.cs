@@ -34,7 +34,7 @@ static class Scenes
         CodeScan.Run(Path.Combine(Application.dataPath, "..", "src"));
         Wiring.Prefabs.Add("ChampionView.InfoUI");
         // The news popup carries the layout whose element its news bodies focus (NewsContents.TriggerFocus).
-        Wiring.Kit[typeof(Ver2.NewsPanel)] = Wiring.Kit[typeof(Ver2.NewsPanel)].Append(typeof(UILayout)).ToArray();
+        Wiring.AddToKit(typeof(Ver2.NewsPanel), typeof(UILayout));
         Wiring.AssetNames["MentalProgress.Property"] = "MentalProperty";
         Wiring.Values["GamingHouseAthlete.Speed"] = 20f;
         Wiring.Values["GamingHouse.CarSpeed"] = 20f;
@@ -104,11 +104,9 @@ static class Scenes
         // The weekly activities' popups and the dialogs are closed with their object (FocusStack.Pop(true)) and opened again by
         // the code (Open, Modal.Init) without it: they carry a focus effect, so that closing leaves them in the scene, shown while
         // on the focus stack.
-        var popup = typeof(Ver2.PopupWindow);
-        Wiring.Kit[popup] = (Wiring.Kit.TryGetValue(popup, out var had) ? had : Type.EmptyTypes).Append(typeof(Syvovan.UI.FocusEffect)).ToArray();
+        Wiring.AddToKit(typeof(Ver2.PopupWindow), typeof(Syvovan.UI.FocusEffect));
         Wiring.Carries["Modal.YesNoModal"] = Wiring.Carries["Modal.OkModal"] = new[] { typeof(Syvovan.UI.FocusEffect) };
-        var recruit = typeof(Ver2.RecruitPopup);
-        Wiring.Kit[recruit] = (Wiring.Kit.TryGetValue(recruit, out var kit) ? kit : Type.EmptyTypes).Append(typeof(Syvovan.UI.UIElement)).ToArray();
+        Wiring.AddToKit(typeof(Ver2.RecruitPopup), typeof(Syvovan.UI.UIElement));
     }
 
     // A scene with its roots; a menu scene also holds the shared UI roots (i18n, input, focus, dialogs, the game runner).
