@@ -186,6 +186,16 @@ public class Game
         IsEnd = (over == 0 || over >= s.FramePerSecond * 10) && decided || over >= s.FramePerSecond * 10 + s.GameLength;
         IsSuddenDeath |= over >= s.FramePerSecond * 10 && !IsEnd;
 
+        // A champion sends its stat as its Run starts, before the frame's later hits and kills;
+        // the last frame sends them once more, so the views end on the stats the game keeps.
+        if (IsEnd && LogEvent)
+        {
+            foreach (var c in Champions)
+            {
+                AddEvent(new MatchStatEvent(c.Name, Frame, c.Athlete.ID, c.Stat.Stat));
+            }
+        }
+
         var data = Current;
         data.IsLast = IsEnd;
         Current = new GameFrameData();

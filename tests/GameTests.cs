@@ -71,6 +71,23 @@ public class GameTests
     }
 
     [Fact]
+    public void LastStatEventsHoldTheKillThatEndsTheGame()
+    {
+        // Seed 0 ends in sudden death on a kill.
+        var game = MakeGame(0, new[] { "Swordman", "Knight" }, new[] { "Mage", "Archer" });
+        var frames = Play(game);
+        Assert.True(game.IsSuddenDeath);
+        Assert.Single(frames.Last().EntityEvents.OfType<KillEvent>());
+
+        var events = frames.SelectMany(f => f.EntityEvents).OfType<MatchStatEvent>().ToList();
+        foreach (var c in game.FindChampions(c => true))
+        {
+            var live = events.Last(e => e.Entity == c.Name).Stat;
+            Assert.Equal((c.Stat.Stat.Kill, c.Stat.Stat.Death, c.Stat.Stat.Assist), (live.Kill, live.Death, live.Assist));
+        }
+    }
+
+    [Fact]
     public void SameSeedGivesSameResultOnAnyThread()
     {
         var first = Trace(Play(MakeGame(11, Blue, Red)));
