@@ -58,6 +58,7 @@ public class RosterContents : NewsContents {
             return team.Athletes.Find(a => a.ID == f) != null;
         }).ToList();
         DescLabel.text = Info.ContentsKey;
+        DescLabel.SetBuildParam(Info.ContentsParam);
         InfoLabel.text = "news.roster_" + Info.TimeKey + ".state";
         InfoLabel.SetBuildParam(new() { { "min", Info.MinCount.ToString() }, { "max", Info.MaxCount.ToString() } });
         if (Info.IsComplete) {
