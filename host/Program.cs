@@ -111,7 +111,9 @@ static class Program
         if ((button ?? comp.GetComponent<Button>()) is Button own && own && !own.interactable) throw new Refused(words[0] + " is not interactable now");
         // As the event system, a click doesn't reach what a non-interactable group covers; only the groups above a popup
         // count for its Open.
-        var from = button ? button.transform : comp is Ver2.PopupWindow && member == "Open" ? comp.transform.parent : comp.transform;
+        var from = button ? button.transform : comp is Ver2.PopupWindow && member == "Open"
+            ? SceneObjects().Select(g => g.GetComponent<Ver2.PopupOpenButton>()).FirstOrDefault(o => o && o.Window == comp)?.transform ?? comp.transform.parent
+            : comp.transform;
         for (var t = from; t != null; t = t.parent)
             if (t.GetComponent<CanvasGroup>() is var cg && cg && !cg.interactable)
                 throw new Refused(words[0] + " is not interactable now");
@@ -167,9 +169,11 @@ static class Program
         var type = typeof(InGameManager).Assembly.GetTypes().Concat(typeof(MonoBehaviour).Assembly.GetTypes())
             .FirstOrDefault(t => t.FullName == typeName || t.Name == typeName)
             ?? throw new Refused("no class " + typeName);
-        // A popup opens from its PopupOpenButton outside it, though the popup itself is inactive.
+        // A popup opens from its PopupOpenButton outside it, though the popup itself is inactive; what is in a closed popup
+        // is not on screen.
         bool outside = !bare && spec.EndsWith(".Open") && typeof(Ver2.PopupWindow).IsAssignableFrom(type);
-        var comp = SceneObjects().Where(g => g.activeInHierarchy || outside).SelectMany(g => g.GetComponents<Component>())
+        var stack = Stack();
+        var comp = SceneObjects().Where(g => outside || g.activeInHierarchy && !Hidden(g, stack)).SelectMany(g => g.GetComponents<Component>())
                        .Where(type.IsInstanceOfType).ElementAtOrDefault(index)
                    ?? throw new Refused("no active " + spec.Substring(0, bare ? spec.Length : dot) + " in " + SceneManager.GetActiveScene().name);
         return (comp, bare ? null : spec.Substring(dot + 1));

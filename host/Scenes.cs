@@ -60,12 +60,13 @@ static class Scenes
         Wiring.Counts["MatchHandler.BlueAthletes"] = Wiring.Counts["MatchHandler.RedAthletes"] = 4;
         Wiring.Counts["NewGamePanel.Symbols"] = Wiring.Counts["NewGamePanel.Hairs"] = 4;
         HubActivityScreens();
+        LabelKeys();
         // Build index 0, where Unity starts: the boot switch to the title.
         SceneManager.Register(Boot, () => Build(() => Wiring.Root<ChangeScene>("ChangeScene").SceneName = Title, false));
         SceneManager.Register(Title, () => Build(BuildTitle));
         SceneManager.Register(Loading, () => Build(() => Wiring.Root<SceneLoader>("SceneLoader"), false));
         SceneManager.Register(NewGame, () => Build(BuildNewGame));
-        SceneManager.Register(InGame, () => Build(BuildInGame));
+        SceneManager.Register(InGame, () => { Build(BuildInGame); ArrangeHub(); });
         SceneManager.Register(Match, () => { Build(BuildMatch); ArrangeMatch(); });
         SceneManager.Register(SeasonResult, () => Build(BuildSeasonResult));
         SceneManager.Register(Ending, () => Build(() => Wiring.Root<Ver2.ToTitle>("ToTitle")));
@@ -107,6 +108,73 @@ static class Scenes
         Wiring.AddToKit(typeof(Ver2.PopupWindow), typeof(Syvovan.UI.FocusEffect));
         Wiring.Carries["Modal.YesNoModal"] = Wiring.Carries["Modal.OkModal"] = new[] { typeof(Syvovan.UI.FocusEffect) };
         Wiring.AddToKit(typeof(Ver2.RecruitPopup), typeof(Syvovan.UI.UIElement));
+    }
+
+    // The keys that the editor gives the labels whose code sets only their parameters (SetBuildParam): the key, then its labels.
+    static void LabelKeys()
+    {
+        var keys = new (string, string)[]
+        {
+            ("common.date", "MainHeader.Date MailHeader.Date PlayoffView.Dates"),
+            ("common.competition", "MainHeader.Competition SaveSlot.LeagueName LoadSlot.LeagueName HistoryPerfSlot.CompetitionName"),
+            ("common.weeks", "RecruitSlot.TryTerm RecruitSlot.ProgressTerm RecruitInfoPopup.Term EquipMakingPopup.Term EquipMakingSlot.RemainTime"),
+            ("common.gold", "EquipResultPopup.Price"),
+            ("common.count", "ContractNewsContents.StateLabel ScrimListUI.State SponserNewsContents.Count"),
+            ("common.count_max", "MemberList.Count RosterContents.StateLabel"),
+            ("athlete.age", "AthleteBrief.Age"),
+            ("athlete.stat.property_detail", "AthletePropertySlot.Text"),
+            ("awards.up_header", "AwardsScenario.UpHeader"),
+            ("awards.down_header", "AwardsScenario.DownHeader"),
+            ("awards.kill_player", "AwardsScenario.KillPlayer"),
+            ("awards.assist_player", "AwardsScenario.AssistPlayer"),
+            ("champion_info.header", "ChampDetailInfoUI.Header"),
+            ("champion_info.season", "ChampDetailInfoUI.SeasonDesc"),
+            ("champion_info.skill_cool", "ChampDetailInfoUI.SkillCool BanPickInfo.SkillCooltime"),
+            ("champion_info.banpick_rate", "ChampDetailInfoUI.BanpickRate"),
+            ("champion_info.win_rate", "ChampDetailInfoUI.WinRate"),
+            ("equip.cond", "ChangeEquipPopup.EquipCond ChangeEquipPopup.ViewCond"),
+            ("equip.material_count", "EquipList.MaterialCounts"),
+            ("equip.making.material_state", "MakingMaterialSlot.State"),
+            ("history.header", "HistoryUI.Header"),
+            ("history.total", "HistoryUI.Total"),
+            ("history.league_win", "HistoryUI.LeagueWin"),
+            ("history.league_second", "HistoryUI.LeagueSecond"),
+            ("history.worlds_win", "HistoryUI.WorldsWin"),
+            ("history.worlds_second", "HistoryUI.WorldsSecond"),
+            ("history.win_streak", "HistoryUI.WinStreak"),
+            ("history.lose_streak", "HistoryUI.LoseStreak"),
+            ("history.max_kill", "HistoryUI.MaxKill"),
+            ("history.best_kill", "HistoryPerfSlot.BestKillValue"),
+            ("history.best_assist", "HistoryPerfSlot.BestAssistValue"),
+            ("member.season", "MemberDetail.SeasonValue"),
+            ("news.interview.from", "InterviewAsk.PreAsk"),
+            ("news.interview.answer", "InterviewResult.Answer"),
+            ("news.interview.response_line", "InterviewResponseSlot.Answer"),
+            ("news.practice.result", "PracticeNewsContents.Result"),
+            ("ranking.header", "RankList.Header"),
+            ("ranking.playoff_header", "PlayoffList.Header"),
+            ("ranking.record", "LeagueRankSlot.Record"),
+            ("ranking.worlds_desc", "WorldsList.Desc"),
+            ("save.playing", "SaveSlot.Playing LoadSlot.Playing"),
+            ("save.state", "SaveSlot.State LoadSlot.State"),
+            ("schedule.month", "ScheduleList.MonthLabel"),
+            ("schedule.progress_month", "ProgressSchedule.MonthLabel"),
+            ("schedule.week", "ScheduleSlot.WeekHeader"),
+            ("sponser.item", "SponserList.Item SponserNewsContents.Item"),
+            ("upgrade.info_warn", "UpgradePopup.InfoWarn"),
+            ("weekly.cost", "MentalPropertySelect.CostView SpecialTrainingSelect.Cost"),
+            ("weekly.state", "WeeklyPanel.State"),
+            ("weekly.property.state", "MentalProgress.State"),
+            ("weekly.property.select", "MentalPropertySelect.State"),
+            ("weekly.stat.state", "SpecialProgress.State"),
+            ("weekly.stat.change_result", "SpecialProgress.ChangeResult"),
+            ("weekly.streaming.prob", "StreamingMissionSelect.Prob"),
+            ("weekly.streaming.reward", "StreamingMissionSelect.Reward"),
+            ("weekly.streaming.select", "StreamingMissionSelect.State"),
+            ("weekly.streaming.state", "StreamingProgress.State"),
+        };
+        foreach (var (key, labels) in keys)
+            foreach (var label in labels.Split(' ')) Wiring.Keys[label] = key;
     }
 
     // A scene with its roots; a menu scene also holds the shared UI roots (i18n, input, focus, dialogs, the game runner).
@@ -372,6 +440,11 @@ static class Scenes
         Wiring.Counts["ScheduleList.Slots"] = 4;
         Wiring.Counts["ChampInfoUI.TagButtons"] = 6;
         Wiring.Counts["HistoryUI.Tabs"] = Wiring.Counts["HistoryUI.TabButtons"] = 2;
+        // The worlds bracket: two slots a match, for the 8, 4, 2 and 1 matches of its rounds.
+        Wiring.Counts["WorldsList.R16"] = 16;
+        Wiring.Counts["WorldsList.R8"] = 8;
+        Wiring.Counts["WorldsList.R4"] = 4;
+        Wiring.Counts["WorldsList.Final"] = 2;
     }
 
     static void BuildHubScreens()
@@ -383,6 +456,40 @@ static class Scenes
         var ranking = Wiring.Root<Ver2.RankingButton>("RankingButton");
         ranking.Ranking = GameObject.Find(nameof(Ver2.RankList)).GetComponent<Ver2.RankList>();
         ranking.Worlds = GameObject.Find(nameof(Ver2.WorldsList)).GetComponent<Ver2.WorldsList>();
+    }
+
+    // As in the scene, the hub's buttons (save, back to title, the standings, and an open button for each popup of the hub's
+    // menu) sit in the group that the pause menu and the popups cover.
+    static void ArrangeHub()
+    {
+        var main = GameObject.Find(nameof(InGameManager)).GetComponent<InGameManager>().Main.transform;
+        foreach (var name in new[] { nameof(SaveButton), nameof(Ver2.ToTitle), nameof(Ver2.RankingButton) })
+            GameObject.Find(name).transform.SetParent(main, false);
+        foreach (var popup in new[] { typeof(WeeklyPanel), typeof(Ver2.SponserList), typeof(Ver2.Trainings), typeof(Ver2.ScrimListUI), typeof(Ver2.RecruitPopup),
+                     typeof(Ver2.MemberList), typeof(Ver2.EquipList), typeof(Ver2.UpgradePopup), typeof(Ver2.ScheduleList), typeof(Ver2.ChampInfoUI),
+                     typeof(Ver2.HistoryUI), typeof(Ver2.MailBox), typeof(Ver2.SaveUI) })
+            Part(main, popup.Name + "Button", typeof(UnityEngine.UI.Button), typeof(Ver2.PopupOpenButton)).GetComponent<Ver2.PopupOpenButton>().Window =
+                GameObject.Find(popup.Name).GetComponent<Ver2.PopupWindow>();
+        // The upgrade's warning shows once an upgrade's details name what it lacks.
+        GameObject.Find(nameof(Ver2.UpgradePopup)).GetComponent<Ver2.UpgradePopup>().InfoWarn.gameObject.SetActive(false);
+        // A making slot's progress bar and button are in its unlocked state, its time left in the bar, its button's label on the button.
+        foreach (var making in GameObject.Find(nameof(Ver2.EquipList)).GetComponent<Ver2.EquipList>().Makings)
+        {
+            making.Progress.transform.SetParent(making.NormalState.transform, false);
+            making.Try.transform.SetParent(making.NormalState.transform, false);
+            making.RemainTime.transform.SetParent(making.Progress.transform, false);
+            making.TryLabel.transform.SetParent(making.Try.transform, false);
+        }
+        // A recruit slot's pages hold their parts (TryTitle in Try, ...); its athlete card (its AthleteBrief's parts) is the result page.
+        foreach (var slot in GameObject.Find(nameof(Ver2.RecruitPopup)).GetComponent<Ver2.RecruitPopup>().Slots)
+        {
+            foreach (var f in typeof(Ver2.RecruitSlot).GetFields())
+                if (f.GetValue(slot) is Component part && part && (f.Name.StartsWith("Try") ? slot.Try : f.Name.StartsWith("Progress") ? slot.Progress : null) is GameObject page)
+                    part.transform.SetParent(page.transform, false);
+            foreach (var f in typeof(Ver2.AthleteBrief).GetFields())
+                if (f.GetValue(slot.GetComponent<Ver2.AthleteBrief>()) is Component part && part && part.transform.parent == slot.transform)
+                    part.transform.SetParent(slot.Result.transform, false);
+        }
     }
 
     // The match scene past set 1 (surrender, the locker room, the league's result board) and the award day:
@@ -398,7 +505,7 @@ static class Scenes
     }
 
     // As in the scene: each side's athlete slots sit under its panel, the coach's line and answers under the chat's
-    // panel, and the line-up panel is hidden until InitSelect opens it.
+    // panel, the line-up panel is hidden until InitSelect opens it, and the ban/pick panel until the ban/pick starts.
     static void ArrangeMatch()
     {
         var handler = GameObject.Find("MatchHandler").GetComponent<MatchHandler>();
@@ -407,5 +514,6 @@ static class Scenes
         var chat = handler.LockerRoom.Chat;
         foreach (var label in chat.Buttons.Append(chat.Contents)) label.transform.SetParent(chat.Panel.transform, false);
         handler.SelectPanel.gameObject.SetActive(false);
+        handler.BanPickPanel.SetActive(false);
     }
 }

@@ -17,6 +17,8 @@ static class Wiring
     public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>();
     // Numbers set in the editor ("Type.Field" -> value).
     public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+    // The key that the editor gives a label (or each label of a list) whose code sets only its parameters ("Type.Field" -> key).
+    public static readonly Dictionary<string, string> Keys = new Dictionary<string, string>();
     // The asset a field gets where several of its type exist and its name is none of theirs ("Type.Field" -> asset name).
     public static readonly Dictionary<string, string> AssetNames = new Dictionary<string, string>();
     // GameObject or component fields that hold a prefab, besides those named so ("Type.Field").
@@ -161,6 +163,8 @@ static class Wiring
                 }
                 var made = Make(f.FieldType, f.Name, key, go, depth);
                 if (made != null) f.SetValue(owner, made);
+                if (Keys.TryGetValue(key, out var text))
+                    foreach (var label in made as IEnumerable<I18nLabel> ?? new[] { (I18nLabel)made }) label.text = text;
             }
     }
 
