@@ -163,7 +163,7 @@ static class Wiring
                 }
                 var made = Make(f.FieldType, f.Name, key, go, depth);
                 if (made != null) f.SetValue(owner, made);
-                if (Keys.TryGetValue(key, out var text))
+                if (made != null && Keys.TryGetValue(key, out var text))
                     foreach (var label in made as IEnumerable<I18nLabel> ?? new[] { (I18nLabel)made }) label.text = text;
             }
     }
