@@ -10,12 +10,15 @@ public enum ChampionAttackType
 }
 
 /// <summary>
-/// Records one champion's use and whether it won.
+/// Records one champion's use, whether it won, and its kills, deaths and assists in that game.
 /// </summary>
 public struct ChampUseEvent
 {
     public bool IsWin;
     public string Name;
+    public int Kill;
+    public int Death;
+    public int Assist;
 }
 
 /// <summary>

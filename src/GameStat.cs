@@ -55,6 +55,8 @@ public class GameStat : Savable
         return champData;
     }
 
+    private MatchStat PickStat(string champion) => ChampStat.Find(s => s.Stat.Champion == champion)?.Stat ?? default(MatchStat);
+
     /// <summary>
     /// Only publishes events when team 0 is playing.
     /// </summary>
@@ -91,10 +93,14 @@ public class GameStat : Savable
 
             foreach (string name in BluePick)
             {
+                MatchStat stat = PickStat(name);
                 EventHandler.Publish(new ChampUseEvent()
                 {
                     IsWin = win,
                     Name = name,
+                    Kill = stat.Kill,
+                    Death = stat.Death,
+                    Assist = stat.Assist,
                 });
 
                 // Categories are gathered one per pick, so a category that appears twice raises
@@ -129,10 +135,14 @@ public class GameStat : Savable
 
             foreach (string name in RedPick)
             {
+                MatchStat stat = PickStat(name);
                 EventHandler.Publish(new ChampUseEvent()
                 {
                     Name = name,
                     IsWin = win,
+                    Kill = stat.Kill,
+                    Death = stat.Death,
+                    Assist = stat.Assist,
                 });
 
                 categories.Add(config.GetEntity<ChampionInfo>(name).Category);

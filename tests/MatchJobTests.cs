@@ -194,6 +194,38 @@ public class MatchJobTests
         Enumerable.Range(0, count).Select(i => { var g = new GameObject(typeof(T).Name + i); g.transform.SetParent(parent.transform); return g.AddComponent<T>(); }).ToList();
 
     /// <summary>
+    /// Each of the player's saved games (Game.SaveStat, through GameStat.SendEvent) reaches
+    /// EndingStatistics, which keeps what the history shows: the longest runs of won and lost games,
+    /// the most kills in one game, and each picked champion's kills, deaths and assists.
+    /// </summary>
+    [Fact]
+    public void SavedGamesGiveTheHistoryItsStreaksMostKillsAndChampionRates()
+    {
+        World.NewGame();
+        var match = FirstLeagueMatch();
+        var (game, search) = NewSet(match, 1, 1);
+        RunBanpick(game, search);
+        var mine = game.FindChampions(c => (c.Team == TeamType.Blue ? game.BlueTeam : game.RedTeam).ID == 0)[0];
+        bool blueIsMine = game.BlueTeam.ID == 0;
+        foreach (var (my, enemy) in new[] { (5, 2), (9, 1), (3, 4), (2, 6), (1, 3), (7, 0) })
+        {
+            var stats = game.FindChampions(c => true).Select(c => new AthleteMatchStat
+            {
+                Stat = new MatchStat { Champion = c.ID, Kill = c == mine ? my : 1, Death = c == mine ? enemy : 1, Assist = 2 },
+                AthleteID = c.Athlete.ID,
+            }).ToList();
+            int blue = blueIsMine ? my : enemy, red = blueIsMine ? enemy : my;
+            game.SaveStat(match, blue > red ? TeamType.Blue : TeamType.Red, blue, red, stats);
+        }
+
+        var saved = Store.Global.Get<EventData>(0);
+        Assert.Equal((3, 3), (saved.GetInt("Ending/Win"), saved.GetInt("Ending/Lose")));
+        Assert.Equal((2, 3), (saved.GetInt("Ending/MaxWinStreak"), saved.GetInt("Ending/MaxLoseStreak")));
+        Assert.Equal(9, saved.GetInt("Ending/MaxKill"));
+        Assert.Equal((27, 16, 12), (saved.GetInt($"Ending/Champ/{mine.ID}/Kill"), saved.GetInt($"Ending/Champ/{mine.ID}/Death"), saved.GetInt($"Ending/Champ/{mine.ID}/Assist")));
+    }
+
+    /// <summary>
     /// The strategy panel (MatchHandler.OpenStrategy) sets the player's team strategy within the
     /// facility's cap, and the next save keeps it.
     /// </summary>
