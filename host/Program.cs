@@ -34,7 +34,8 @@ static class Program
             try { Act(line); }
             catch (Refused e) { Console.WriteLine("  ! " + e.Message); }
             catch (Exception e) { Console.WriteLine("  ! " + e.Message); Debug.LogException(e); }
-            if (!Engine.QuitRequested) Engine.Frame();
+            Show();
+            if (!Engine.QuitRequested) Frame();
             foreach (var g in Stack()) Stacked.Add(g);
         }
         Application.Quit();
@@ -43,6 +44,25 @@ static class Program
         // GameRunner's worker threads are foreground threads that never end; the process ends here, as the player does.
         Environment.Exit(0);
         return 0;
+    }
+
+    static void Frame()
+    {
+        Engine.Frame();
+        Show();
+    }
+
+    // A window of Scenes.Windows shows when its group is pushed on the focus stack and hides when it is popped.
+    static readonly HashSet<CanvasGroup> Shown = new HashSet<CanvasGroup>();
+    static void Show()
+    {
+        var stack = Stack();
+        foreach (var w in Scenes.Windows)
+            if (w && stack.Contains(w) != Shown.Contains(w))
+            {
+                w.gameObject.SetActive(stack.Contains(w));
+                if (!Shown.Add(w)) Shown.Remove(w);
+            }
     }
 
     static void Act(string line)
@@ -70,7 +90,7 @@ static class Program
         var clock = System.Diagnostics.Stopwatch.StartNew();
         for (int n = 1; n <= (int)Math.Ceiling(seconds / Engine.FrameTime - 1e-4) && !Engine.QuitRequested; n++)
         {
-            Engine.Frame();
+            Frame();
             var ahead = n * Engine.FrameTime / Speed - clock.Elapsed.TotalSeconds;
             if (ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
         }
@@ -92,7 +112,7 @@ static class Program
             handler.SendMessage(message, new UnityEngine.InputSystem.InputValue(1f));
         }
         Input.anyKey = true;
-        if (words.Length > 1) Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); else Engine.Frame();
+        if (words.Length > 1) Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); else Frame();
         Input.anyKey = false;
         if (handler) handler.SendMessage(message, new UnityEngine.InputSystem.InputValue(0f));
     }
@@ -114,6 +134,12 @@ static class Program
         var from = button ? button.transform : comp is Ver2.PopupWindow && member == "Open"
             ? SceneObjects().Select(g => g.GetComponent<Ver2.PopupOpenButton>()).FirstOrDefault(o => o && o.Window == comp)?.transform ?? comp.transform.parent
             : comp.transform;
+        // A method whose button sits elsewhere (Wiring.ButtonOf) is pressed from there, only while that shows.
+        if (member != null && Wiring.ButtonOf.TryGetValue(comp.GetType().Name + "." + member, out var of))
+        {
+            from = of(comp, args).transform;
+            if (!from.gameObject.activeInHierarchy || Hidden(from.gameObject, Stack())) throw new Refused(words[0] + " is not on screen");
+        }
         for (var t = from; t != null; t = t.parent)
             if (t.GetComponent<CanvasGroup>() is var cg && cg && !cg.interactable)
                 throw new Refused(words[0] + " is not interactable now");

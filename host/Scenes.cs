@@ -243,6 +243,7 @@ static class Scenes
 
     static void BuildInGame()
     {
+        Windows.Clear();
         var manager = Wiring.Root<InGameManager>("InGameManager");
         manager.MatchScene = Match;
         manager.SeasonResultScene = SeasonResult;
@@ -250,13 +251,27 @@ static class Scenes
         BuildPause(Wiring.Root<PauseHandler>("PauseHandler"));
         Wiring.Root<SaveButton>("SaveButton");
         Wiring.Root<Ver2.ToTitle>("ToTitle");
+        // Set below to the training window's group, and the detail's brief, as the editor links them.
+        Wiring.Leave.Add("InGameManager.Training");
+        Wiring.Leave.Add("MemberNameChange.Brief");
         // The hub's popups, one of each.
         foreach (var t in typeof(Ver2.PopupWindow).Assembly.GetTypes()
                      .Where(t => typeof(Ver2.PopupWindow).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Ver2.PopupWindow)
                                  && t != typeof(Ver2.LoadUI) && t != typeof(NewGamePlusPanel)))
-            typeof(Wiring).GetMethod(nameof(Wiring.Root)).MakeGenericMethod(t).Invoke(null, new object[] { t.Name, null });
+            if (typeof(Wiring).GetMethod(nameof(Wiring.Root)).MakeGenericMethod(t).Invoke(null, new object[] { t.Name, null }) is Component w && ShownOnStack.Contains(t))
+                Windows.Add(w.GetComponent<CanvasGroup>());
         BuildHubScreens();
     }
+
+    // The hub's windows whose Start binds keys (with the rename window), and the next-day popup, are inactive while closed, as their
+    // code implies (SaveUI and ScrimListUI activate themselves to open, NextDay hides its popup): the host shows such a group
+    // when it is pushed on the focus stack and hides it when it is popped, as the editor's open buttons and effects do. The other
+    // windows stay active, as some start their routines while their code opens them.
+    static readonly Type[] ShownOnStack = { typeof(Ver2.Trainings), typeof(Ver2.SaveUI), typeof(Ver2.MemberDetail), typeof(Ver2.MemberNameChange),
+        typeof(Ver2.ScrimUI), typeof(Ver2.ChampDetailInfoUI), typeof(Ver2.TeamStat), typeof(Ver2.TeamStatMember), typeof(Ver2.RankList),
+        typeof(Ver2.UpgradePopup), typeof(Ver2.EquipMakingPopup), typeof(Ver2.ScheduleList), typeof(Ver2.ChampInfoUI), typeof(Ver2.PlayoffList),
+        typeof(Ver2.HistoryUI), typeof(RecruitInfoPopup), typeof(Ver2.RecruitPopup) };
+    public static readonly System.Collections.Generic.List<CanvasGroup> Windows = new System.Collections.Generic.List<CanvasGroup>();
 
     static void BuildMatch() => BuildMatch<MatchHandler>();
 
@@ -426,10 +441,6 @@ static class Scenes
         Wiring.Carries["MemberList.HeaderPrefab"] = new[] { typeof(I18nLabel) };
         Wiring.Counts["MemberSlot.Exps"] = 4;
         Wiring.Counts["MemberSlot.Stars"] = 5;
-        // The detail's rename button also shows the name changer (it starts inactive); the changer's buttons hide it once it is closed.
-        Wiring.Clicks["MemberDetail.NameChange"] = c => ((Ver2.MemberDetail)c).NameChanger.gameObject.SetActive(true);
-        Wiring.Clicks["MemberNameChange.ChangeName"] = Wiring.Clicks["MemberNameChange.Close"] =
-            c => c.gameObject.SetActive(FocusStack.Contains(c.GetComponent<CanvasGroup>()));
         Wiring.Counts["EquipList.Slots"] = Wiring.Counts["EquipList.MaterialCounts"] = 4;
         Wiring.Counts["EquipList.Makings"] = 3;
         foreach (var f in new[] { "EquipMakingSlot.Materials", "EquipMakingSlot.UsedCount", "EquipMakingPopup.Slots", "EquipMakingPopup.UsedState", "EquipMakingPopup.MaterialCounts" })
@@ -462,7 +473,8 @@ static class Scenes
     // menu) sit in the group that the pause menu and the popups cover.
     static void ArrangeHub()
     {
-        var main = GameObject.Find(nameof(InGameManager)).GetComponent<InGameManager>().Main.transform;
+        var manager = GameObject.Find(nameof(InGameManager)).GetComponent<InGameManager>();
+        var main = manager.Main.transform;
         foreach (var name in new[] { nameof(SaveButton), nameof(Ver2.ToTitle), nameof(Ver2.RankingButton) })
             GameObject.Find(name).transform.SetParent(main, false);
         foreach (var popup in new[] { typeof(WeeklyPanel), typeof(Ver2.SponserList), typeof(Ver2.Trainings), typeof(Ver2.ScrimListUI), typeof(Ver2.RecruitPopup),
@@ -470,6 +482,12 @@ static class Scenes
                      typeof(Ver2.HistoryUI), typeof(Ver2.MailBox), typeof(Ver2.SaveUI) })
             Part(main, popup.Name + "Button", typeof(UnityEngine.UI.Button), typeof(Ver2.PopupOpenButton)).GetComponent<Ver2.PopupOpenButton>().Window =
                 GameObject.Find(popup.Name).GetComponent<Ver2.PopupWindow>();
+        manager.Training = GameObject.Find(nameof(Ver2.Trainings)).GetComponent<CanvasGroup>();
+        var detail = GameObject.Find(nameof(Ver2.MemberDetail)).GetComponent<Ver2.MemberDetail>();
+        detail.NameChanger.Brief = detail.GetComponent<Ver2.AthleteBrief>();
+        // A stream's Done button closes it.
+        var stream = GameObject.Find(nameof(StreamingProgress)).GetComponent<StreamingProgress>();
+        stream.Done.onClick.AddListener(stream.Close);
         // The upgrade's warning shows once an upgrade's details name what it lacks.
         GameObject.Find(nameof(Ver2.UpgradePopup)).GetComponent<Ver2.UpgradePopup>().InfoWarn.gameObject.SetActive(false);
         // A making slot's progress bar and button are in its unlocked state, its time left in the bar, its button's label on the button.
@@ -490,6 +508,8 @@ static class Scenes
                 if (f.GetValue(slot.GetComponent<Ver2.AthleteBrief>()) is Component part && part && part.transform.parent == slot.transform)
                     part.transform.SetParent(slot.Result.transform, false);
         }
+        Windows.Add(manager.NextPopup);
+        foreach (var w in Windows) w.gameObject.SetActive(false);
     }
 
     // The match scene past set 1 (surrender, the locker room, the league's result board) and the award day:
@@ -502,10 +522,13 @@ static class Scenes
         Wiring.Carries["AwardsScenario.AthletePrefab"] = Wiring.Carries["AwardsScenario.CoachPrefab"] = new[] { typeof(SpriteRenderer), typeof(Animator) };
         foreach (var f in new[] { "Standing", "ChairSits", "Chairs", "CandSit", "CandEnds" }) Wiring.Counts["LockerRoomView." + f] = 4;
         Wiring.Counts["LockerRoomChat.Buttons"] = Wiring.Counts["MatchResultReward.Materials"] = 4;
+        // The next day is the next-day popup's button; the coach's answers are the chat's buttons.
+        Wiring.ButtonOf["InGameManager.NextDay"] = (c, args) => ((InGameManager)c).NextPopup;
+        Wiring.ButtonOf["LockerRoomChat.Select"] = (c, args) => ((LockerRoomChat)c).Buttons[int.Parse(args[0])];
     }
 
     // As in the scene: each side's athlete slots sit under its panel, the coach's line and answers under the chat's
-    // panel, the line-up panel is hidden until InitSelect opens it, and the ban/pick panel until the ban/pick starts.
+    // panel (hidden until Init shows it), the line-up panel is hidden until InitSelect opens it, and the ban/pick panel until the ban/pick starts.
     static void ArrangeMatch()
     {
         var handler = GameObject.Find("MatchHandler").GetComponent<MatchHandler>();
@@ -513,6 +536,7 @@ static class Scenes
         foreach (var slot in handler.RedAthletes) slot.transform.SetParent(handler.RedPanel, false);
         var chat = handler.LockerRoom.Chat;
         foreach (var label in chat.Buttons.Append(chat.Contents)) label.transform.SetParent(chat.Panel.transform, false);
+        chat.Panel.SetActive(false);
         handler.SelectPanel.gameObject.SetActive(false);
         handler.BanPickPanel.SetActive(false);
     }
