@@ -68,7 +68,7 @@ static class Scenes
         SceneManager.Register(NewGame, () => Build(BuildNewGame));
         SceneManager.Register(InGame, () => { Build(BuildInGame); ArrangeHub(); });
         SceneManager.Register(Match, () => { Build(BuildMatch); ArrangeMatch(); });
-        SceneManager.Register(SeasonResult, () => Build(BuildSeasonResult));
+        SceneManager.Register(SeasonResult, () => { Build(BuildSeasonResult); ArrangeAwards(); });
         SceneManager.Register(Ending, () => Build(() => Wiring.Root<Ver2.ToTitle>("ToTitle")));
         RegisterTools();
     }
@@ -277,6 +277,19 @@ static class Scenes
     static void BuildSeasonResult()
     {
         Wiring.Root<AwardsScenario>("AwardsScenario").InGameScene = InGame;
+    }
+
+    // Each award's panel holds its labels and logos (Kill* in KillPanel, ...), the promoted and relegated teams are in Up and Down,
+    // both in UpdownPanel; the panels are hidden until the code shows them for their award.
+    static void ArrangeAwards()
+    {
+        var awards = GameObject.Find(nameof(AwardsScenario)).GetComponent<AwardsScenario>();
+        var panels = new[] { ("Winner", awards.WinnerPanel), ("Kill", awards.KillPanel), ("Assist", awards.AssistPanel), ("Up", awards.Up), ("Down", awards.Down) };
+        foreach (var f in typeof(AwardsScenario).GetFields())
+            if (f.GetValue(awards) is Component part && part && panels.FirstOrDefault(p => f.Name.StartsWith(p.Item1)).Item2 is GameObject panel)
+                Under(panel, part);
+        Under(awards.UpdownPanel, awards.Up.transform, awards.Down.transform);
+        foreach (var panel in new[] { awards.WinnerPanel, awards.KillPanel, awards.AssistPanel, awards.UpdownPanel }) panel.SetActive(false);
     }
 
     // The game's development scenes, played from the editor (after the game's scenes, whose build indices stay).
@@ -490,6 +503,35 @@ static class Scenes
                 if (f.GetValue(slot.GetComponent<Ver2.AthleteBrief>()) is Component part && part && part.transform.parent == slot.transform)
                     part.transform.SetParent(slot.Result.transform, false);
         }
+        // A season row's best killer and assister sit in their blocks, which the row hides while the competition runs.
+        var history = GameObject.Find(nameof(Ver2.HistoryUI)).GetComponent<Ver2.HistoryUI>();
+        var perf = history.PerfPrefab.GetComponent<Ver2.HistoryPerfSlot>();
+        Under(perf.BestKill, perf.BestKillLook, perf.BestKillName, perf.BestKillValue);
+        Under(perf.BestAssist, perf.BestAssistLook, perf.BestAssistName, perf.BestAssistValue);
+        // The history's tabs: the seasons with the titles, then the champions with the totals (hidden until chosen).
+        Under(history.Tabs[0], history.PerfContainer, history.LeagueWin, history.LeagueSecond, history.WorldsWin, history.WorldsSecond);
+        Under(history.Tabs[1], history.StatContainer, history.Total, history.WinStreak, history.LoseStreak, history.MaxKill);
+        history.Tabs[1].SetActive(false);
+        // A team's members and its matches are the team stats' two tabs.
+        var members = GameObject.Find(nameof(Ver2.TeamStatMember)).GetComponent<Ver2.TeamStatMember>();
+        Under(members.MemberPanel, members.View);
+        Under(members.MatchPanel, members.Matches);
+        // The special training's change result (its champions, values and line) is the change's done page.
+        var special = GameObject.Find(nameof(SpecialProgress)).GetComponent<SpecialProgress>();
+        Under(special.ChangeDone, typeof(SpecialProgress).GetFields().Where(f => f.Name.StartsWith("Change")).Select(f => f.GetValue(special)).OfType<Component>().ToArray());
+        // Each trait's button holds its label.
+        var mental = GameObject.Find(nameof(MentalPropertySelect)).GetComponent<MentalPropertySelect>();
+        for (int i = 0; i < 3; i++) Under(mental.PropertyButtons[i].gameObject, mental.PropertyButtonText[i]);
+        // The header is hidden once the hub has ended; the next day's label is in the next panel.
+        var manager = GameObject.Find(nameof(InGameManager)).GetComponent<InGameManager>();
+        manager.HeaderUIs.Add(GameObject.Find(nameof(Ver2.MainHeader)));
+        Under(manager.NextPanel, manager.NextLabel);
+    }
+
+    // Puts those parts in that object, which the code shows and hides with them.
+    static void Under(GameObject block, params Component[] parts)
+    {
+        foreach (var part in parts) part.transform.SetParent(block.transform, false);
     }
 
     // The match scene past set 1 (surrender, the locker room, the league's result board) and the award day:
