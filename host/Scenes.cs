@@ -445,6 +445,8 @@ static class Scenes
         Wiring.Counts["WorldsList.R8"] = 8;
         Wiring.Counts["WorldsList.R4"] = 4;
         Wiring.Counts["WorldsList.Final"] = 2;
+        // The match board's worlds bracket holds the same slots.
+        foreach (var r in new[] { "R16", "R8", "R4", "Final" }) Wiring.Counts["MatchResultWorlds." + r] = Wiring.Counts["WorldsList." + r];
     }
 
     static void BuildHubScreens()
@@ -515,5 +517,9 @@ static class Scenes
         foreach (var label in chat.Buttons.Append(chat.Contents)) label.transform.SetParent(chat.Panel.transform, false);
         handler.SelectPanel.gameObject.SetActive(false);
         handler.BanPickPanel.SetActive(false);
+        // The scene's main group lies on the focus stack from the start (as the hub's Main), under the strategy panel, which is
+        // inactive until opened (it shows itself, FocusStack.Push(.., true)).
+        GameObject.Find(nameof(FocusStack)).GetComponent<FocusStack>().Groups.Add(new GameObject("Main").AddComponent<CanvasGroup>());
+        handler.StrategyPanel.gameObject.SetActive(false);
     }
 }
