@@ -58,11 +58,12 @@ static class Program
     {
         var stack = Stack();
         foreach (var w in Scenes.Windows)
-            if (w && stack.Contains(w) != Shown.Contains(w))
-            {
-                w.gameObject.SetActive(stack.Contains(w));
-                if (!Shown.Add(w)) Shown.Remove(w);
-            }
+        {
+            bool on = w && stack.Contains(w);
+            if (!w || on == Shown.Contains(w)) continue;
+            w.gameObject.SetActive(on);
+            if (on) Shown.Add(w); else Shown.Remove(w);
+        }
     }
 
     static void Act(string line)
@@ -159,7 +160,6 @@ static class Program
             values[i] = t.IsEnum ? Enum.Parse(t, args[i], true) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
         }
         method.Invoke(comp, BindingFlags.DoNotWrapExceptions, null, values, null);
-        if (Wiring.Clicks.TryGetValue(comp.GetType().Name + "." + member, out var then)) then(comp);
     }
 
     // type Type.Field text: as typing into that field does.

@@ -508,10 +508,9 @@ static class Scenes
         // A making slot's progress bar and button are in its unlocked state, its time left in the bar, its button's label on the button.
         foreach (var making in GameObject.Find(nameof(Ver2.EquipList)).GetComponent<Ver2.EquipList>().Makings)
         {
-            making.Progress.transform.SetParent(making.NormalState.transform, false);
-            making.Try.transform.SetParent(making.NormalState.transform, false);
-            making.RemainTime.transform.SetParent(making.Progress.transform, false);
-            making.TryLabel.transform.SetParent(making.Try.transform, false);
+            Under(making.NormalState, making.Progress.transform, making.Try.transform);
+            Under(making.Progress, making.RemainTime);
+            Under(making.Try, making.TryLabel);
         }
         // A recruit slot's pages hold their parts (TryTitle in Try, ...); its athlete card (its AthleteBrief's parts) is the result page.
         foreach (var slot in GameObject.Find(nameof(Ver2.RecruitPopup)).GetComponent<Ver2.RecruitPopup>().Slots)

@@ -27,8 +27,6 @@ static class Wiring
     public static readonly Dictionary<Type, Type[]> Kit = new Dictionary<Type, Type[]>();
     // Adds a component to those that sit beside a class's component.
     public static void AddToKit(Type owner, Type part) => Kit[owner] = (Kit.TryGetValue(owner, out var had) ? had : Type.EmptyTypes).Append(part).Distinct().ToArray();
-    // The rest of a button's onClick in the editor, after the method that `click Type.Method` calls ("Type.Method").
-    public static readonly Dictionary<string, System.Action<Component>> Clicks = new Dictionary<string, System.Action<Component>>();
     // The object of the button whose onClick calls that method, where it isn't the method's own ("Type.Method" -> of the component, args).
     public static readonly Dictionary<string, Func<Component, string[], Component>> ButtonOf = new Dictionary<string, Func<Component, string[], Component>>();
     // Named children that an object of a class has, which its code finds by name (transform.Find) (class -> name, component).
