@@ -18,9 +18,9 @@ public class GameJob : IRunJob
     /// <summary>
     /// Sets are played until one team has Schedule.NeedWin; the schedule's blue team plays blue in
     /// odd sets and red in even ones, as in MatchHandler. Win and Lose force the result for the
-    /// schedule's blue team, Random flips a coin and Stat weighs the first teams' attack plus
-    /// defence, all without games; the other types simulate each set, with a ban/pick by each
-    /// side's network when useBanpick (random picks otherwise). Returns null, with Task resolved,
+    /// schedule's blue team and Stat weighs the first teams' attack plus defence, all without
+    /// games; the other types simulate each set, with a ban/pick by each side's network when
+    /// useBanpick and not Random (random picks otherwise). Returns null, with Task resolved,
     /// when the schedule already has its result.
     /// </summary>
     public GameJobResult Play(bool useBanpick, GamePlayType type, ConcurrentQueue<ScheduleProgressResult> progressOut)
@@ -49,9 +49,6 @@ public class GameJob : IRunJob
                 case GamePlayType.Lose:
                     team1Win = false;
                     break;
-                case GamePlayType.Random:
-                    team1Win = SeedRandom.Range(0, 2) == 0;
-                    break;
                 case GamePlayType.Stat:
                     int stat1 = team1.Attack + team1.Defence, stat2 = team2.Attack + team2.Defence;
                     team1Win = SeedRandom.Range(0f, 1f) * (stat1 + stat2) < stat1;
@@ -62,7 +59,7 @@ public class GameJob : IRunJob
                     var seed = SeedRandom.Range(0, 100000000);
                     var game = new Game(playerCount, set, Config, blue, red, new RandomWrapper(seed), false, blue.Strategy, red.Strategy);
                     Banpick.IBanPick blueBanpick, redBanpick;
-                    if (useBanpick)
+                    if (useBanpick && type != GamePlayType.Random)
                     {
                         var blueMonte = new Banpick.MonteBanPick(blue == team1 ? BlueNetwork : RedNetwork, Config, Patch, new RandomWrapper(seed), playerCount, depth);
                         var redMonte = new Banpick.MonteBanPick(red == team1 ? BlueNetwork : RedNetwork, Config, Patch, new RandomWrapper(seed + 1), playerCount, depth);

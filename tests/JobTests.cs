@@ -41,6 +41,11 @@ public class JobTests
         Assert.Equal((1, schedule.NeedWin), (won.Win, won.WinSet));
         Assert.Equal(1, league.GetMatchResult(schedule.Loser).Lose);
         Assert.Equal(1, league.GetRank(schedule.Winner));
+        // Random sets are games with random picks: the league's players have their kills and sets.
+        var players = league.PlayerResults.Where(r => r.Set > 0).ToList();
+        Assert.Equal(2 * schedule.PlayerCount, players.Count);
+        Assert.All(players, r => Assert.Equal(schedule.BlueScore + schedule.RedScore, r.Set));
+        Assert.True(players.Sum(r => r.Kill) > 0 && players.Sum(r => r.Assist) > 0);
 
         // A schedule that already has its result gives nothing to apply; the task is resolved.
         var again = new GameJob { Schedule = schedule, Task = new Task<MatchSchedule>(), SeedRandom = new RandomWrapper(4) };
