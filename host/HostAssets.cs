@@ -23,6 +23,9 @@ static class HostAssets
         foreach (var news in AssetLoader.All<NewsConfig>())
             for (int i = 0; i < news.NewsByType.Count && i < bodies.Length; i++)
                 if (!news.NewsByType[i].GetComponent<Ver2.NewsContents>()) Wiring.Carry(news.NewsByType[i], bodies[i]);
+        // The sponsor news' offer is in its contents panel, which the news hides once it is answered.
+        foreach (var s in AssetLoader.All<NewsConfig>().SelectMany(n => n.NewsByType).Select(p => p.GetComponent<Ver2.SponserNewsContents>()).Where(s => s))
+            Scenes.Under(s.ContentsPanel, new Component[] { s.Logo, s.Name, s.Condition, s.Pre, s.Income, s.Item }.Concat(s.Materials).ToArray());
     }
 
     public static Object Find(Type type, string name)

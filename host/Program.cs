@@ -135,6 +135,7 @@ static class Program
         var from = button ? button.transform : comp is Ver2.PopupWindow && member == "Open"
             ? SceneObjects().Select(g => g.GetComponent<Ver2.PopupOpenButton>()).FirstOrDefault(o => o && o.Window == comp)?.transform ?? comp.transform.parent
             : comp.transform;
+        if (from != null && !from.gameObject.activeInHierarchy) throw new Refused(words[0] + " is not on screen");
         // A method whose button sits elsewhere (Wiring.ButtonOf) is pressed from there, only while that shows.
         if (member != null && Wiring.ButtonOf.TryGetValue(comp.GetType().Name + "." + member, out var of))
         {

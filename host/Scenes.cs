@@ -108,6 +108,11 @@ static class Scenes
         Wiring.AddToKit(typeof(Ver2.PopupWindow), typeof(Syvovan.UI.FocusEffect));
         Wiring.Carries["Modal.YesNoModal"] = Wiring.Carries["Modal.OkModal"] = new[] { typeof(Syvovan.UI.FocusEffect) };
         Wiring.AddToKit(typeof(Ver2.RecruitPopup), typeof(Syvovan.UI.UIElement));
+        // A recruit slot's buttons are on its pages: the try and its tabs on Try, the cancel on Progress, the contract and the
+        // refusal on Result.
+        foreach (var m in new[] { "TryRecruit", "OnLB", "OnRB" }) Wiring.ButtonOf["RecruitSlot." + m] = (c, args) => ((Ver2.RecruitSlot)c).Try.transform;
+        Wiring.ButtonOf["RecruitSlot.Cancel"] = (c, args) => ((Ver2.RecruitSlot)c).Progress.transform;
+        Wiring.ButtonOf["RecruitSlot.Recruit"] = Wiring.ButtonOf["RecruitSlot.Remove"] = (c, args) => ((Ver2.RecruitSlot)c).Result.transform;
     }
 
     // The keys that the editor gives the labels whose code sets only their parameters (SetBuildParam): the key, then its labels.
@@ -123,6 +128,7 @@ static class Scenes
             ("common.count_max", "MemberList.Count RosterContents.StateLabel"),
             ("athlete.age", "AthleteBrief.Age"),
             ("athlete.stat.property_detail", "AthletePropertySlot.Text"),
+            ("awards.win_header", "AwardsScenario.WinnerHeader"),
             ("awards.up_header", "AwardsScenario.UpHeader"),
             ("awards.down_header", "AwardsScenario.DownHeader"),
             ("awards.kill_player", "AwardsScenario.KillPlayer"),
@@ -492,17 +498,24 @@ static class Scenes
         var main = manager.Main.transform;
         foreach (var name in new[] { nameof(SaveButton), nameof(Ver2.ToTitle), nameof(Ver2.RankingButton) })
             GameObject.Find(name).transform.SetParent(main, false);
+        // The weekly panel opens from InGameManager.WeeklyButton (lit once no activity is left), which SetActivity hides on the days without them.
+        manager.WeeklyButton.transform.SetParent(main, false);
+        foreach (var t in new[] { typeof(UnityEngine.UI.Button), typeof(Syvovan.UI.UIElement), typeof(UIHover), typeof(WeeklyButton), typeof(Ver2.PopupOpenButton) }) manager.WeeklyButton.AddComponent(t);
         foreach (var popup in new[] { typeof(WeeklyPanel), typeof(Ver2.SponserList), typeof(Ver2.Trainings), typeof(Ver2.ScrimListUI), typeof(Ver2.RecruitPopup),
                      typeof(Ver2.MemberList), typeof(Ver2.EquipList), typeof(Ver2.UpgradePopup), typeof(Ver2.ScheduleList), typeof(Ver2.ChampInfoUI),
-                     typeof(Ver2.HistoryUI), typeof(Ver2.MailBox), typeof(Ver2.SaveUI) })
-            Part(main, popup.Name + "Button", typeof(UnityEngine.UI.Button), typeof(Ver2.PopupOpenButton)).GetComponent<Ver2.PopupOpenButton>().Window =
-                GameObject.Find(popup.Name).GetComponent<Ver2.PopupWindow>();
+                     typeof(Ver2.HistoryUI), typeof(Ver2.TeamStat), typeof(Ver2.MailBox), typeof(Ver2.SaveUI) })
+            (popup == typeof(WeeklyPanel) ? manager.WeeklyButton : Part(main, popup.Name + "Button", typeof(UnityEngine.UI.Button), typeof(Ver2.PopupOpenButton)))
+                .GetComponent<Ver2.PopupOpenButton>().Window = GameObject.Find(popup.Name).GetComponent<Ver2.PopupWindow>();
         manager.Training = GameObject.Find(nameof(Ver2.Trainings)).GetComponent<CanvasGroup>();
         var detail = GameObject.Find(nameof(Ver2.MemberDetail)).GetComponent<Ver2.MemberDetail>();
         detail.NameChanger.Brief = detail.GetComponent<Ver2.AthleteBrief>();
-        // A stream's Done button closes it.
+        // The Done button of a stream, a special training and a mental training closes it.
         var stream = GameObject.Find(nameof(StreamingProgress)).GetComponent<StreamingProgress>();
         stream.Done.onClick.AddListener(stream.Close);
+        var special = GameObject.Find(nameof(SpecialProgress)).GetComponent<SpecialProgress>();
+        special.Done.onClick.AddListener(special.Close);
+        var mentalProgress = GameObject.Find(nameof(MentalProgress)).GetComponent<MentalProgress>();
+        mentalProgress.Done.onClick.AddListener(mentalProgress.Close);
         // The upgrade's warning shows once an upgrade's details name what it lacks.
         GameObject.Find(nameof(Ver2.UpgradePopup)).GetComponent<Ver2.UpgradePopup>().InfoWarn.gameObject.SetActive(false);
         // A making slot's progress bar and button are in its unlocked state, its time left in the bar, its button's label on the button.
@@ -536,7 +549,6 @@ static class Scenes
         Under(members.MemberPanel, members.View);
         Under(members.MatchPanel, members.Matches);
         // The special training's change result (its champions, values and line) is the change's done page.
-        var special = GameObject.Find(nameof(SpecialProgress)).GetComponent<SpecialProgress>();
         Under(special.ChangeDone, typeof(SpecialProgress).GetFields().Where(f => f.Name.StartsWith("Change")).Select(f => f.GetValue(special)).OfType<Component>().ToArray());
         // Each trait's button holds its label.
         var mental = GameObject.Find(nameof(MentalPropertySelect)).GetComponent<MentalPropertySelect>();
@@ -544,13 +556,14 @@ static class Scenes
         // The header is hidden once the hub has ended; the next day's label is in the next panel.
         manager.HeaderUIs.Add(GameObject.Find(nameof(Ver2.MainHeader)));
         Under(manager.NextPanel, manager.NextLabel);
-        // Closed at the start: the windows shown while on the focus stack (ShownOnStack), and the next-day popup.
+        // Closed at the start: the windows shown while on the focus stack (ShownOnStack), and the next-day and award-day popups.
         Windows.Add(manager.NextPopup);
+        Windows.Add(manager.AwardPopup);
         foreach (var w in Windows) w.gameObject.SetActive(false);
     }
 
     // Puts those parts in that object, which the code shows and hides with them.
-    static void Under(GameObject block, params Component[] parts)
+    public static void Under(GameObject block, params Component[] parts)
     {
         foreach (var part in parts) part.transform.SetParent(block.transform, false);
     }
@@ -565,8 +578,10 @@ static class Scenes
         Wiring.Carries["AwardsScenario.AthletePrefab"] = Wiring.Carries["AwardsScenario.CoachPrefab"] = new[] { typeof(SpriteRenderer), typeof(Animator) };
         foreach (var f in new[] { "Standing", "ChairSits", "Chairs", "CandSit", "CandEnds" }) Wiring.Counts["LockerRoomView." + f] = 4;
         Wiring.Counts["LockerRoomChat.Buttons"] = Wiring.Counts["MatchResultReward.Materials"] = 4;
-        // The next day is the next-day popup's button; the coach's answers are the chat's buttons.
-        Wiring.ButtonOf["InGameManager.NextDay"] = (c, args) => ((InGameManager)c).NextPopup;
+        // The next day is the button of the next-day popup, or of the award-day popup, which also skips the awards; the coach's
+        // answers are the chat's buttons.
+        Wiring.ButtonOf["InGameManager.NextDay"] = (c, args) => ((InGameManager)c).AwardPopup.gameObject.activeSelf ? ((InGameManager)c).AwardPopup : ((InGameManager)c).NextPopup;
+        Wiring.ButtonOf["InGameManager.SkipAward"] = (c, args) => ((InGameManager)c).AwardPopup;
         Wiring.ButtonOf["LockerRoomChat.Select"] = (c, args) => ((LockerRoomChat)c).Buttons[int.Parse(args[0])];
     }
 

@@ -164,11 +164,12 @@ public class ActivityJobTests
         foreach (var p in config.Properties)
             Assert.Equal(p.Name, AthleteProperty.Create(p.Name).Name);
 
-        // Every trait passes its roll (Prob 1): the first one not held whose type (but "X") isn't held is given.
+        // Where every trait passes its roll (Prob 1), the first one not held whose type (but "X") isn't held is given.
+        var sure = new PropertyConfig { Properties = config.Properties.Select(p => new PropertyProb { Name = p.Name, Type = p.Type, Prob = 1 }).ToList() };
         var has = new[] { "blood_smell", "blue", "chicken", "clutch" }.Select(AthleteProperty.Create).ToList();
-        Assert.Equal("distance", config.CreateProperty(has).Name);
+        Assert.Equal("distance", sure.CreateProperty(has).Name);
 
-        var rerolled = config.CreateProperties();
+        var rerolled = sure.CreateProperties();
         Assert.Equal(3, rerolled.Count);
         var types = rerolled.Select(r => config.Properties.First(p => p.Name == r.Name).Type).Where(t => t != "X").ToList();
         Assert.Equal(types.Count, types.Distinct().Count());
