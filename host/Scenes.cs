@@ -113,6 +113,7 @@ static class Scenes
         foreach (var m in new[] { "TryRecruit", "OnLB", "OnRB" }) Wiring.ButtonOf["RecruitSlot." + m] = (c, args) => ((Ver2.RecruitSlot)c).Try.transform;
         Wiring.ButtonOf["RecruitSlot.Cancel"] = (c, args) => ((Ver2.RecruitSlot)c).Progress.transform;
         Wiring.ButtonOf["RecruitSlot.Recruit"] = Wiring.ButtonOf["RecruitSlot.Remove"] = (c, args) => ((Ver2.RecruitSlot)c).Result.transform;
+        Wiring.ButtonOf["MentalPropertySelect.Select"] = (c, args) => ((MentalPropertySelect)c).PropertyButtons[int.Parse(args[0])];
     }
 
     // The keys that the editor gives the labels whose code sets only their parameters (SetBuildParam): the key, then its labels.
@@ -525,11 +526,11 @@ static class Scenes
             Under(making.Progress, making.RemainTime);
             Under(making.Try, making.TryLabel);
         }
-        // A recruit slot's pages hold their parts (TryTitle in Try, ...); its athlete card (its AthleteBrief's parts) is the result page.
+        // A recruit slot's pages hold their parts (TryTitle in Try, ..., DoneCost in Result); its athlete card (its AthleteBrief's parts) is the result page.
         foreach (var slot in GameObject.Find(nameof(Ver2.RecruitPopup)).GetComponent<Ver2.RecruitPopup>().Slots)
         {
             foreach (var f in typeof(Ver2.RecruitSlot).GetFields())
-                if (f.GetValue(slot) is Component part && part && (f.Name.StartsWith("Try") ? slot.Try : f.Name.StartsWith("Progress") ? slot.Progress : null) is GameObject page)
+                if (f.GetValue(slot) is Component part && part && (f.Name.StartsWith("Try") ? slot.Try : f.Name.StartsWith("Progress") ? slot.Progress : f.Name == "DoneCost" ? slot.Result : null) is GameObject page)
                     part.transform.SetParent(page.transform, false);
             foreach (var f in typeof(Ver2.AthleteBrief).GetFields())
                 if (f.GetValue(slot.GetComponent<Ver2.AthleteBrief>()) is Component part && part && part.transform.parent == slot.transform)
