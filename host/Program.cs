@@ -127,19 +127,18 @@ static class Program
         var args = words.Skip(1).ToArray();
         var button = member == null ? comp.GetComponent<Button>() ?? throw new Refused("no Button on " + words[0])
             : comp.GetType().GetField(member)?.GetValue(comp) as Button;
-        // What is pressed: the button, a popup's open button, or the object; a hidden one takes no click.
-        var from = button ? button.transform : comp is Ver2.PopupWindow && member == "Open"
+        // What is pressed: the button, the button of a method whose button sits elsewhere (Wiring.ButtonOf), a popup's open
+        // button, or the object; a hidden one takes no click.
+        Func<Component, string[], Component> of = null;
+        var from = button ? button.transform
+            : member != null && Wiring.ButtonOf.TryGetValue(comp.GetType().Name + "." + member, out of) ? of(comp, args).transform
+            : comp is Ver2.PopupWindow && member == "Open"
             ? SceneObjects().Select(g => g.GetComponent<Ver2.PopupOpenButton>()).FirstOrDefault(o => o && o.Window == comp)?.transform ?? comp.transform.parent
             : comp.transform;
-        if (from != null && !from.gameObject.activeInHierarchy) throw new Refused(words[0] + " is not on screen");
+        if (from != null && (!from.gameObject.activeInHierarchy || of != null && Hidden(from.gameObject, Stack())))
+            throw new Refused(words[0] + " is not on screen");
         // A disabled button (the one pressed, or the object's own for its method) takes no click.
         if ((button ?? comp.GetComponent<Button>()) is Button own && own && !own.interactable) throw new Refused(words[0] + " is not interactable now");
-        // A method whose button sits elsewhere (Wiring.ButtonOf) is pressed from there, only while that shows.
-        if (member != null && Wiring.ButtonOf.TryGetValue(comp.GetType().Name + "." + member, out var of))
-        {
-            from = of(comp, args).transform;
-            if (!from.gameObject.activeInHierarchy || Hidden(from.gameObject, Stack())) throw new Refused(words[0] + " is not on screen");
-        }
         // As the event system, a click doesn't reach what a non-interactable group covers; only the groups above a popup
         // count for its Open.
         for (var t = from; t != null; t = t.parent)
