@@ -141,7 +141,7 @@ public class ActionPlayer {
     public bool CanUse { get { return this.Game.Frame >= this.UsableFrame; } }
 
     public virtual void Apply(Targetable user, ActionTarget target) {
-        this.Game.AddEvent(new ActionEvent(user.Name, this.Game.Frame, Formula.ApplySpeed(this.Action.EndFrame, this.Speed), Formula.ApplySpeed(this.Delay, this.Speed), this.Action.Name, this.Action.Audio, target.Target.Position));
+        this.Game.AddEvent(new ActionEvent(user.Name, this.Game.Frame, Formula.ApplySpeed(this.Action.EndFrame, this.Speed), Formula.ApplySpeed(this.Delay, this.Speed), this.Action.Name, this.Action.Audio, target.Target != null ? target.Target.Position : target.Position));
 
         user.AddState(new ActionState(this.Game, this, user, target, this.Speed));
 
