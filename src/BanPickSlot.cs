@@ -56,6 +56,7 @@ public class BanPickSlot : ChampionInfoSlot
         RedPickFront.SetActive(false);
         BanFront.SetActive(false);
         GetComponent<Selectable>().interactable = true;
+        Selected = false;
         View = banpick;
         Face.GetComponent<UIEffect>().effectMode = EffectMode.None;
         Init(view);
