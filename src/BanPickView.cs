@@ -487,8 +487,13 @@ public class BanPickView : MonoBehaviour
 
     private void RandomSelect()
     {
-        // Chooses only among unselected slots shown in the current category.
+        // Chooses among unselected slots shown in the current category, or in Total when none remain there.
         var unSelected = View.Data.Where((d) => d.GetComponent<BanPickSlot>().Selected == false).ToList();
+        if (unSelected.Count == 0)
+        {
+            InitSlots(ChampionCategory.Total);
+            unSelected = View.Data.Where((d) => d.GetComponent<BanPickSlot>().Selected == false).ToList();
+        }
         Select(unSelected.RandomSelect(new UnityRandom()).GetComponent<BanPickSlot>());
     }
 
