@@ -127,10 +127,26 @@ namespace Banpick
             }
 
             PairCache = new PairModel();
+            foreach (var p in Pairs)
+            {
+                PairCache.Merge(p);
+            }
             CounterCache = new CounterModel();
+            foreach (var c in Counters)
+            {
+                CounterCache.Merge(c);
+            }
 
             StrategyCache = new StrategyTierModel();
+            foreach (var s in StrategyTiers)
+            {
+                StrategyCache.Merge(s);
+            }
             PropCache = new PropertyModel();
+            foreach (var p in Props)
+            {
+                PropCache.Merge(p);
+            }
         }
         public float Predict(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy)
         {
