@@ -153,9 +153,9 @@ namespace Banpick
             var redDelta = redS - redSum;
             var tiersum = GetTierSum(bluePick, redPick);
             var rtiersum = GetTierSum(redPick, bluePick);
-            // Divides by blueSum, so a predicted sum of zero gives an infinite or NaN delta.
-            var blueTierDelta = blueDelta * (tiersum / blueSum);// tier could be negative. (countering)
-            var redTierDelta = redDelta * (rtiersum / redSum);
+            // Divides by blueSum; a predicted sum of zero sends the whole delta to tier.
+            var blueTierDelta = blueSum != 0 ? blueDelta * (tiersum / blueSum) : blueDelta;// tier could be negative. (countering)
+            var redTierDelta = redSum != 0 ? redDelta * (rtiersum / redSum) : redDelta;
             var blueWeightDelta = blueDelta - blueTierDelta;
             var redWeightDelta = redDelta - redTierDelta;
 
@@ -164,12 +164,11 @@ namespace Banpick
                 AdjustAlly(p.Champ.Name, blueTierDelta);
                 AdjustEnemy(p.Champ.Name, redTierDelta);
             }
-            // Red champions receive the full redDelta and blueDelta here, not the tier shares used
-            // for blue above.
+            // Red champions receive the tier shares, as blue does above.
             foreach (var p in redPick)
             {
-                AdjustAlly(p.Champ.Name, redDelta);
-                AdjustEnemy(p.Champ.Name, blueDelta);
+                AdjustAlly(p.Champ.Name, redTierDelta);
+                AdjustEnemy(p.Champ.Name, blueTierDelta);
             }
 
             foreach (var p1 in bluePick)
