@@ -187,7 +187,7 @@ namespace Banpick
                 if (node != -1)
                 {
                     SearchAdd(Remains[i], myturn, b, r, ban);
-                    float value = Minimax(myturn, T, node, b, r, ban, float.NegativeInfinity, float.PositiveInfinity, isPlayer);
+                    float value = Minimax(myturn, T, node, b, r, ban, float.NegativeInfinity, float.PositiveInfinity, GetNowTurn(b, r, ban).Item1 == myturn ? isPlayer : !isPlayer);
                     SearchRemove(myturn, b, r, ban);
                     if (isPlayer)
                     {
