@@ -152,8 +152,8 @@ namespace Banpick
                     {
                         var stat = inf1.Cache.GetStatSum(inf1.ChampIndex) + inf2.Cache.GetStatSum(inf2.ChampIndex);
             
-                        // The red update divides by blueSum as well.
-                        Pairs[inf1.ChampIndex, inf2.ChampIndex] = Pairs[inf1.ChampIndex, inf2.ChampIndex].Update(stat, -unitWeight / blueSum);
+                        // The red update divides by redSum.
+                        Pairs[inf1.ChampIndex, inf2.ChampIndex] = Pairs[inf1.ChampIndex, inf2.ChampIndex].Update(stat, -unitWeight / redSum);
                     }
                 }
             }
@@ -313,8 +313,8 @@ namespace Banpick
                     {
                         var s = r.Cache.GetStatSum(r.ChampIndex);
 
-                        // The red share is divided by blue.Count.
-                        Pairs[r.ChampIndex, p] = Pairs[r.ChampIndex, p].Update(s, -unitWeight / blue.Count / r.Cache.HasProp.Count);
+                        // The red share is divided by red.Count.
+                        Pairs[r.ChampIndex, p] = Pairs[r.ChampIndex, p].Update(s, -unitWeight / red.Count / r.Cache.HasProp.Count);
                     }
                 }
             }
@@ -385,10 +385,10 @@ namespace Banpick
             foreach (var r in red)
             {
                 var stat = r.Cache.GetStatSum(r.ChampIndex);
-                // Red picks are updated with a positive weight, the same sign as blue.
-                Pairs[r.ChampIndex, (int)blueStrategy.Timing] = Pairs[r.ChampIndex, (int)blueStrategy.Timing].Update(stat, unitWeight);
-                Pairs[r.ChampIndex, (int)blueStrategy.Combo + 3] = Pairs[r.ChampIndex, (int)blueStrategy.Combo + 3].Update(stat, unitWeight);
-                Pairs[r.ChampIndex, (int)blueStrategy.Distance + 6] = Pairs[r.ChampIndex, (int)blueStrategy.Distance + 6].Update(stat, unitWeight);
+                // Red picks are updated with the sign flipped.
+                Pairs[r.ChampIndex, (int)blueStrategy.Timing] = Pairs[r.ChampIndex, (int)blueStrategy.Timing].Update(stat, -unitWeight);
+                Pairs[r.ChampIndex, (int)blueStrategy.Combo + 3] = Pairs[r.ChampIndex, (int)blueStrategy.Combo + 3].Update(stat, -unitWeight);
+                Pairs[r.ChampIndex, (int)blueStrategy.Distance + 6] = Pairs[r.ChampIndex, (int)blueStrategy.Distance + 6].Update(stat, -unitWeight);
             }
         }
 
@@ -408,10 +408,10 @@ namespace Banpick
             foreach (var r in red)
             {
                 var stat = r.Cache.GetStatSum(r.ChampIndex);
-                // Red contributions are added here too, not subtracted.
-                score += Pairs[r.ChampIndex, (int) blueStrategy.Timing].Get(stat);
-                score += Pairs[r.ChampIndex, (int) blueStrategy.Combo + 3].Get(stat);
-                score += Pairs[r.ChampIndex, (int) blueStrategy.Distance + 6].Get(stat);
+                // Red contributions are subtracted.
+                score -= Pairs[r.ChampIndex, (int) blueStrategy.Timing].Get(stat);
+                score -= Pairs[r.ChampIndex, (int) blueStrategy.Combo + 3].Get(stat);
+                score -= Pairs[r.ChampIndex, (int) blueStrategy.Distance + 6].Get(stat);
             }
             return score;
         }
