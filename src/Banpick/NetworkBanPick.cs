@@ -136,12 +136,12 @@ namespace Banpick
 
         /// <summary>
         /// picked is the total number of picks made so far. The table gives the side owning each of
-        /// the eight pick slots, so there are more than eight entries once picked reaches 8; at 8
-        /// the current team keeps the turn.
+        /// the eight pick slots, so there are more than eight entries once picked reaches 8; from 8
+        /// on the current team keeps the turn.
         /// </summary>
         private TeamType GetTurn(TeamType team, int picked)
         {
-            if (picked == 8)
+            if (picked >= 8)
                 return team;
             return new[]{
                 TeamType.Blue,
@@ -173,7 +173,7 @@ namespace Banpick
 
                 // The max/min role flips only when the next pick belongs to the other side, so two
                 // picks in a row by the same side stay on the same level.
-                var (value, _) = GetTurn(team, myPick.Count + enemyPick.Count) != team ? 
+                var (value, _) = (GetTurn(team, myPick.Count + enemyPick.Count) == team) != isMax ? 
                     GetValue(team, myPick, enemyPick, newRemain, depth - 1, alpha, beta, !isMax) :
                     GetValue(team, myPick, enemyPick, newRemain, depth - 1, alpha, beta, isMax);
                 if (isMax) {
