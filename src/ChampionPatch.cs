@@ -225,8 +225,8 @@ public class ChampionPatch : Savable
         buffPatch.AddRange(nerfPatch);
 
         // The tallies are reset so the next patch only weighs games played after this one.
-        Wins.Clear();
-        Loses.Clear();
+        Wins?.Clear();
+        Loses?.Clear();
         return buffPatch;
     }
 
