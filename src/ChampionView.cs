@@ -217,7 +217,7 @@ public class ChampionView : EntityView
         // slot.
         if (buffSet.ContainsKey(buff))
         {
-            buffSet[buff].transform.localPosition = new Vector3(0, BuffIndex * 13, 0);
+            buffSet[buff].transform.localPosition = new Vector3(BuffIndex * 15, 0, 0);
         }
         else
         {
