@@ -125,6 +125,7 @@ public class Chat : MonoBehaviour
     }
 
     private bool isChocing;
+    private Coroutine playRoutine;
 
     public float PlaySpeed;
     public int TextPerLine;
@@ -198,7 +199,9 @@ public class Chat : MonoBehaviour
 
         instance.Viewer.SetActive(true);
 
-        instance.StartCoroutine(instance.Play());
+        if (instance.playRoutine != null)
+            instance.StopCoroutine(instance.playRoutine);
+        instance.playRoutine = instance.StartCoroutine(instance.Play());
     }
 
     /// <summary>

@@ -72,6 +72,11 @@ namespace UnityEngine
             foreach (var c in m_Coroutines.ToArray()) if (c.m_Routine == routine) c.Finish();
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (m_Coroutines.Contains(routine)) routine.Finish();
+        }
+
         public void StopAllCoroutines()
         {
             foreach (var c in m_Coroutines.ToArray()) c.Finish();
