@@ -41,6 +41,7 @@ public class ExorcistView : MonoBehaviour
 		if (IsApplyed)
 		{
 			Stack = 0;
+			IsApplyed = false;
 		}
 		StackText.text = $"{Stack}";
 	}
