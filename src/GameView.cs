@@ -108,10 +108,12 @@ public class GameView : MonoBehaviour
     /// </summary>
     private void CheckKillAchievement(KillEvent e)
     {
-        if (e.Team == PlayerTeam)
+        if (e.Team != PlayerTeam)
         {
-            Kills.Add(e.Frame);
+            return;
         }
+
+        Kills.Add(e.Frame);
         
         if (Kills.Count >= 3)
         {
