@@ -158,9 +158,9 @@ public class GunnerAnimation : ChampionView
 
 	private IEnumerator AttackRoutine(CustomClip effect, CustomClip forwardEffect, CustomClip backwardEffect)
 	{
-		// Scales clip playback by the action's playing time against the length of the IdleAttack
-		// clip.
-		float speed = ActionPlayingTime / IdleAttack.Duration;
+		// Scales clip playback so the length of the IdleAttack clip stretches over the action's
+		// playing time.
+		float speed = IdleAttack.Duration / ActionPlayingTime;
 		float t = 0f;
 		while (t <= ActionPlayingTime)
 		{
