@@ -19,7 +19,7 @@ public class I18nLabel : Text
     {
         get
         {
-            if (Application.isPlaying)
+            if (Application.isPlaying && I18n.Info)
                 return new I18nString(base.text, I18n.Info.Table, false).Build(param);
             return base.text;
         }
