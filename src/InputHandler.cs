@@ -138,7 +138,7 @@ public class InputHandler : MonoBehaviour
 		// active in the hierarchy and its predicate holds; static lambdas or non-MonoBehaviour
 		// targets are always dropped. ToList snapshots the matches, so handlers may bind new
 		// handlers during dispatch without breaking the loop.
-		return handles.Where(h => (MonoBehaviour) h.Func.Target && ((MonoBehaviour) h.Func.Target).gameObject.activeInHierarchy
+		return handles.Where(h => (h.Func.Target as MonoBehaviour) && ((MonoBehaviour) h.Func.Target).gameObject.activeInHierarchy
 		                                        && h.Pred(this)).ToList();
 	}
 
