@@ -76,7 +76,8 @@ public class LockerRoom : MonoBehaviour
         // This reuses the same flag as the intro, so it must be cleared here before
         // AfterSelectCheck starts polling.
         EndRoutine = false;
-        StartCoroutine(AfterSelectRoutine(count));
+        Routine = AfterSelectRoutine(count);
+        StartCoroutine(Routine);
         StartCoroutine(AfterSelectCheck());
     }
 
@@ -90,12 +91,13 @@ public class LockerRoom : MonoBehaviour
     {
         while (EndRoutine == false)
         {
+            yield return null;
             if (Input.anyKey)
             {
                 EndRoutine = true;
             }
-            yield return null;
         }
+        StopCoroutine(Routine);
         Handler.InitBanpick();
     }
 }
