@@ -27,6 +27,8 @@ public class LockerRoomPlayer : MonoBehaviour
             Condition.GetComponent<SpriteRenderer>().sprite = Down;
         }
 
+        Vector3 origin = Condition.transform.localPosition;
+
         // Seated players get the marker 5 units higher to clear the lowered head.
         if (GetComponent<Animator>().GetBool("Sit"))
         {
@@ -49,6 +51,7 @@ public class LockerRoomPlayer : MonoBehaviour
         // Holds the marker as long as the fade plus 0.1 s; higher speed shortens both.
         yield return new WaitForSeconds(0.4f / speed + 0.1f);
         Condition.SetActive(false);
+        Condition.transform.localPosition = origin;
     }
 }
 
