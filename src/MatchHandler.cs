@@ -492,9 +492,11 @@ public class MatchHandler : MonoBehaviour
                 Stat = redStat,
                 AthleteID = RedAthletes[i].GetInfo().ID
             });
-            // Fans are added only for the player's athletes on the blue side.
+            // Fans are added only for the player's athletes, on whichever side they play.
             if (BlueAthletes[i].GetInfo().Team.ID == 0)
                 BlueAthletes[i].GetInfo().AddFans(isPlayerWin);
+            if (RedAthletes[i].GetInfo().Team.ID == 0)
+                RedAthletes[i].GetInfo().AddFans(isPlayerWin);
         }
 
         var result = Game.SaveStat(Match, GetWinTeam(isPlayerWin), BlueScore, RedScore, athletesStat);
