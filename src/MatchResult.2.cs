@@ -14,12 +14,13 @@ public class MatchResult : IComparable, ICloneable
     public int Death;
 
     /// <summary>
-    /// ID is not copied, so a clone reads as 0 and compares differently on the final tie-break.
+    /// ID is copied too, so a clone compares the same as the original on the final tie-break.
     /// </summary>
     public object Clone()
     {
         return new MatchResult {
             Name = Name,
+            ID = ID,
             Win = Win,
             Lose = Lose,
             WinSet = WinSet,
@@ -53,8 +54,10 @@ public class MatchResult : IComparable, ICloneable
             return -1;
         if (Kill > m.Kill)
             return 1;
-        // Never returns 0, and an entry compared with itself returns -1, so it does not count as
-        // above itself in rank counts.
+        // Returns 0 only for equal IDs, such as an entry compared with itself or its clone, so it
+        // does not count as above itself in rank counts.
+        if (ID == m.ID)
+            return 0;
         if (ID < m.ID)
             return 1;
         return -1;
