@@ -45,6 +45,7 @@ public class MentalAthleteSelect : Ver2.PopupWindow
     public override void Close()
     {
         base.Close();
+        MentalCamera.SetActive(false);
         Weekly.Open();
     }
 }
