@@ -15,10 +15,10 @@ public class MinHpApplyState : State
     public override bool IsCancelFromHit => false;
 
     /// <summary>
-    /// Ends once applied while the current frame is still within RemoveAfter frames of
+    /// Ends once applied and the current frame has reached RemoveAfter frames past
     /// ApplyedFrame.
     /// </summary>
-    public override bool IsEnd => IsApplyed && ApplyedFrame + RemoveAfter >= Game.Frame;
+    public override bool IsEnd => IsApplyed && Game.Frame >= ApplyedFrame + RemoveAfter;
 
     public MinHpApplyState(Game game, string identifier, string effect, int hpRatio, int removeAfter, ActFunc act)
     {
@@ -43,6 +43,7 @@ public class MinHpApplyState : State
         if (c.Hp * 100 > c.MaxHp * HpRatio) return;
         Act();
         IsApplyed = true;
+        ApplyedFrame = Game.Frame;
         // The looping effect ends at the trigger, so OnEnd sends the end event only if it never
         // fired.
         Game.AddEvent(new EffectEndEvent(c.Name, c.Game.Frame, Effect));
