@@ -12,6 +12,8 @@ public class NecroEffect : ActionEffect
         // Copies the enemy champion that died most recently; with no enemy champions,
         // targetChampion is null.
         Champion targetChampion = game.GetAllEntity<Champion>(f => f.Team != user.Target.Team).MaxBy(c => c.DeathFrame);
+        if(targetChampion == null)
+            return;
         Vector2Int pos = user.Target.Position + Offset;
         Champion c = new Champion(game, targetChampion.GetInfo(), user.Target.Team, pos, targetChampion.GetPatch(), LinkType.UltLink);
         // Assumes the user has an AthleteBuffState, as LinkEffect does.
