@@ -123,7 +123,7 @@ public class PathFinderInt
     }
     if (side == PathFinderMoveType.Right && direction.x < 0)
     {
-      start.x += goal.Center.x;
+      start.x = goal.Center.x;
       if (start.y == goal.Center.y)
       {
         start.y += 5;
