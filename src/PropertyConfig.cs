@@ -28,8 +28,9 @@ public class PropertyConfig : ScriptableObject
 
         foreach(AthleteProperty h in has)
         {
-            // Held properties whose name is not in Properties add a null entry here.
-            choiceFilter.Add(Properties.Find((PropertyProb p) => {return p.Name == h.Name;}));
+            // Held properties whose name is not in Properties add no entry here.
+            PropertyProb held = Properties.Find((PropertyProb p) => {return p.Name == h.Name;});
+            if (held != null) choiceFilter.Add(held);
         }
         
         foreach(PropertyProb p in Properties)
