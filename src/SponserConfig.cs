@@ -76,8 +76,9 @@ public class SponserConfig : ScriptableObject
     {
         // A set so the same sponsor is not returned twice.
         var selected = new HashSet<string>();
-        // Keeps drawing until count distinct keys are found; if count exceeds the number of
-        // distinct keys in Data this loop never ends.
+        // Keeps drawing until count distinct keys are found; count is capped at the number of
+        // distinct keys in Data.
+        count = Mathf.Min(count, Data.Select(d => d.Key).Distinct().Count());
         while (selected.Count < count)
         {
             selected.Add(GetRandomKey());
