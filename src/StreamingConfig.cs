@@ -75,9 +75,9 @@ public class StreamingConfig : ScriptableObject
     {    
         int teamlevel = Store.Global.Get<TeamInfo>().Participating.Info.Level;
 
-        // Each stream on the same day halves the base: counts 1, 2, 3, 4 give 1, 0.5, 0.25, 0.25,
+        // Each stream on the same day halves the base: prior counts 0, 1, 2, 3 give 1, 0.5, 0.25, 0.25,
         // since the factor never drops below 0.25.
-        float mul = Mathf.Max(0.25f, Mathf.Pow(0.5f, Store.Global.Get<TodayData>().StreamingCount - 1));
+        float mul = Mathf.Max(0.25f, Mathf.Pow(0.5f, Store.Global.Get<TodayData>().StreamingCount));
         
         // Fans add with diminishing returns: 10000 fans with FanCoef 2 add sqrt(10000) * 2 = 200.
         int FanCorrection = Mathf.RoundToInt(Mathf.Sqrt(info.Fan) * FanCoef);

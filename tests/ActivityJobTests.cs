@@ -126,6 +126,8 @@ public class ActivityJobTests
         var basic = config.GetReward(athlete, config.GetProb(new RandomWrapper(1), athlete, 0, 0));
         var risky = config.GetReward(athlete, 50);
         Assert.Equal(basic.Min, basic.Max);
+        // The day's first stream pays the base: the league level's sum plus the fans' share.
+        Assert.Equal(Mathf.RoundToInt(config.DefaultReward[Team.Participating.Info.Level] + Mathf.RoundToInt(Mathf.Sqrt(athlete.Fan) * config.FanCoef)), basic.Min);
         Assert.True(risky.Min > basic.Max);
         today.StreamingCount = 1;
         Assert.InRange(config.GetReward(athlete, 100).Min * 2, basic.Min - 1, basic.Min + 1);
