@@ -64,11 +64,10 @@ namespace Syvovan.Tool
         {
             if (Reset)
             {
-                // A reset builds a fresh store and new game, then saves it before any athletes are
-                // added, so the saved file holds none of the test athletes.
+                // A reset builds a fresh store and new game; it is saved once the test athletes
+                // have been added below.
                 Store.Global = new Store(Config, "banpick.tfm", false);
                 GameData.CreateNewGame(new TeamInfo(), "", 0, Config, Config.Hair, null);
-                Store.Global.SaveFile();
 
             }
             else
@@ -124,6 +123,11 @@ namespace Syvovan.Tool
                     Red.Add(Store.Global.Get<Athlete>(PlayerCount + i));
                 }
                 
+            }
+
+            if (Reset)
+            {
+                Store.Global.SaveFile();
             }
 
             blueNetwork = new MultiNetwork();
