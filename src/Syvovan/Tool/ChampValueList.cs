@@ -24,10 +24,10 @@ namespace Syvovan.Tool
 
         public void ApplyMatch(List<PickInfo> blue, List<PickInfo> red, int blueScore, int redScore)
         {
+            // A draw is not a blue win, so red's champions take the win and blue's the loss, as
+            // ChampionPatch counts it.
             var winner = blueScore > redScore ? blue : red;
-            // On a draw both lines pick red, so red's champions are counted as both a win and a
-            // loss and blue's are not counted.
-            var loser = blueScore < redScore ? blue : red;
+            var loser = blueScore > redScore ? red : blue;
             foreach (var winInfo in winner)
             {
                 if (Win.ContainsKey(winInfo.Champ.Name))
