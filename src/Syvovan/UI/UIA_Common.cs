@@ -257,8 +257,8 @@ namespace Syvovan.UI
             rt.pivot = new Vector2(1, 1);
             rt.anchorMin = new Vector2(1, 0);
             rt.anchorMax = new Vector2(1, 1);
-            rt.offsetMin = new Vector2(-width, top);
-            rt.offsetMax = new Vector2(0, -bottom);
+            rt.offsetMin = new Vector2(-width, bottom);
+            rt.offsetMax = new Vector2(0, -top);
         }
 
         protected void SetSize(Ver2.TextResizer resizer, LayoutProperty prop)
@@ -453,10 +453,11 @@ namespace Syvovan.UI
             }
 
             start.Layout = this;
-            var children = start.gameObject.GetComponentsInChildren<UIElement>(true);
-            foreach (var element in children)
+            var children = start.transform;
+            foreach (Transform child in children)
             {
-                if (element == start)
+                var element = child.GetComponent<UIElement>();
+                if (!element)
                 {
                     continue;
                 }
