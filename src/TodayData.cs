@@ -324,6 +324,8 @@ public class TodayData : Savable
       Equip = new int[4];
     if (Materials == null)
       Materials = new int[4];
+    if (ItemGet == null)
+      ItemGet = new();
     // RemainActivity is set together with MaxActivity, because ProcessDay only refreshes it on the
     // next day.
     if (Facility.MaxActivity == 0)
