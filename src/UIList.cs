@@ -323,9 +323,9 @@ public class UIList : ConsoleScroll ,IBeginDragHandler, IEndDragHandler
         var containerH = GetComponent<RectTransform>().rect.height;
         
 
-        // Columns are capped by WLimit (1 by default, giving a single column). If xNum comes out
-        // 0, the modulo below throws.
-        var xNum = Mathf.Min(WLimit, Mathf.FloorToInt(containerW / prefabW));
+        // Columns are capped by WLimit (1 by default, giving a single column). xNum is kept at
+        // least 1 so the modulo below has a nonzero divisor.
+        var xNum = Mathf.Max(1, Mathf.Min(WLimit, Mathf.FloorToInt(containerW / prefabW)));
         var yNum = Mathf.FloorToInt(containerH / prefabH);
 
         var idx = Data.FindIndex(o => o == obj);
