@@ -25,6 +25,7 @@ namespace Ver2
         /// </summary>
         public void Init(MatchSchedule schedule, TeamType side, bool withAni = false)
         {
+            gameObject.SetActive(true);
             if (withAni)
             {
                 StartCoroutine(Run(schedule, side));
@@ -66,7 +67,8 @@ namespace Ver2
         }
 
         /// <summary>
-        /// A null team hides the whole slot, not just the icon, and nothing here turns it back on.
+        /// A null team hides the whole slot, not just the icon; the next Init with a schedule shows it
+        /// again.
         /// </summary>
         public void Init(TeamInfo team)
         {
