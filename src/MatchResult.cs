@@ -1,33 +1,65 @@
-using UnityEngine;
+using System;
 
-[System.Serializable]
-public class MatchReward
+/// <summary> 試合結果 </summary>
+[Serializable]
+public class MatchResult : IComparable, ICloneable
 {
-    public int Gold;
+    public string Name;
+    public int ID;
+    public int Win;
+    public int Lose;
+    public int WinSet;
+    public int LoseSet;
+    public int Kill;
+    public int Death;
 
-    public MatchReward(int gold)
+    /// <summary>
+    /// ID is copied too, so a clone compares the same as the original on the final tie-break.
+    /// </summary>
+    public object Clone()
     {
-        Gold = gold;
+        return new MatchResult {
+            Name = Name,
+            ID = ID,
+            Win = Win,
+            Lose = Lose,
+            WinSet = WinSet,
+            LoseSet = LoseSet,
+            Kill = Kill,
+            Death = Death,
+        };
     }
 
     /// <summary>
-    /// Adds the gold to today's total each time it is called, so calling it twice pays twice.
+    /// Ordered by wins, then set difference, then kill minus death, then total kills; a lower ID
+    /// ranks higher when all else ties.
     /// </summary>
-    public void Apply()
+    public int CompareTo(object obj)
     {
-        Store.Global.Get<TodayData>().Gold += Gold;
-    } 
-}
-
-[CreateAssetMenu(fileName = "MatchResultConfig", menuName = "Config/MatchResultConfig")]
-public class MatchResultConfig : ScriptableObject
-{
-    public MatchReward GetReward(CompetitionInfo competition, bool isWin)
-    {
-        TeamInfo team = Store.Global.Get<TeamInfo>();
-        // The reward is the competition's GoldBase rounded down; the team and the win flag are not
-        // used in the amount.
-        int gold = Mathf.FloorToInt(competition.GoldBase);
-        return new MatchReward(gold);
+        if(!(obj is MatchResult m))
+            throw new System.InvalidOperationException();
+        if (Win < m.Win)
+            return -1;
+        if (Win > m.Win)
+            return 1;
+        if (WinSet - LoseSet < m.WinSet - m.LoseSet)
+            return -1;
+        if (WinSet - LoseSet > m.WinSet - m.LoseSet)
+            return 1;
+        if (Kill - Death < m.Kill - m.Death)
+            return -1;
+        if (Kill - Death > m.Kill - m.Death)
+            return 1;
+        if (Kill < m.Kill)
+            return -1;
+        if (Kill > m.Kill)
+            return 1;
+        // Returns 0 only for equal IDs, such as an entry compared with itself or its clone, so it
+        // does not count as above itself in rank counts.
+        if (ID == m.ID)
+            return 0;
+        if (ID < m.ID)
+            return 1;
+        return -1;
     }
 }

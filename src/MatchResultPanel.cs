@@ -1,167 +1,163 @@
-using System.Collections.Generic;
+using System.Collections;
 using System.Linq;
-using Syvovan.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class ChampStatSlot: MonoBehaviour
+public class MatchResultPanel : MonoBehaviour
 {
-    public Config Config;
-    public UILayoutConfig Layout;
+    public Syvovan.UI.UILayoutConfig Layout;
+    public TeamLogoConfig Logo;
 
-    public Text Rank;
-    public Image Face;
-    public Text Name;
-    public Text WinRate;
-    public Text Pick;
-    public Text Ban;
-    public Text BanpickRate;
-    public Text Rate;
-    public Text Deal;
-    public Text Tank;
-    public Text Heal;
+    public InputHandler Input;
+    public MatchHandler Handler;
+    public GameView View;
 
-    public void Init(int rank, ChampionRankStat stat)
+    public MatchHeader Header;
+    public Canvas Main;
+
+    public I18nLabel Result;
+    public Text Set;
+    public Text Score;
+
+    public RectTransform Blue;
+    public RectTransform Red;
+    public System.Collections.Generic.List<MatchAthleteSlot> Athletes;
+
+    public Image BlueLogo;
+    public Text BlueName;
+    public Image RedLogo;
+    public Text RedName;
+
+    private bool MoveComplete;
+    private bool IsEnd;
+
+    private bool IsPlayerWin;
+
+    private void Start()
     {
-        GameObject championPrefab = Config.GetEntityViewInfo(stat.Name).ViewPrefab;
-        Rank.text = rank.ToString();
-        // Relies on the champion's view prefab carrying a SpriteRenderer.
-        Face.sprite = championPrefab.GetComponent<SpriteRenderer>().sprite;
-        Name.text = "champion."+ stat.Name.ToLower();
-        WinRate.text = string.Format("{0:0.0}%", stat.WinRate * 100);
+        Input.BindButton(ButtonType.Y, 0, Process);
+    }
 
-        // Thresholds are checked from high to low, so 0.53 falls in the Stat52 band and anything
-        // under 0.45 falls in Stat0.
-        if (stat.WinRate >= 0.55f)
+    public void Process()
+    {
+        // Ignores the button until the slide has finished and after the first press, so EndRoutine
+        // runs once.
+        if (!MoveComplete || IsEnd) return;
+        IsEnd = true;
+        StartCoroutine(EndRoutine());
+    }
+
+    public void Init(bool isPlayerWin, TeamInfo blue, TeamInfo red, int blueScore, int redScore)
+    {
+        MoveComplete = false;
+        IsEnd = false;
+        IsPlayerWin = isPlayerWin;
+
+        BlueLogo.sprite = Logo.Symbol[blue.Symbol];
+        BlueName.text = blue.Name;
+        // Team ID 0 is highlighted as the player's own team.
+        if (blue.ID == 0)
         {
-            WinRate.color = Layout.GetColor("Stat55");
-        }
-        else if (stat.WinRate >= 0.52f)
-        {
-            WinRate.color = Layout.GetColor("Stat52");
-        }
-        else if (stat.WinRate >= 0.48f)
-        {
-            WinRate.color = Layout.GetColor("Stat48");
-        }
-        else if (stat.WinRate >= 0.45f)
-        {
-            WinRate.color = Layout.GetColor("Stat45");
+            BlueName.color = Layout.GetColor("MainSelectedYellow");
         }
         else
         {
-            WinRate.color = Layout.GetColor("Stat0");
+            BlueName.color = Layout.GetColor("White");
         }
 
-        Pick.text = stat.PickCount.ToString();
-
-        // Ban is optional in the slot prefab. The other text fields are not.
-        if (Ban)
+        RedLogo.sprite = Logo.Symbol[red.Symbol];
+        RedName.text = red.Name;
+        if (red.ID == 0)
         {
-            Ban.text = stat.BanCount.ToString();
+            RedName.color = Layout.GetColor("MainSelectedYellow");
+        }
+        else
+        {
+            RedName.color = Layout.GetColor("White");
         }
 
-        BanpickRate.text = string.Format("{0:0.0}%", stat.BanpickRate * 100);
-        // The Rate value is shown as a ratio, e.g. 2.5 becomes "2.50:1".
-        Rate.text = string.Format("{0:0.00}:1", stat.Rate);
-        Deal.text = stat.AverDeal.ToString("0");
-        Tank.text = stat.AverTank.ToString("0");
-        Heal.text = stat.AverHeal.ToString("0");
+        if (isPlayerWin)
+        {
+            Result.text = "match.result.win";
+            Result.color = Layout.GetColor("RankWin");
+        }
+        else
+        {
+            Result.text = "match.result.lose";
+            Result.color = Layout.GetColor("LightGrey");
+        }
 
+        // Set number shown is the total of both scores.
+        Set.text = string.Format("SET {0}", blueScore + redScore);
+        var html = ColorUtility.ToHtmlStringRGB(Layout.GetColor("RankWin"));
+        // Blue's score is highlighted when the player won on blue or lost on red, otherwise red's.
+        if ((isPlayerWin && blue.ID == 0) || (!isPlayerWin && red.ID == 0))
+        {
+            Score.text = string.Format("<color=#{0}>{1}</color> : {2}", html, blueScore,redScore);
+        }
+        else
+        {
+            Score.text = string.Format("{0} : <color=#{1}>{2}</color>", blueScore, html, redScore);
+        }
+
+        // Reset to the centre and full alpha because earlier runs moved the panel and faded it
+        // out.
+        GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
+        gameObject.SetActive(true);
+        GetComponent<CanvasGroup>().alpha = 1.0f;
+        StartCoroutine(MoveRoutine());
     }
 
-}
-
-
-public class MatchResultPickban : MonoBehaviour
-{
-    public Image Face;
-
-    public void Init(Sprite face)
+    IEnumerator MoveRoutine()
     {
-        Face.sprite = face;
+        // Removes pending respawn timers before the panel slides.
+        foreach (var athlete in Athletes.Where(a => a.gameObject.activeSelf))
+        {
+            athlete.OnEndMatch();
+        }
+
+        var size = Main.GetComponent<RectTransform>().rect.height;
+        var rt = GetComponent<RectTransform>();
+        yield return new WaitForSeconds(1.0f);
+        // Slides down by one full canvas height after a 1 s pause; View is reset only once the
+        // slide ends.
+        yield return UIAnimations.Move(rt, rt.anchoredPosition, new Vector2(0f, -size), EasingFunction.Ease.EaseOutBack, 0.7f);
+        View.ResetAll();
+        MoveComplete = true;
     }
-}
 
-public class MatchResultSlot : MonoBehaviour
-{
-    public MatchResultTeamSide Blue;
-    public MatchResultTeamSide Red;
-    public Text Score;
-    public Text Info;
-    public GameObject BlueCrown;
-    public GameObject RedCrown;
-
-
-    /// <summary>
-    /// The focused team is matched by reference equality with the stat's team objects.
-    /// </summary>
-    public void Init(GameStat stat, TeamInfo focusTeam)
+    IEnumerator EndRoutine()
     {
-        Score.text = string.Format("{0} : {1}", stat.BlueScore, stat.RedScore);
+        foreach (var athlete in Athletes.Where(a => a.gameObject.activeSelf))
+        {
+            athlete.CloseMatch();
+        }
 
-        Blue.Init(stat.BlueTeam, stat.BlueBan, stat.BluePick, focusTeam == stat.BlueTeam);
-        Red.Init(stat.RedTeam, stat.RedBan, stat.RedPick, focusTeam == stat.RedTeam);
-
-        BlueCrown.SetActive(stat.WinTeam == TeamType.Blue);
-        RedCrown.SetActive(stat.WinTeam == TeamType.Red);
-        Info.text = "Round " + stat.Day + "\n" + "SET " + stat.Set;
+        var b = UIAnimations.Move(Blue, Blue.anchoredPosition,
+            new Vector2(-Blue.rect.width, Blue.anchoredPosition.y),
+            EasingFunction.Ease.EaseOutCirc, 0.6f);
+        var r = UIAnimations.Move(Red, Red.anchoredPosition,
+            new Vector2(Red.rect.width, Red.anchoredPosition.y),
+            EasingFunction.Ease.EaseOutCirc, 0.6f);
+        StartCoroutine(b);
+        StartCoroutine(r);
+        Header.MoveUp(0.6f);
+        // Waits 1 s so the 0.6 s exit animations finish before the match closes.
+        yield return new WaitForSeconds(1.0f);
+        Handler.CloseMatch(IsPlayerWin);
     }
-}
 
-public class MatchResultTeamSide: MonoBehaviour
-{
-    public Config Config;
-
-    public Image Logo;
-    public Image BackLogo;
-    public Text Name;
-
-    public TeamLogoConfig LogoConfig;
-
-    public GridContainer Picks;
-    public GridContainer Bans;
-    public GameObject PickbanSlotPrefab;
-
-    public Color FocusColor;
-
-    public void Init(TeamInfo team, List<string> ban, List<string> pick, bool isFocus)
+    public void FadeOut()
     {
-        // Symbol indexes the logo list directly, so it has to be in range.
-        Logo.sprite = LogoConfig.Symbol[team.Symbol];
+        StartCoroutine(FadeOutRoutine());
+    }
 
-        BackLogo.sprite = LogoConfig.Symbol[team.Symbol];
-
-        Name.text = team.Name;
-
-        // The colour is only set and never reset, so a reused slot keeps its focus colour.
-        if (isFocus)
+    IEnumerator FadeOutRoutine()
+    {
+        yield return UIAnimations.Ease(1.0f, 0.0f, EasingFunction.Ease.EaseOutExpo, 0.6f, (alpha) =>
         {
-            Name.color = FocusColor;
-        }
-
-        Picks.Clear();
-        Bans.Clear();
-
-        List<Sprite> banSprites = ban.Select(b => Config.GetEntityViewInfo(b).ViewPrefab.GetComponent<SpriteRenderer>().sprite).ToList();
-        List<Sprite> pickSprites = pick.Select(p => Config.GetEntityViewInfo(p).ViewPrefab.GetComponent<SpriteRenderer>().sprite).ToList();
-
-        foreach (var pickItem in pickSprites)
-        {
-            Picks.Add(PickbanSlotPrefab, (GameObject obj, Sprite data) =>
-            {
-                obj.GetComponent<MatchResultPickban>().Init(data);
-            }, pickItem);
-        }
-
-        foreach (var banItem in banSprites)
-        {
-            Bans.Add(PickbanSlotPrefab, (GameObject obj, Sprite data) =>
-            {
-                obj.GetComponent<MatchResultPickban>().Init(data);
-            }, banItem);
-        }
-        // Only the ban grid is refitted after filling.
-        Bans.FitBest();
+            GetComponent<CanvasGroup>().alpha = alpha;
+        });
+        gameObject.SetActive(false);
     }
 }

@@ -1,469 +1,206 @@
+using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Runtime.CompilerServices;
 using UnityEngine;
+using ZeroFormatter;
 
 namespace Banpick
 {
     /// <summary>
-    /// Learns, per champion index, a line mapping that champion's stat sum to a score; 60 slots, so
-    /// champion indices must stay below 60.
+    /// Learned draft ratings for up to 50 champions, indexed by champion index: per-champion tiers
+    /// for own and enemy side, and a 50x50 matchup table of own champion against enemy champion.
     /// </summary>
     [Serializable]
-    class StatTierModel : IModel
+    [ZeroFormattable]
+    public class Network : INewNetwork
     {
-        public List<LineModel> Tiers = new List<LineModel>(); 
-        
-        public StatTierModel()
-        {
-            for (int i = 0; i < 60; i++)
-            {
-                Tiers.Add(new LineModel());
-            }
-        }
-        
-        /// <summary>
-        /// Both models must hold 60 entries, since the loop indexes each list up to 59.
-        /// </summary>
-        public void Merge(StatTierModel model) {
-            for (int i = 0; i < 60; i++)
-            {
-                Tiers[i] = Tiers[i].Merge(model.Tiers[i]);
-            }
-        }
-        /// <summary>
-        /// The residual (actual margin minus predicted margin) is scaled by 0.3 before fitting;
-        /// e.g. a 10-point margin predicted as 4 gives a weight of 1.8.
-        /// </summary>
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, int blueScore, int redScore, Strategy blueStrategy, Strategy redStrategy)
-        {
-            var predict = Predict(blue, red, blueStrategy, redStrategy);
-            var weight = (blueScore - redScore - predict) * 0.3f;
-            Fit(blue, red, blueStrategy, redStrategy, weight);
-        }
-        /// <summary>
-        /// Half the weight is shared among blue picks in proportion to their stat sums and pushed
-        /// positive; red picks get the same share with the sign flipped.
-        /// </summary>
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy, float weight)
-        {
-            var loseWeight = weight * 0.5f;
-            
-            var blueTotal = blue.Sum(b => b.Cache.GetStatSum(b.ChampIndex));
-            var redTotal = red.Sum(r => r.Cache.GetStatSum(r.ChampIndex));
-            // Each running remainder starts at the full half-weight, so the last pick absorbs
-            // whatever the proportional shares left, and the shares add up to exactly loseWeight.
-            var blueSum = loseWeight;
-            var redSum = loseWeight;
-            
-            for (var i = 0; i < blue.Count; i++)
-            {
-                var b = blue[i];
-                var p = b.Cache.GetStatSum(b.ChampIndex);
-                // E.g. loseWeight 1 with stat sums 30 and 10: the first pick gets 0.75 and the
-                // last gets the remaining 0.25.
-                var w = i == blue.Count - 1 ? blueSum : (loseWeight * p / blueTotal);
-                Tiers[b.ChampIndex] = Tiers[b.ChampIndex].Update(p, w);
-            
-                blueSum -= w;
-            }
-            for (var i = 0; i < red.Count; i++)
-            {
-                var r = red[i];
-                var p = r.Cache.GetStatSum(r.ChampIndex);
-                var w = i == red.Count - 1 ? redSum : (loseWeight * p / redTotal);
-                Tiers[r.ChampIndex] = Tiers[r.ChampIndex].Update(p, -w);
-            
-                redSum -= w;
-            }
-        }
-
-        
-        /// <summary>
-        /// A positive result favours blue; red contributions are subtracted from the same total.
-        /// </summary>
-        public float Predict(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy)
-        {
-            float score = 0;
-            foreach (var b in blue)
-            {
-                score += Tiers[b.ChampIndex].Get(b.Cache.GetStatSum(b.ChampIndex));
-            }
-            foreach (var r in red)
-            {
-                score -= Tiers[r.ChampIndex].Get(r.Cache.GetStatSum(r.ChampIndex));
-            }
-            return score;
-        }
-    }
-    
-    /// <summary>
-    /// Learns synergy for ordered champion pairs on the same team, keyed by the sum of both stat
-    /// sums; indices must stay below 50.
-    /// </summary>
-    [Serializable]
-    class PairModel : IModel {
-        public void Merge(PairModel model) {
-            for (var i = 0; i < 50; i++)
-            {
-                for (var j = 0; j < 50; j++)
-                {
-                    Pairs[i,j] = Pairs[i,j].Merge(model.Pairs[i, j]);
-                }
-            }
-        }
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, int blueScore, int redScore, Strategy blueStrategy, Strategy redStrategy)
-        {
-            var predict = Predict(blue, red, blueStrategy, redStrategy);
-            var weight = (blueScore - redScore - predict) * 0.3f;
-            Fit(blue, red, blueStrategy, redStrategy, weight);
-        }
-        /// <summary>
-        /// Each unordered pair is visited twice, once in each order, so both [a,b] and [b,a] get
-        /// updated.
-        /// </summary>
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy, float weight)
-        {
-            var unitWeight = weight * 0.5f;
-            // Number of unordered pairs, n(n-1)/2; e.g. 5 picks give 10. With 0 or 1 pick this is
-            // 0, so no pair is visited and it is never used as a divisor.
-            var blueSum = blue.Count * (blue.Count - 1) / 2;
-            foreach (var inf1 in blue)
-            {
-                foreach (var inf2 in blue)
-                {
-                    // Reference comparison, so the same pick is never paired with itself, even
-                    // when two picks share a champion.
-                    if (inf1 != inf2)
-                    {
-                        var stat = inf1.Cache.GetStatSum(inf1.ChampIndex) + inf2.Cache.GetStatSum(inf2.ChampIndex);
-            
-                        Pairs[inf1.ChampIndex, inf2.ChampIndex] = Pairs[inf1.ChampIndex, inf2.ChampIndex].Update(stat, unitWeight / blueSum);
-                    }
-                }
-            }
-            var redSum = red.Count * (red.Count - 1) / 2;
-            foreach (var inf1 in red)
-            {
-                foreach (var inf2 in red)
-                {
-                    if (inf1 != inf2)
-                    {
-                        var stat = inf1.Cache.GetStatSum(inf1.ChampIndex) + inf2.Cache.GetStatSum(inf2.ChampIndex);
-            
-                        // The red update divides by redSum.
-                        Pairs[inf1.ChampIndex, inf2.ChampIndex] = Pairs[inf1.ChampIndex, inf2.ChampIndex].Update(stat, -unitWeight / redSum);
-                    }
-                }
-            }
-        }
-
-        public float Predict(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy)
-        {
-            float score = 0f;
-            
-            foreach (var inf1 in blue)
-            {
-                foreach (var inf2 in blue)
-                {
-                    if (inf1 != inf2)
-                    {
-                        var stat = inf1.Cache.GetStatSum(inf1.ChampIndex) + inf2.Cache.GetStatSum(inf2.ChampIndex);
-            
-                        score += Pairs[inf1.ChampIndex, inf2.ChampIndex].Get(stat);
-                    }
-                }
-            }
-            foreach (var inf1 in red)
-            {
-                foreach (var inf2 in red)
-                {
-                    if (inf1 != inf2)
-                    {
-                        var stat = inf1.Cache.GetStatSum(inf1.ChampIndex) + inf2.Cache.GetStatSum(inf2.ChampIndex);
-            
-                        score -= Pairs[inf1.ChampIndex, inf2.ChampIndex].Get(stat);
-                    }
-                }
-            }
-            
-            return score;
-        }
-        
-        public LineModel[,] Pairs = new LineModel[50, 50];
-    }
-
-
-    /// <summary>
-    /// Learns match-ups: Pairs[a,b] maps the stat gap of champion a over the opposing champion b to
-    /// a score for a's side.
-    /// </summary>
-    [Serializable]
-    class CounterModel : IModel
-    {
-        public void Merge(CounterModel model)
-        {
-            for (var i = 0; i < 50; i++)
-            {
-                for (var j = 0; j < 50; j++)
-                {
-                    Pairs[i, j] = Pairs[i, j].Merge(model.Pairs[i, j]);
-                }
-            }
-        }
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, int blueScore, int redScore, Strategy blueStrategy, Strategy redStrategy)
-        {
-            var predict = Predict(blue, red, blueStrategy, redStrategy);
-            var weight = (blueScore - redScore - predict) * 0.3f;
-            Fit(blue, red, blueStrategy, redStrategy, weight);
-        }
-        /// <summary>
-        /// The full weight, not half, is spread over every blue-red pairing; e.g. 5 against 5 gives
-        /// 25 pairings, each fed weight/25.
-        /// </summary>
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy, float weight)
-        {
-            var unitWeight = weight;
-            var mxcount = blue.Count * red.Count;
-            foreach (var b in blue)
-            {
-                foreach (var r in red)
-                {
-                    var bs = b.Cache.GetStatSum(b.ChampIndex);
-                    var rs = r.Cache.GetStatSum(r.ChampIndex);
-                    Pairs[b.ChampIndex, r.ChampIndex] = Pairs[b.ChampIndex, r.ChampIndex].Update(bs - rs, unitWeight / mxcount);
-                    // The mirrored cell learns the opposite sign on the reversed stat gap, so the
-                    // table holds a match-up from both sides.
-                    Pairs[r.ChampIndex, b.ChampIndex] = Pairs[r.ChampIndex, b.ChampIndex].Update(rs - bs, -unitWeight / mxcount);
-                }
-            }
-        }
-
+        #region Constant
 
         /// <summary>
-        /// Only the blue-row cells [blue, red] are read here, and each is added to the score.
+        /// All per-champion tables are sized to this; any champion index must be below it.
         /// </summary>
-        public float Predict(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy)
-        {
-            float score = 0f;
+        private const int Count = 50;
 
-            foreach (var b in blue)
-            {
-                foreach (var r in red)
-                {
-                    score += Pairs[b.ChampIndex, r.ChampIndex].Get(
-                            b.Cache.GetStatSum(b.ChampIndex) - r.Cache.GetStatSum(r.ChampIndex)
-                        );
-                }
-            }
-            return score;
+        private const float KTierWeight = 0.3f;
+        private const float KPairWeight = 0.7f;
+        #endregion
+
+        #region Property
+
+        [Index(0)]
+        public virtual List<float> Tiers { get; set; } = new List<float>();
+
+        [Index(1)]
+        public virtual List<float> EnemyTiers { get; set; } = new List<float>();
+
+        [Index(2)]
+        public virtual List<List<float>> Antis { get; set; } = new List<List<float>>();
+        #endregion
+
+        #region Main
+
+        public Network() { }
+
+        public void Load(Network network)
+        {
+            // Deep copies, so later adjustments to this instance never write into the source
+            // network's lists.
+            Tiers = new List<float>(network.Tiers);
+            EnemyTiers = new List<float>(network.EnemyTiers);
+            Antis.Clear();
+            for (var i = 0; i < network.Antis.Count; i++)
+                Antis.Add(new List<float>(network.Antis[i]));
         }
 
-        public LineModel[,] Pairs = new LineModel[50, 50];
-    }
-
-    /// <summary>
-    /// Pairs[champion, property] learns how a champion scores when its athlete's cache lists that
-    /// property; property indices must stay below 50.
-    /// </summary>
-    [Serializable]
-    class PropertyModel : IModel
-    {
-        public void Merge(PropertyModel model) {
-            for (var i = 0; i < 50; i++)
-            {
-                for (var j = 0; j < 50; j++)
-                {
-                    Pairs[i, j] = Pairs[i, j].Merge(model.Pairs[i, j]);
-                }
-            }
-        }
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, int blueScore, int redScore, Strategy blueStrategy, Strategy redStrategy)
+        /// <summary>
+        /// Moves from halfway toward to; the two branches give the same result, e.g. Soft(8, 0) = 4
+        /// and Soft(-8, 0) = -4.
+        /// </summary>
+        private float Soft(float from, float to)
         {
-            var predict = Predict(blue, red, blueStrategy, redStrategy);
-            var weight = (blueScore - redScore - predict) * 0.3f;
-            Fit(blue, red, blueStrategy, redStrategy, weight);
-        }
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy, float weight)
-        {
-            var unitWeight = weight * 0.5f;
-            
-            foreach (var b in blue)
-            {
-                // Athletes with no properties are skipped; without this check the weight would be
-                // divided by a zero count.
-                if (b.Cache.HasProp.Count != 0)
-                {
-                    foreach (var p in b.Cache.HasProp)
-                    {
-                        var s = b.Cache.GetStatSum(b.ChampIndex);
-                        
-                        // Each side's half-weight is split evenly across picks, then across that
-                        // pick's properties.
-                        Pairs[b.ChampIndex, p] = Pairs[b.ChampIndex, p].Update(s, unitWeight / blue.Count / b.Cache.HasProp.Count);
-                    }
-                }
-            }
-            foreach (var r in red)
-            {
-                if (r.Cache.HasProp.Count != 0)
-                {
-                    foreach (var p in r.Cache.HasProp)
-                    {
-                        var s = r.Cache.GetStatSum(r.ChampIndex);
-
-                        // The red share is divided by red.Count.
-                        Pairs[r.ChampIndex, p] = Pairs[r.ChampIndex, p].Update(s, -unitWeight / red.Count / r.Cache.HasProp.Count);
-                    }
-                }
-            }
+            if(from >= to)
+                return to + (from - to) * 0.5f;
+            return to - (to - from) * 0.5f;
         }
 
-        public float Predict(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy)
+        /// <summary>
+        /// Halves every rating toward zero. Requires Init or Load first, since the lists are
+        /// indexed up to Count without growing.
+        /// </summary>
+        public void SoftReset()
         {
-            float score = 0f;
-            foreach (var b in blue)
-            {
-                foreach (var p in b.Cache.HasProp)
-                {
-                    var stat = b.Cache.GetStatSum(b.ChampIndex);
-                    score += Pairs[b.ChampIndex, p].Get(stat);
-                }
-            }
-            foreach (var r in red)
-            {
-                foreach (var p in r.Cache.HasProp)
-                {
-                    var stat = r.Cache.GetStatSum(r.ChampIndex);
-                    score -= Pairs[r.ChampIndex, p].Get(stat);
-                }
-            }
-            
-            return score;
-        }
-        
-        public LineModel[,] Pairs = new LineModel[50, 50];
-    }
+            for (int i = 0; i < Count; i++)
+                Tiers[i] = Soft(Tiers[i], 0);
 
-    /// <summary>
-    /// Learns how each champion fares against the enemy strategy; columns 0-2 hold Timing, 3-5
-    /// Combo and 6-8 Distance, so each of these enum values must cast to 0, 1 or 2.
-    /// </summary>
-    [Serializable]
-    class StrategyTierModel : IModel
-    {
-        public void Merge(StrategyTierModel model)
+            for (int i = 0; i < Count; i++)
+                EnemyTiers[i] = Soft(EnemyTiers[i], 0);
+
+            for (int i = 0; i < Count; i++)
+                for (int j = 0; j < Count; j++)
+                    Antis[i][j] = Soft(Antis[i][j], 0);
+        }
+
+        /// <summary>
+        /// Rebuilds every table at full size with zeros; existing ratings are lost.
+        /// </summary>
+        public void Init()
         {
-            for (var i = 0; i < 50; i++)
+            Tiers.Clear();
+            for (int i = 0; i < Count; i++)
+                Tiers.Add(0);
+            EnemyTiers.Clear();
+            for (int i = 0; i < Count; i++)
+                EnemyTiers.Add(0);
+            Antis.Clear();
+            for (int i = 0; i < Count; i++)
             {
-                for (var j = 0; j < 9; j++)
-                {
-                    Pairs[i, j] = Pairs[i, j].Merge(model.Pairs[i, j]);
-                }
+                Antis.Add(new List<float>());
+                for(int j = 0; j < Count; j ++)
+                    Antis[i].Add(0);
             }
         }
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, int blueScore, int redScore, Strategy blueStrategy, Strategy redStrategy)
-        {
-            var predict = Predict(blue, red, blueStrategy, redStrategy);
-            var weight = (blueScore - redScore - predict) * 0.3f;
-            Fit(blue, red, blueStrategy, redStrategy, weight);
-        }
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy, float weight)
-        {
-            // Half the weight is split across the three strategy axes.
-            var unitWeight = weight * 0.5f / 3;
+        #endregion
 
-            foreach (var b in blue)
-            {
-                var stat = b.Cache.GetStatSum(b.ChampIndex);
-                Pairs[b.ChampIndex, (int)redStrategy.Timing] = Pairs[b.ChampIndex, (int)redStrategy.Timing].Update(stat, unitWeight);
-                Pairs[b.ChampIndex, (int)redStrategy.Combo + 3] = Pairs[b.ChampIndex, (int)redStrategy.Combo + 3].Update(stat, unitWeight);
-                Pairs[b.ChampIndex, (int)redStrategy.Distance + 6] = Pairs[b.ChampIndex, (int)redStrategy.Distance + 6].Update(stat, unitWeight);
-            }
+        #region Adjust
 
-            foreach (var r in red)
-            {
-                var stat = r.Cache.GetStatSum(r.ChampIndex);
-                // Red picks are updated with the sign flipped.
-                Pairs[r.ChampIndex, (int)blueStrategy.Timing] = Pairs[r.ChampIndex, (int)blueStrategy.Timing].Update(stat, -unitWeight);
-                Pairs[r.ChampIndex, (int)blueStrategy.Combo + 3] = Pairs[r.ChampIndex, (int)blueStrategy.Combo + 3].Update(stat, -unitWeight);
-                Pairs[r.ChampIndex, (int)blueStrategy.Distance + 6] = Pairs[r.ChampIndex, (int)blueStrategy.Distance + 6].Update(stat, -unitWeight);
-            }
+        private List<PickInfo> GetPick(Game game, TeamType team)
+        {
+            var result = new List<PickInfo>();
+            foreach(var c in game.FindChampions<Champion>(c => c.Team == team))
+                result.Add(new PickInfo((AthleteCache)c.Athlete, c.InfoIndex));
+            return result;
         }
 
-
-        public float Predict(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy)
+        /// <summary>
+        /// my selects which side is treated as "mine"; scores are passed in the same order as the
+        /// picks.
+        /// </summary>
+        public void Adjust(Game game, TeamType my)
         {
-            float score = 0f;
-
-            foreach (var b in blue)
-            {
-                var stat = b.Cache.GetStatSum(b.ChampIndex);
-                score += Pairs[b.ChampIndex, (int) redStrategy.Timing].Get(stat);
-                score += Pairs[b.ChampIndex, (int) redStrategy.Combo + 3].Get(stat);
-                score += Pairs[b.ChampIndex, (int) redStrategy.Distance + 6].Get(stat);
-            }
-
-            foreach (var r in red)
-            {
-                var stat = r.Cache.GetStatSum(r.ChampIndex);
-                // Red contributions are subtracted.
-                score -= Pairs[r.ChampIndex, (int) blueStrategy.Timing].Get(stat);
-                score -= Pairs[r.ChampIndex, (int) blueStrategy.Combo + 3].Get(stat);
-                score -= Pairs[r.ChampIndex, (int) blueStrategy.Distance + 6].Get(stat);
-            }
-            return score;
+            var blue = GetPick(game, TeamType.Blue);
+            var red = GetPick(game, TeamType.Red);
+            if(my == TeamType.Blue)
+                Adjust(blue, red, game.BlueScore, game.RedScore);
+            else
+                Adjust(red, blue, game.RedScore, game.BlueScore);
         }
 
-        public LineModel[,] Pairs = new LineModel[50, 9]; 
-    }
-
-    /// <summary>
-    /// A 27x27 table of scores for blue strategy against red strategy; nothing in it depends on
-    /// champions.
-    /// </summary>
-    [Serializable]
-    class StrategyModel : IModel
-    {
-        public void Merge(StrategyModel model)
+        /// <summary>
+        /// diff is the result margin minus the current prediction, so a correctly predicted result
+        /// leaves ratings almost unchanged. Empty pick lists divide by zero below.
+        /// </summary>
+        public void Adjust(List<PickInfo> myPick, List<PickInfo> enemyPick, int myScore, int enemyScore)
         {
-            for (var i = 0; i < 27; i++)
-            {
-                for (var j = 0; j < 27; j++)
-                {
-                    // Plain floats are added cell by cell rather than merged through LineModel.
-                    Pairs[i, j] += model.Pairs[i, j];
-                }
-            }
-        }
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, int blueScore, int redScore, Strategy blueStrategy, Strategy redStrategy)
-        {
-            var predict = Predict(blue, red, blueStrategy, redStrategy);
-            var weight = (blueScore - redScore - predict) * 0.3f;
-            Fit(blue, red, blueStrategy, redStrategy, weight);
-        }
-        public void Fit(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy, float weight)
-        {
-            var unitWeight = weight;
-
-            // Base-3 encoding of the three strategy axes into 0..26; e.g. Timing 2, Combo 1,
-            // Distance 0 gives 5.
-            var bi = (int) blueStrategy.Timing + (int) blueStrategy.Combo * 3 + (int) blueStrategy.Distance * 9;
-            var ri = (int) redStrategy.Timing + (int) redStrategy.Combo * 3 + (int) redStrategy.Distance * 9;
-            // The residual weight is accumulated straight into the cell, so Predict returns the
-            // sum of every past weight for that match-up.
-            Pairs[bi, ri] += unitWeight;
+            var sum = GetWeightSum(myPick, enemyPick);
+            var diff = myScore - enemyScore - sum;
+            var tSum = GetTierSum(myPick, enemyPick);
+            // Tier step: e.g. diff 2, tSum 0.1 gives (0.6 - 0.1) * 0.3 * 0.5 = 0.075, split evenly
+            // across my picks and subtracted across enemy picks.
+            var tWeight = (diff * KTierWeight - tSum) * KTierWeight * 0.5f;
+            foreach (var c in myPick)
+                AdjustTier(Tiers, c, tWeight  / myPick.Count);
+            foreach (var c in enemyPick)
+                AdjustTier(EnemyTiers, c, -tWeight / enemyPick.Count);
+            var pSum = GetPairSum(myPick, enemyPick);
+            // The pair step also scales by KTierWeight, not KPairWeight; e.g. diff 2, pSum 0 gives
+            // 1.4 * 0.3 = 0.42 spread over all pick pairs.
+            var pWeight = (diff * KPairWeight - pSum) * KTierWeight;
+            // Factor 2 halves each matchup's share relative to a plain per-pair split.
+            var pCount = myPick.Count * enemyPick.Count * 2;
+            foreach (var c1 in myPick)
+                foreach (var c2 in enemyPick)
+                    AdjustAnti(c1, c2, pWeight / pCount);
         }
 
-
-        public float Predict(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy)
+        private void AdjustAnti(PickInfo c1, PickInfo c2, float w)
         {
-            var bi = (int) blueStrategy.Timing + (int) blueStrategy.Combo * 3 + (int) blueStrategy.Distance * 9;
-            var ri = (int) redStrategy.Timing + (int) redStrategy.Combo * 3 + (int) redStrategy.Distance * 9;
-            return Pairs[bi, ri];
+            Antis[c1.ChampIndex][c2.ChampIndex] += w;
         }
 
-        public float[,] Pairs = new float[27, 27]; 
+        private void AdjustTier(List<float> tiers, PickInfo c, float w)
+        {
+            // Scales the step by 0.5 to 1.0 as the stat sum drops from 100 toward 0; stat sum 60
+            // gives 0.5 + 0.5 * 40 / 100 = 0.7. The Max clamps the low end at 1/100.
+            tiers[c.ChampIndex] += w * (0.5f + 0.5f * Mathf.Max(1, 100 - c.Cache.GetStatSum(c.ChampIndex)) / 100);
+        }
+        #endregion
+
+        #region WeightSum
+
+        public float GetPairSum(List<PickInfo> picked, List<PickInfo> enemyPicked)
+        {
+            float sum = 0;
+            foreach(var c in picked)
+                foreach(var e in enemyPicked)
+                    sum += Antis[c.ChampIndex][e.ChampIndex];
+            return sum;
+        }
+
+        public float GetTierSum(List<PickInfo> picked, List<PickInfo> enemyPicked)
+        {
+            float sum = 0;
+            foreach (var c in picked)
+                sum += Tiers[c.ChampIndex];
+            foreach (var c in enemyPicked)
+                sum -= EnemyTiers[c.ChampIndex];
+            return sum;
+        }
+
+        /// <summary>
+        /// Predicted margin for picked over enemyPicked: tier balance plus summed matchups.
+        /// </summary>
+        public float GetWeightSum(List<PickInfo> picked, List<PickInfo> enemyPicked)
+        {
+            return GetTierSum(picked, enemyPicked) + GetPairSum(picked, enemyPicked);
+        }
+        #endregion
+
+        #region Etc
+
+        public float GetTierValue(int idx)
+        {
+            return Tiers[idx];
+        }
+        #endregion
     }
 }
