@@ -73,7 +73,7 @@ static class Scenes
         RegisterTools();
     }
 
-    // The hub's screens H7-H16 (interview, sponsors, training, scrim, streaming, special and mental training, recruit): the lists,
+    // The hub's activity screens (interview, sponsors, training, scrim, streaming, special and mental training, recruit): the lists,
     // slots and parts that their editor objects hold.
     static void HubActivityScreens()
     {
@@ -454,7 +454,7 @@ static class Scenes
         Root<VolumeChanger>(option.transform, "Sound").Key = "SFXVolume";
     }
 
-    // The hub's screens H17-H25 (members, equipment and making, upgrades, schedule, standings, champion info, history and team
+    // The hub's other screens (members, equipment and making, upgrades, schedule, standings, champion info, history and team
     // stats): the lists, slots and components their prefabs carry in the editor.
     static void HubScreens()
     {
