@@ -41,40 +41,40 @@ public static class DefaultControls
     public static GameObject CreateConsoleInputField(UnityEngine.UI.DefaultControls.Resources resources)
     {
         GameObject gameObject = DefaultControls.CreateUIElementRoot("InputField", s_ThickElementSize);
-        GameObject child = DefaultControls.CreateUIObject("Placeholder", gameObject);
-        GameObject child2 = DefaultControls.CreateUIObject("Text", gameObject);
+        GameObject placeholderObject = DefaultControls.CreateUIObject("Placeholder", gameObject);
+        GameObject textObject = DefaultControls.CreateUIObject("Text", gameObject);
         Image image = gameObject.AddComponent<Image>();
         image.sprite = resources.inputField;
         image.type = Image.Type.Sliced;
         image.color = DefaultControls.s_DefaultSelectableColor;
         ConsoleInputField inputField = gameObject.AddComponent<ConsoleInputField>();
         DefaultControls.SetDefaultColorTransitionValues(inputField);
-        Text text = child2.AddComponent<Text>();
+        Text text = textObject.AddComponent<Text>();
         text.text = "";
         // Rich text is off, so typed tags show as plain characters.
         text.supportRichText = false;
         DefaultControls.SetDefaultTextValues(text);
-        Text text2 = child.AddComponent<Text>();
-        text2.text = "Enter text...";
-        text2.fontStyle = FontStyle.Italic;
+        Text placeholderText = placeholderObject.AddComponent<Text>();
+        placeholderText.text = "Enter text...";
+        placeholderText.fontStyle = FontStyle.Italic;
         Color color = text.color;
         // The placeholder uses the text colour at half its alpha.
         color.a *= 0.5f;
-        text2.color = color;
-        RectTransform component = child2.GetComponent<RectTransform>();
-        component.anchorMin = Vector2.zero;
-        component.anchorMax = Vector2.one;
-        component.sizeDelta = Vector2.zero;
-        component.offsetMin = new Vector2(10f, 6f);
-        component.offsetMax = new Vector2(-10f, -7f);
-        RectTransform component2 = child.GetComponent<RectTransform>();
-        component2.anchorMin = Vector2.zero;
-        component2.anchorMax = Vector2.one;
-        component2.sizeDelta = Vector2.zero;
-        component2.offsetMin = new Vector2(10f, 6f);
-        component2.offsetMax = new Vector2(-10f, -7f);
+        placeholderText.color = color;
+        RectTransform textRect = textObject.GetComponent<RectTransform>();
+        textRect.anchorMin = Vector2.zero;
+        textRect.anchorMax = Vector2.one;
+        textRect.sizeDelta = Vector2.zero;
+        textRect.offsetMin = new Vector2(10f, 6f);
+        textRect.offsetMax = new Vector2(-10f, -7f);
+        RectTransform placeholderRect = placeholderObject.GetComponent<RectTransform>();
+        placeholderRect.anchorMin = Vector2.zero;
+        placeholderRect.anchorMax = Vector2.one;
+        placeholderRect.sizeDelta = Vector2.zero;
+        placeholderRect.offsetMin = new Vector2(10f, 6f);
+        placeholderRect.offsetMax = new Vector2(-10f, -7f);
         inputField.textComponent = text;
-        inputField.placeholder = text2;
+        inputField.placeholder = placeholderText;
         return gameObject;
     }
 

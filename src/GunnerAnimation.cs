@@ -30,14 +30,14 @@ public class CustomClip
 		// of 0.3, so a time of 0.4 at speed 1 maps to 0.1, which is the first frame because the
 		// test is <=. With a Duration of 0 the result is NaN and no frame matches, so null is
 		// returned.
-		float num = time * speed % Duration;
+		float loopTime = time * speed % Duration;
 		for (int i = 0; i < Frames.Count; i++)
 		{
-			if (num <= Frames[i].Time)
+			if (loopTime <= Frames[i].Time)
 			{
 				return Frames[i].Frame;
 			}
-			num -= Frames[i].Time;
+			loopTime -= Frames[i].Time;
 		}
 		return null;
 	}

@@ -10,14 +10,14 @@ public class IllusionView : EntityViewComponent
 
 	public override void Init(GameView view, Entity e)
 	{
-		ChampionView component = GetComponent<ChampionView>();
+		ChampionView illusion = GetComponent<ChampionView>();
 		GameObject viewPrefab = Config.GetEntityViewInfo((e as Illusion).GetInfo().Name).ViewPrefab;
-		ChampionView component2 = viewPrefab.GetComponent<ChampionView>();
+		ChampionView original = viewPrefab.GetComponent<ChampionView>();
 		GetComponent<Animator>().runtimeAnimatorController = viewPrefab.GetComponent<Animator>().runtimeAnimatorController;
-		component.EffectRunner.runtimeAnimatorController = component2.EffectRunner.runtimeAnimatorController;
+		illusion.EffectRunner.runtimeAnimatorController = original.EffectRunner.runtimeAnimatorController;
 		// Stored as the defaults so resetting to default keeps the copied controllers.
-		component.Default = GetComponent<Animator>().runtimeAnimatorController;
-		component.DefaultEffect = component.EffectRunner.runtimeAnimatorController;
+		illusion.Default = GetComponent<Animator>().runtimeAnimatorController;
+		illusion.DefaultEffect = illusion.EffectRunner.runtimeAnimatorController;
 		StartCoroutine(CreateRoutine(0.5f));
 	}
 

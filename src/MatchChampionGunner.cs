@@ -12,9 +12,9 @@ public class MatchChampionGunner : MatchChampion
 	public override void Init(GameView view, int id, ChampionInfo info, string name, bool isMine)
 	{
 		base.Init(view, id, info, name, isMine);
-		RectTransform component = Cooltime.GetComponent<RectTransform>();
+		RectTransform bar = Cooltime.GetComponent<RectTransform>();
 		// The bar starts empty.
-		component.sizeDelta = new Vector2(0f, component.sizeDelta.y);
+		bar.sizeDelta = new Vector2(0f, bar.sizeDelta.y);
 	}
 
 	private IEnumerator CoolRoutine(float time, float from, float to)
@@ -25,10 +25,10 @@ public class MatchChampionGunner : MatchChampion
 			t += Time.deltaTime;
 			// Clamped so the last frame, which can overshoot the time, lands exactly on the
 			// target.
-			float num = Mathf.Min(1f, t / time);
-			RectTransform component = Cooltime.GetComponent<RectTransform>();
+			float ratio = Mathf.Min(1f, t / time);
+			RectTransform bar = Cooltime.GetComponent<RectTransform>();
 			EasingFunction.Function easingFunction = EasingFunction.GetEasingFunction(EasingFunction.Ease.EaseInExpo);
-			component.sizeDelta = new Vector2(CoolWidth * easingFunction(from, to, num), component.sizeDelta.y);
+			bar.sizeDelta = new Vector2(CoolWidth * easingFunction(from, to, ratio), bar.sizeDelta.y);
 			yield return null;
 		}
 	}

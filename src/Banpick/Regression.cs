@@ -48,41 +48,41 @@ namespace Banpick
 
 		public float Predict(List<PickInfo> blue, List<PickInfo> red, Strategy blueStrategy, Strategy redStrategy)
 		{
-			List<int> list = blue.Select((PickInfo bl) => bl.ChampIndex).ToList();
-			List<int> list2 = red.Select((PickInfo rl) => rl.ChampIndex).ToList();
+			List<int> bluePicks = blue.Select((PickInfo bl) => bl.ChampIndex).ToList();
+			List<int> redPicks = red.Select((PickInfo rl) => rl.ChampIndex).ToList();
 			// Sorting makes each pair land in one triangle of the tables, so any pick order gives
 			// the same score.
-			list.Sort();
-			list2.Sort();
-			float num = 0f;
+			bluePicks.Sort();
+			redPicks.Sort();
+			float score = 0f;
 			// Reads only the first four sorted picks of each side, so each side needs at least
 			// four.
 			for (int i = 0; i < 4; i++)
 			{
 				for (int j = 0; j < i; j++)
 				{
-					num += Synergy[list[i]][list[j]];
-					num -= Synergy[list2[i]][list2[j]];
+					score += Synergy[bluePicks[i]][bluePicks[j]];
+					score -= Synergy[redPicks[i]][redPicks[j]];
 				}
 			}
-			foreach (int item in list)
+			foreach (int bluePick in bluePicks)
 			{
-				foreach (int item2 in list2)
+				foreach (int redPick in redPicks)
 				{
 					// Counter is read as [larger index][smaller index]. The term is added when the
 					// red pick has the larger index and subtracted otherwise.
-					if (item < item2)
+					if (bluePick < redPick)
 					{
-						num += Counter[item2][item];
+						score += Counter[redPick][bluePick];
 					}
 					else
 					{
-						num -= Counter[item][item2];
+						score -= Counter[bluePick][redPick];
 					}
 				}
 			}
 			// Positive totals favour blue; a total of 0 gives 0.5.
-			return Sigmoid(num);
+			return Sigmoid(score);
 		}
 	}
 }

@@ -28,8 +28,8 @@ public class InterviewContents : NewsContents {
                foreach (Athlete item in list) {
                     // Distance between the answer type and the athlete's interview type: 0 is a
                     // match, 1 is near, anything larger is a mismatch.
-                    int num = Mathf.Abs(this.Data.Types[index] - item.InterviewType);
-                    if (num == 0) {
+                    int distance = Mathf.Abs(this.Data.Types[index] - item.InterviewType);
+                    if (distance == 0) {
                          // Exact match: 90% chance of a positive reaction and +30 condition,
                          // otherwise nothing.
                          if (UnityEngine.Random.Range(0f, 1f) <= 0.9f) {
@@ -42,11 +42,11 @@ public class InterviewContents : NewsContents {
                          }
                          continue;
                     }
-                    if (num == 1) {
+                    if (distance == 1) {
                          // Near match: one roll decides, 0 to 0.4 positive (+15), 0.4 to 0.8
                          // negative (-15), the remaining 20% no reaction.
-                         float num2 = UnityEngine.Random.Range(0f, 1f);
-                         if (num2 <= 0.4f) {
+                         float roll = UnityEngine.Random.Range(0f, 1f);
+                         if (roll <= 0.4f) {
                               this.Data.Positive.Add(new InterviewResponse {
                                    Look = item.Look,
                                    NameKey = item.Name,
@@ -54,7 +54,7 @@ public class InterviewContents : NewsContents {
                               });
                               item.AddCondition(15);
                          }
-                         else if (num2 <= 0.8f) {
+                         else if (roll <= 0.8f) {
                               this.Data.Negative.Add(new InterviewResponse {
                                    Look = item.Look,
                                    NameKey = item.Name,
