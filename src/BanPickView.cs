@@ -488,12 +488,11 @@ public class BanPickView : MonoBehaviour
     private void RandomSelect()
     {
         // Chooses among unselected slots shown in the current category, or in Total when none remain there.
-        var unSelected = View.Data.Where((d) => d.GetComponent<BanPickSlot>().Selected == false).ToList();
-        if (unSelected.Count == 0)
+        if (View.Data.All((d) => d.GetComponent<BanPickSlot>().Selected))
         {
             InitSlots(ChampionCategory.Total);
-            unSelected = View.Data.Where((d) => d.GetComponent<BanPickSlot>().Selected == false).ToList();
         }
+        var unSelected = View.Data.Where((d) => d.GetComponent<BanPickSlot>().Selected == false).ToList();
         Select(unSelected.RandomSelect(new UnityRandom()).GetComponent<BanPickSlot>());
     }
 

@@ -171,11 +171,9 @@ namespace Banpick
                 var newRemain = new List<ChampionInfo>(remains);
                 newRemain.Remove(c);
 
-                // The max/min role flips only when the next pick belongs to the other side, so two
-                // picks in a row by the same side stay on the same level.
-                var (value, _) = (GetTurn(team, myPick.Count + enemyPick.Count) == team) != isMax ? 
-                    GetValue(team, myPick, enemyPick, newRemain, depth - 1, alpha, beta, !isMax) :
-                    GetValue(team, myPick, enemyPick, newRemain, depth - 1, alpha, beta, isMax);
+                // The next level maximizes when the next pick is the searching team's and minimizes
+                // when it is the enemy's, so two picks in a row by the same side keep the same role.
+                var (value, _) = GetValue(team, myPick, enemyPick, newRemain, depth - 1, alpha, beta, GetTurn(team, myPick.Count + enemyPick.Count) == team);
                 if (isMax) {
                     if (value > max) {
                         max = value;
