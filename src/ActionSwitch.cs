@@ -36,7 +36,7 @@ public class ActionSwitchPlayer : ActionPlayer {
     }
 
     public override void Apply(Targetable user, ActionTarget target) {
-        this.Game.AddEvent(new ActionEvent(user.Name, this.Game.Frame, Formula.ApplySpeed(this.Action.EndFrame, this.Speed), Formula.ApplySpeed(this.Action.Delay, this.Speed), this.Action.Name, this.Action.Audio, target.Target.Position));
+        this.Game.AddEvent(new ActionEvent(user.Name, this.Game.Frame, Formula.ApplySpeed(this.Action.EndFrame, this.Speed), Formula.ApplySpeed(this.Action.Delay, this.Speed), this.Action.Name, this.Action.Audio, target.Target != null ? target.Target.Position : target.Position));
 
         // The state receives a fresh player for the current action, and only then does the index
         // advance, wrapping around to the first action.

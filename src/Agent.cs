@@ -253,9 +253,9 @@ public class Agent
         {
             if (needed + path[i].DistanceSq(cur) <= speedSq)
             {
-                cur = result;
                 needed += path[i].DistanceSq(cur);
                 result = path[i];
+                cur = result;
             }
             else
             {

@@ -96,14 +96,14 @@ public class ComputerRankMatch : MonoBehaviour
         image.gameObject.SetActive(true);
         Color32 my = new Color32(237, 26, 26, 255);
         Color32 normal = new Color32(135, 255, 242, 255);
-        // Team ID 0 gets the value named normal and every other team gets the one named my.
+        // Team ID 0, the player's team, gets my colour, as FillTag gives it my tag.
         if (team.ID == 0)
         {
-            image.color = normal;
+            image.color = my;
         }
         else
         {
-            image.color = my;
+            image.color = normal;
         }
     }
     

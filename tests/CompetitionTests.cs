@@ -153,5 +153,23 @@ public class CompetitionTests
         Assert.True(worlds.IsEnd);
         Assert.Same(worlds.Matches[3][0].Winner, worlds.Winner);
         Assert.Same(worlds.Matches[3][0].Loser, worlds.Second);
+
+        // The bracket's line gets a bit for each match red won, the final's (bit 14) too.
+        World.Load();
+        Store.Global.Add<Competition>(worlds);
+        var focus = new Component[] { World.Screen<Syvovan.UI.FocusStack>(), World.Screen<UnityEngine.EventSystems.EventSystem>() };
+        var bracket = World.Screen<Ver2.WorldsList>();
+        try
+        {
+            foreach (var (slots, count) in new[] { (bracket.R16, 16), (bracket.R8, 8), (bracket.R4, 4), (bracket.Final, 2) })
+                slots.AddRange(Enumerable.Range(0, count).Select(_ => World.Screen<Ver2.WorldsSlot>()));
+            bracket.Open();
+            Assert.Equal(0b101010101010101, (int)bracket.Line.material.GetFloat("_Winner"));
+        }
+        finally
+        {
+            foreach (var made in focus.Append(bracket).Concat(bracket.R16).Concat(bracket.R8).Concat(bracket.R4).Concat(bracket.Final))
+                Object.DestroyImmediate(made.transform.parent.gameObject);
+        }
     }
 }

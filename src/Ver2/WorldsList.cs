@@ -64,8 +64,7 @@ namespace Ver2
             if (worlds.Matches[3][0].IsPlaying)
             {
                 progress = 15;
-                // Unlike the earlier rounds, the final's bit is set when blue wins.
-                if (worlds.Matches[3][0].BlueScore > worlds.Matches[3][0].RedScore)
+                if (worlds.Matches[3][0].RedScore > worlds.Matches[3][0].BlueScore)
                     winner += 0x1 << (14);
             }
 
